@@ -1,0 +1,186 @@
+using NaughtyAttributes;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public partial class Cinema : MonoBehaviour, IWorkerPlace
+{
+    public Transform WorkerPlace;
+    public Transform[] TrashSpawnPoints;
+    public IStack[] TrashPrefabs;
+    public int TrashAmount;
+    public Animator TipAnimator;
+    public TMP_Text TipText;
+    public TMP_Text AmountText;
+    public MeshRenderer DarknessRenderer;
+
+    [SerializeField] private float _filmLenght;
+    [SerializeField] private float _waitForSits;
+    [SerializeField] private GameObject _lightBeam;
+
+    private Chair[] _chairs;
+    private ADSController _adsController;
+    private TutorialController _tutorialController;
+
+    private List<IStack> _trashTransforms;
+    private List<Customer> _activeClients;
+
+    private bool isFilmRunning = false;
+
+    private Vector3 _lightScale;
+
+    [SerializeField] private int _trashAmount = 0;
+    private int _takenChairs = 0;
+    private bool isWorkerPlaceTaken;
+    public bool HasWorker { get { return isWorkerPlaceTaken; } set { isWorkerPlaceTaken = value; } }
+
+    public bool _hasTutorial;
+    public TutorialAction[] _tutorialActions;
+
+    [SerializeField] private Material _copyMaterial;
+
+    private Material _material;
+    private bool _needToShowTutorial;
+    private Color _materialColor;
+
+    private void Awake()
+    {
+        _chairs = GetComponentsInChildren<Chair>(true);
+        _adsController = FindObjectOfType<ADSController>();
+        _tutorialController = FindObjectOfType<TutorialController>();
+
+        _trashTransforms = new List<IStack>();
+        // Keeps the renderer's starting color and makes a private copy of _copyMaterial, so the
+        // film's darkening does not change the shared asset.
+        _materialColor = DarknessRenderer.material.color;
+        _material = new Material(_copyMaterial);
+    }
+
+    public void ShowTip()
+    {
+        TipAnimator.SetBool("IsVisible", true);
+        TipText.text = "Посмотрите фильм и соберите мусор после него";
+    }
+
+    /// <summary>
+    /// A seat counts as taken until FreePlace. Every freed seat leaves litter, so the seats are
+    /// kept in use by customers plus litter.
+    /// </summary>
+    public void TakePlace()
+    {
+        _takenChairs++;
+        SetAmountText();
+    }
+
+    public void FreePlace()
+    {
+        _takenChairs--;
+        SetAmountText();
+        AddTrash();
+    }
+
+    /// <summary>
+    /// The label shows TrashAmount first and the live counter second.
+    /// </summary>
+    public void PickUpTrash()
+    {
+        _trashAmount--;
+        AmountText.text = TrashAmount + "/" + _trashAmount;
+    }
+
+    public List<IStack> GetTrash()
+    {
+        return _trashTransforms;
+    }
+
+    public bool HasTrash()
+    {
+        return _trashTransforms.Count > 0;
+    }
+
+    public bool IsFilmRunning()
+    {
+        return isFilmRunning;
+    }
+
+    public void PassSingleClient(Customer customer)
+    {
+        customer.AnimationController.PlayDance();
+    }
+
+    void SetAmountText()
+    {
+        // The label is left unchanged while a film runs or once customers plus litter fill every
+        // chair.
+        if (_trashAmount + _takenChairs >= _chairs.Length || isFilmRunning)
+            return;
+
+        AmountText.text = TrashAmount + "/" + _trashAmount;
+    }
+
+    /// <summary>
+    /// Starts a screening: chairs are marked infinite, darkness strength goes to 0 for the film
+    /// length minus half a second, then to 1, and the seated customers dance for the last 0.5 s.
+    /// _filmLenght should be at least 0.5.
+    /// </summary>
+    IEnumerator FilmGoing()
+    {
+        isFilmRunning = true;
+
+        foreach (var item in _chairs)
+        {
+            item.IsInfinite = true;
+        }
+
+        _lightScale = _lightBeam.transform.localScale;
+        DarknessRenderer.material = _material;
+        DarknessRenderer.material.SetFloat("_Strength", 0);
+
+        yield return new WaitForSeconds(_filmLenght - 0.5f);
+
+        DarknessRenderer.material.SetFloat("_Strength", 1);
+
+        // Takes the audience from the first CinemaPlace in the scene, not from this cinema's
+        // chairs.
+        _activeClients = FindObjectOfType<CinemaPlace>().GetChairCustomers();
+
+        foreach (var item in _activeClients)
+        {
+            item.AnimationController.PlayDance();
+        }
+
+        yield return new WaitForSeconds(0.5f);
+
+        isFilmRunning = false;
+        foreach (var item in _chairs)
+        {
+            item.IsInfinite = false;
+        }
+
+        _adsController.HasCinemaTableAds();
+        SetAmountText();
+
+        // Customers still held by an Usher when the film ends are released and seated on random
+        // chairs of this cinema. Several may land on the same chair.
+        var customers = FindObjectsOfType<Customer>();
+        foreach (var customer in customers)
+        {
+            if (customer.CurrentCommonWorker != null && customer.CurrentCommonWorker is Usher)
+            {
+                customer.ChangeWorker(null);
+                var chair = _chairs[Random.Range(0, _chairs.Length)];
+                customer.SitDown(chair);
+                chair.ShowStack();
+            }
+        }
+    }
+    /// <summary>
+    /// A chair is free only when neither a customer nor its litter occupies it.
+    /// </summary>
+    public bool CanTakePlace()
+    {
+        return _trashAmount + _takenChairs < _chairs.Length;
+    }
+}

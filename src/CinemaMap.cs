@@ -1,0 +1,120 @@
+/// <summary>
+/// Registry of the ticket queues, service counters, halls, cafés and arcade rooms in one scene.
+/// These arrays are the only place collections this class holds.
+/// </summary>
+public class CinemaMap : UnityEngine.MonoBehaviour
+{
+	// Fields
+	[UnityEngine.SerializeField]
+	private QueueController[] _tickets; // 0x18
+	public UnityEngine.Sprite tiketsSprite; // 0x20
+	/// <summary>
+	/// The arrays are filled in the Inspector and kept private, so other classes reach places only
+	/// through this class's methods.
+	/// </summary>
+	[UnityEngine.SerializeField]
+	private ClientService[] _orders; // 0x28
+	[UnityEngine.SerializeField]
+	private Cinema[] _cinemas; // 0x30
+	[UnityEngine.SerializeField]
+	private SingleCafe[] _cafes; // 0x38
+	[UnityEngine.SerializeField]
+	private SingleArcadeRoom[] _arcades; // 0x40
+	/// <summary>
+	/// This holds only a reference to a scene-owned Transform. If that object is destroyed, Unity's
+	/// equality check makes this compare equal to null.
+	/// </summary>
+	public UnityEngine.Transform exit; // 0x48
+	/// <summary>
+	/// Static, so every CinemaMap component shares this one slot, and callers can read it without
+	/// holding a scene reference.
+	/// </summary>
+	public static CinemaMap instance; // 0x0
+	/// <summary>
+	/// Not serialized, so it is null after load until this class assigns it.
+	/// </summary>
+	private Customer[] _clients; // 0x50
+
+	// Methods
+
+	// RVA: 0x9B3694 Offset: 0x9B3694 VA: 0x9B3694
+	private void Awake() { }
+
+	// RVA: 0x9B36EC Offset: 0x9B36EC VA: 0x9B36EC
+	public int GetSeatsAmount() { return 0; }
+
+	// RVA: 0x9B37C8 Offset: 0x9B37C8 VA: 0x9B37C8
+	public int GetEmptySeatsAmount() { return 0; }
+
+	// RVA: 0x9B38F8 Offset: 0x9B38F8 VA: 0x9B38F8
+	public int GetClientsWaitingForTickets() { return 0; }
+
+	// RVA: 0x9B396C Offset: 0x9B396C VA: 0x9B396C
+	public QueueController GetEmptyTicketsService() { return null; }
+
+	// RVA: 0x9B3B88 Offset: 0x9B3B88 VA: 0x9B3B88
+	public bool IsThereEmptyTickets() { return default; }
+
+	// RVA: 0x9B3C1C Offset: 0x9B3C1C VA: 0x9B3C1C
+	public bool IsThereEmptyOrderService() { return default; }
+
+	// RVA: 0x9B3CB8 Offset: 0x9B3CB8 VA: 0x9B3CB8
+	public bool IsThereBusyOrderService(ServeType type) { return default; }
+
+	// RVA: 0x9B3D6C Offset: 0x9B3D6C VA: 0x9B3D6C
+	public bool IsThereEmptyOrderService(ServeType type) { return default; }
+
+	// RVA: 0x9B3E20 Offset: 0x9B3E20 VA: 0x9B3E20
+	public bool CanServe(ServeType type) { return default; }
+
+	// RVA: 0x9B3ED8 Offset: 0x9B3ED8 VA: 0x9B3ED8
+	public bool isThereEmptyCinemas() { return default; }
+
+	// RVA: 0x9B3F6C Offset: 0x9B3F6C VA: 0x9B3F6C
+	public bool isThereEmptyCafe() { return default; }
+
+	// RVA: 0x9B4000 Offset: 0x9B4000 VA: 0x9B4000
+	public bool isThereEmptyArcade() { return default; }
+
+	// RVA: 0x9B4094 Offset: 0x9B4094 VA: 0x9B4094
+	public bool isThereBusyOrderService(ServeType type) { return default; }
+
+	// RVA: 0x9B4148 Offset: 0x9B4148 VA: 0x9B4148
+	public Cinema GetClosestEmptyCinema(Customer customer) { return null; }
+
+	// RVA: 0x9B4314 Offset: 0x9B4314 VA: 0x9B4314
+	public SingleCafe GetClosestEmptyCafe(Customer customer) { return null; }
+
+	// RVA: 0x9B44E0 Offset: 0x9B44E0 VA: 0x9B44E0
+	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return null; }
+
+	// RVA: 0x9B46AC Offset: 0x9B46AC VA: 0x9B46AC
+	public ClientService GetService(ServeType type) { return null; }
+
+	// RVA: 0x9B4718 Offset: 0x9B4718 VA: 0x9B4718
+	public Cinema GetEmptyCinema() { return null; }
+
+	// RVA: 0x9B48C4 Offset: 0x9B48C4 VA: 0x9B48C4
+	public ClientService GetBusyService(ServeType type) { return null; }
+
+	// RVA: 0x9B4998 Offset: 0x9B4998 VA: 0x9B4998
+	public ClientService GetClosestService(ServeType type, Customer customer) { return null; }
+
+	// RVA: 0x9B4B8C Offset: 0x9B4B8C VA: 0x9B4B8C
+	public bool isThereTrashCinemas() { return default; }
+
+	// RVA: 0x9B4C20 Offset: 0x9B4C20 VA: 0x9B4C20
+	public bool isThereBusyCinemas() { return default; }
+
+	// RVA: 0x9B4CBC Offset: 0x9B4CBC VA: 0x9B4CBC
+	public Cinema GetTrashyCinema() { return null; }
+
+	// RVA: 0x9B4D4C Offset: 0x9B4D4C VA: 0x9B4D4C
+	public Cinema GetBusyCinema() { return null; }
+
+	// RVA: 0x9B4E50 Offset: 0x9B4E50 VA: 0x9B4E50
+	public bool HasCinemaToClean() { return default; }
+
+	// RVA: 0x9B4EEC Offset: 0x9B4EEC VA: 0x9B4EEC
+	public QueueController GetBusyTicket() { return null; }
+}

@@ -1,0 +1,113 @@
+/// <summary>
+/// Implements IWorkerPlace, so code that holds only the interface can call TakePlace and FreePlace.
+/// </summary>
+public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
+{
+	// Fields
+	public UnityEngine.Transform WorkerPlace; // 0x18
+	public OrderSign Sign; // 0x20
+	public UnityEngine.Sprite ServiceSprite; // 0x28
+	public UnityEngine.Animator TipAnimator; // 0x30
+	public TMPro.TMP_Text TicketsText; // 0x38
+	[UnityEngine.SerializeField]
+	private VisualScale _visual; // 0x40
+	[UnityEngine.SerializeField]
+	private QueueController _queue; // 0x48
+	[UnityEngine.SerializeField]
+	private ServeType _serveType; // 0x50
+	[UnityEngine.SerializeField]
+	private HandsTrigger _trigger; // 0x58
+	[UnityEngine.SerializeField]
+	private bool _needResourcesToServe; // 0x60
+	[UnityEngine.SerializeField]
+	private IStack _serveResource; // 0x68
+	/// <summary>
+	/// Serialized float. It is 0 unless a value is set in the Inspector.
+	/// </summary>
+	[UnityEngine.SerializeField]
+	private float _serveDelay; // 0x70
+	[UnityEngine.SerializeField]
+	private UnityEngine.Transform _moneySpawnPoint; // 0x78
+	private float _itsTimeToServe; // 0x80
+	/// <summary>
+	/// These references are not serialized and stay null until assigned at runtime.
+	/// </summary>
+	private MoneySpawnController _moneySpawnController; // 0x88
+	private CinemaMap _map; // 0x90
+	private Hands _hands; // 0x98
+	private Player _player; // 0xA0
+	private Worker _worker; // 0xA8
+	private TipController _tipController; // 0xB0
+	private float _quesTimer; // 0xB8
+	private bool _ServeActive; // 0xBC
+	/// <summary>
+	/// These runtime flags are not serialized and start false on every load.
+	/// </summary>
+	private bool _queuesAreFull; // 0xBD
+	private bool _tipMade; // 0xBE
+	private bool _isPlayer; // 0xBF
+	private bool _signShown; // 0xC0
+	/// <summary>
+	/// A second serialized ServeType, set independently of _serveType in the Inspector.
+	/// </summary>
+	[UnityEngine.SerializeField]
+	private ServeType _nextQueue; // 0xC4
+	private bool _hasWorker; // 0xC8
+
+	// Properties
+	public QueueController queue { get { return _queue; } private set { _queue = value; } }
+	/// <summary>
+	/// The setter is private, so only this class can change the serve type. Other classes can read
+	/// it.
+	/// </summary>
+	public ServeType serveType { get { return _serveType; } private set { _serveType = value; } }
+	/// <summary>
+	/// Unlike queue and serveType, this has a public setter, so any caller can flip the worker
+	/// flag.
+	/// </summary>
+	public bool HasWorker { get { return _hasWorker; } set { _hasWorker = value; } }
+
+	// Methods
+
+	// RVA: 0x9B4F50 Offset: 0x9B4F50 VA: 0x9B4F50
+	private void Start() { }
+
+	// RVA: 0x9B521C Offset: 0x9B521C VA: 0x9B521C Slot: 6
+	public void TakePlace() { }
+
+	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
+	public void FreePlace() { }
+
+	// RVA: 0x9B5230 Offset: 0x9B5230 VA: 0x9B5230
+	private void Update() { }
+
+	// RVA: 0x9B5954 Offset: 0x9B5954 VA: 0x9B5954
+	public void ShowTip() { }
+
+	// RVA: 0x9B53C4 Offset: 0x9B53C4 VA: 0x9B53C4
+	private void ShowSign() { }
+
+	// RVA: 0x9B510C Offset: 0x9B510C VA: 0x9B510C
+	public void HideSign() { }
+
+	// RVA: 0x9B5398 Offset: 0x9B5398 VA: 0x9B5398
+	public bool HasClient() { return default; }
+
+	// RVA: 0x9B5404 Offset: 0x9B5404 VA: 0x9B5404
+	public bool AreQueuesFull() { return default; }
+
+	// RVA: 0x9B5724 Offset: 0x9B5724 VA: 0x9B5724
+	public void ServeClient() { }
+
+	// RVA: 0x9B5AE8 Offset: 0x9B5AE8 VA: 0x9B5AE8
+	private void OnPlayerEnter(UnityEngine.Component flag) { }
+
+	// RVA: 0x9B5C90 Offset: 0x9B5C90 VA: 0x9B5C90
+	private void OnPlayerExit(UnityEngine.Component other) { }
+
+	// RVA: 0x9B587C Offset: 0x9B587C VA: 0x9B587C
+	private void CheckQueues() { }
+
+	// RVA: 0x9B5134 Offset: 0x9B5134 VA: 0x9B5134
+	private void ShowSeatsAmount() { }
+}

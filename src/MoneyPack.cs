@@ -1,0 +1,112 @@
+using System.Collections;
+using UnityEngine;
+
+public class MoneyPack : MonoBehaviour
+{
+    [SerializeField] private Collider _trigger;
+    [SerializeField] private Collider _stackTrigger;
+    [SerializeField] private int value;
+    [SerializeField] private Rigidbody PhyscsRigidbody;
+    [SerializeField] private Collider PhysicsCollider;
+    [SerializeField] private bool IsPhysicsMoney;
+    public bool IsCollected { get; set; }
+    private Wallet _playerWallet;
+    private Transform _playerTransform;
+    private Vector3 _goalPosition;
+    private Quaternion _goalRotation;
+    private float _speed;
+    private bool pickable;
+    private bool _isMovingUp;
+    private bool _isMovingToPlayer;
+    
+    
+    /// <summary>
+    /// Entering the player turns off every collider in the pack and its children, so a pack
+    /// registers with the manager once until Destroy turns them back on.
+    /// </summary>
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.transform.CompareTag("Player"))
+        {
+            MoneyMovementManager.Current.PickUpByPlayer(this);
+            _playerWallet = GameController.GetPlayerWallet();
+            foreach (var VARIABLE in GetComponentsInChildren<Collider>())
+            {
+                VARIABLE.enabled = false;
+            }
+
+            
+            return;
+        }
+        
+        if (other.transform.CompareTag("Wall"))
+        {
+            // Touching a wall turns off only the pickup trigger; the other colliders stay active.
+            _trigger.enabled = false;
+        }
+    }
+
+    public void MovetoPlayer()
+    {
+        
+    }
+
+    public void DiactivateForATime(float duration)
+    {
+        StartCoroutine(DisableForTime(duration));
+    }
+
+    private IEnumerator DisableForTime(float duration)
+    {
+        // The coroutine runs on this object, and deactivating it stops running coroutines, so the
+        // code after the wait may not run.
+        gameObject.SetActive(false);
+        yield return new WaitForSeconds(duration);
+        gameObject.SetActive(true);
+        
+    }
+    
+    public void DiactivateForATime(float duration, Vector3 postion)
+    {
+        StartCoroutine(DisableForTime(duration, postion));
+    }
+
+    private IEnumerator DisableForTime(float duration,Vector3 postion)
+    {
+        // The position is set before deactivation, so the pack reappears at this point.
+        transform.position = postion;
+        gameObject.SetActive(false);
+        yield return new WaitForSeconds(duration);
+        gameObject.SetActive(true);
+        yield return new WaitForSeconds(duration);
+        gameObject.SetActive(false);
+        
+    }
+    
+    
+    /// <summary>
+    /// Resets state, unregisters from the manager and returns the pack to the pool, then enables
+    /// its colliders again so it can be picked up once reused.
+    /// </summary>
+    private void Destroy()
+    {
+        IsCollected = false;
+        pickable = false;
+        _speed = 0;
+        _playerWallet = null;
+        MoneyMovementManager.Current.StopPickingUp(this);
+        ObjectPooler.Current.ReturnMoneyPack(this);
+        foreach (var VARIABLE in GetComponentsInChildren<Collider>())
+        {
+    
+            VARIABLE.enabled = true;
+        }
+        _trigger.enabled = true;
+    }
+
+
+    private void OnDrawGizmos()
+    {
+        Gizmos.DrawLine(transform.position, _goalPosition);
+    }
+}

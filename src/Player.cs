@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    [SerializeField] private Hands _hands;
+    [SerializeField] private IKControl _handsIK;
+    
+    private Rigidbody _rigidbody;
+    private Animator _animator;
+    private ADSController _adsController;
+    private CameraFollow _cameraController;
+    private TipController _tipController;
+
+    [field: SerializeField] public Wallet wallet { get; private set; }
+    [field: SerializeField] public PlayerMovement movement { get; private set; }
+
+    private void Awake()
+    {
+        
+    }
+    
+    /// <summary>
+    /// IK stays on exactly while count is above zero, so hands grip only while carrying.
+    /// </summary>
+    private void UpdateIkState(int count)
+    {
+        _handsIK.ikActive = count > 0;
+    }
+
+    public void PushButtonAnimation()
+    {
+        _animator.SetTrigger("PushButton");
+    }
+
+    public void JumpAnimation()
+    {
+        _animator.SetTrigger("Jump");
+    }
+
+    /// <summary>
+    /// Entering a Building trigger starts interaction; leaving it calls StopInteracting, so the two
+    /// must stay paired.
+    /// </summary>
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.TryGetComponent<Building>(out var construction))
+        {
+            construction.Interact(this);
+        }
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.TryGetComponent<Building>(out var construction))
+        {
+            construction.StopInteracting();
+        }
+    }
+}

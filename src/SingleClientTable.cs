@@ -1,0 +1,80 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Table that shows a customer's order to the player standing in its trigger and passes served food
+/// on.
+/// </summary>
+public class SingleClientTable : MonoBehaviour
+{
+    public HandsTrigger Trigger;
+
+    public Transform OrderPlace;
+
+    private Hands _hands;
+
+    private Player _player;
+
+    private Worker _worker;
+
+    private Customer _customer;
+
+    private ItemsType _orderType;
+
+    private bool _isPlayer;
+
+    private bool _tipMade;
+
+    private bool _hasAnOrder;
+
+    private void Start()
+    {
+        _hands = GetComponent<Hands>();
+
+        Trigger.Init(OnPlayerEnter, OnPlayerExit);
+    }
+
+    public void RequestAnOrder(Customer customer, ItemsType orderType)
+    {
+        _customer = customer;
+
+        _orderType = orderType;
+
+        _hasAnOrder = true;
+
+        // If the player is already standing here, the order shows at once instead of waiting for
+        // the next enter.
+        if (_isPlayer)
+            _player.ShowFloatingImage(_orderType);
+    }
+
+    private void OnPlayerEnter(Component flag)
+    {
+        _player = flag.GetComponent<Player>();
+
+        _isPlayer = true;
+
+        if (_hasAnOrder)
+            _player.ShowFloatingImage(_orderType);
+    }
+
+    private void OnPlayerExit(Component other)
+    {
+        // Exit without a matching enter is ignored.
+        if (_player == null) return;
+
+        _player.HideFloatImage();
+
+        _player = null;
+
+        _isPlayer = false;
+    }
+
+    public void ServeClient()
+    {
+        _hasAnOrder = false;
+
+        // ServeClient needs RequestAnOrder to have run first, or the customer is null.
+        _customer.RequestItem(_orderType, name);
+    }
+}

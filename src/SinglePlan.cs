@@ -1,0 +1,9 @@
+using System;
+
+// Token: 0x020000C9 RID: 201
+[Serializable]
+public class SinglePlan
+{
+    // Token: 0x040004FB RID: 1275
+    public BuyObject[] Plan;
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Gameplay;
+using UnityEngine;
+
+/// <summary>
+/// TakePlace and FreePlace only set the HasWorker flag and keep no count, so calling either one
+/// twice leaves the same state as calling it once.
+/// </summary>
+public class TrashBin : MonoBehaviour, IWorkerPlace
+{
+    public Transform WorkerPlace;
+    [SerializeField] private float _trashDelay;
+    [SerializeField] private Transform _trashPosition;
+
+    private Animator _animator;
+    private ADSController _adsController;
+    private Coroutine _throwOut;
+
+    public bool HasWorkerw;
+
+    /// <summary>
+    /// Occupancy read by workers through IWorkerPlace, separate from the serialized HasWorkerw
+    /// field.
+    /// </summary>
+    public bool HasWorker { get; set; }
+    
+    public bool OnlyForTrash;
+
+    public event Action onUse;
+
+    private void Start() {
+    }
+
+    public void TakePlace() => HasWorker = true;
+
+    public void FreePlace() => HasWorker = false;
+
+    private void OnTriggerEnter(Collider other) {
+    }
+
+    private void OnTriggerStay(Collider other) {
+    }
+
+    private void OnTriggerExit(Collider other) {
+    }
+
+    private IEnumerator DestroyDishes(Hands hands) {
+        yield break;
+    }
+}

@@ -1,0 +1,180 @@
+using System.Collections;
+using UnityEngine;
+using NaughtyAttributes;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs the tutorial as an ordered list of actions, revealing each in turn and completing the
+/// tutorial after the last one.
+/// </summary>
+public class TutorialController : MonoBehaviour
+{
+    [SerializeField, Header("Tutorial")] private CameraFollow _camera;
+    private Transform _cameraTarget;
+
+    [SerializeField] private Player _player;
+    [SerializeField] private TutorialArrow _arrow;
+
+    [SerializeField] private List<TutorialAction> _actions;
+    [SerializeField] private bool _activateOnStart;
+    [SerializeField] private float _startDelay;
+
+    private TutorialAction _activeAction;
+    [SerializeField] private int _currentAction;
+    [SerializeField] private bool _isTutorialCompleted;
+
+    [SerializeField, Header("Animations Duration")] private float _timeToMoveToPoint;
+    [SerializeField] private float _timeToWait;
+    [SerializeField] private float _delayToShowNextAction;
+
+    private ProgressionController _progressionController;
+    private string _saveName;
+
+    private void Awake()
+    {
+        _progressionController = ProgressionController.Instance;
+        _saveName = "tutorial";
+
+        // Keeps the camera's starting target so later steps can hand it back after pointing
+        // elsewhere.
+        _cameraTarget = _camera._target;
+    }
+
+    private IEnumerator Start()
+    {
+        yield return new WaitForSeconds(_startDelay);
+
+        // Starts at -1 so the first StartNextAction moves to index 0; ShowAction(_actions[0]) here
+        // does not advance it, so the first step is shown once by Start and again if
+        // StartNextAction runs next.
+        _currentAction = -1;
+
+        if (_activateOnStart)
+        {
+            // Actions with animated activation stay hidden until the arrow reaches them; all
+            // others are visible from the start.
+            foreach (TutorialAction action in _actions)
+                action.gameObject.SetActive(!action._animatedActivation);
+
+            // Throws if _actions is empty.
+            StartCoroutine(ShowAction(_actions[0]));
+            _camera._target = _cameraTarget;
+        }
+    }
+
+    public IEnumerator ShowAction(TutorialAction action)
+    {
+        _activeAction = action;
+
+        // Animated steps fly the arrow from the player to the action and hold the camera there
+        // before revealing it.
+        if (_activeAction._animatedActivation)
+        {
+            _arrow.transform.position = _player._character.transform.position;
+            _arrow.Activate();
+
+            _camera._target = _arrow.transform;
+
+            yield return MoveTargetTo(action.gameObject.transform);
+
+            // Waits a tenth of the step delay, e.g. 0.2 s when the delay is 2 s.
+            yield return new WaitForSeconds(_delayToShowNextAction / 10);
+
+            _arrow.Deactivate();
+
+            _activeAction.gameObject.SetActive(true);
+
+            _activeAction._activeAction?.Invoke();
+
+            yield return new WaitForSeconds(_delayToShowNextAction);
+
+            // On the last step the camera returns to its original target.
+            if (_actions.Count == _currentAction + 1)
+                _camera._target = _cameraTarget;
+        }
+
+        else
+        {
+            _activeAction.gameObject.SetActive(true);
+
+            _activeAction._activeAction?.Invoke();
+
+            yield return null;
+        }
+
+        // The activation event fires only after the step is visible, for both animated and instant
+        // steps.
+        _activeAction._eventOnActivation?.Raise();
+    }
+
+    private IEnumerator WaitBetweenActions()
+    {
+        yield return new WaitForSeconds(_delayToShowNextAction);
+        StartNextAction();
+    }
+
+    /// <summary>
+    /// Places the target at the player, then at the point, and hides it after both waits have
+    /// passed.
+    /// </summary>
+    private IEnumerator MoveTargetTo(Transform point)
+    {
+        _cameraTarget.gameObject.SetActive(true);
+        _cameraTarget.position = _player.transform.position;
+
+        _camera._target = _cameraTarget;
+        _cameraTarget.position = point.position;
+
+        yield return new WaitForSeconds(_timeToMoveToPoint);
+        yield return new WaitForSeconds(_timeToWait);
+
+        _cameraTarget.gameObject.SetActive(false);
+        // The camera is left on the player, not on the original target.
+        _camera._target = _player.transform;
+    }
+
+    public void StartNextAction()
+    {
+        // When the last step is already current, this finishes the tutorial instead of advancing.
+        if (_actions.Count == _currentAction + 1)
+        {
+            CompleteAction();
+            return;
+        }
+
+        _currentAction += 1;
+        StartCoroutine(ShowAction(_actions[_currentAction]));
+    }
+
+    public void AddAction(TutorialAction action)
+    {
+        // Completes every existing step before appending the new one.
+        foreach (var item in _actions)
+            item.CompleteAction();
+
+        _actions.Add(action);
+    }
+
+    public bool IsTutorialComplete() => _isTutorialCompleted;
+
+    public void ForceNewAction()
+    {
+        // Throws if no step has been shown yet.
+        _activeAction.CompleteAction();
+        StartNextAction();
+    }
+
+    private void CompleteAction()
+    {
+        _isTutorialCompleted = true;
+
+        _activeAction.CompleteAction();
+        _activeAction._completeTutorialevent.Raise();
+
+        // On completion every step is shown, including ones never reached.
+        foreach (TutorialAction action in _actions)
+            action.gameObject.SetActive(true);
+
+        _camera._target = _player._character.transform;
+    }
+}
