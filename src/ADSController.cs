@@ -11,6 +11,8 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class ADSController : MonoBehaviour
 {
+    public static ADSController Instance;
+
     public int TrashADPercentChance;
     public Animator TrashOfferAnimator;
     public Animator X2OfferAnimator;
@@ -48,6 +50,11 @@ public class ADSController : MonoBehaviour
     private bool _canCount;
     private bool _needToUpdateTimer;
 
+    private void Awake()
+    {
+        Instance = this;
+    }
+
     private void Start()
     {
         _rewardedCollectable.ObjShouldBeActive();
@@ -68,7 +75,7 @@ public class ADSController : MonoBehaviour
         _playerMovement = FindObjectOfType<PlayerMovement>();
         _input = FindObjectOfType<Joystick>();
         // A TutorialController must exist in the scene, because it is dereferenced here.
-        _hasTutorial = _tutorialController.IsTutorialActive();
+        _hasTutorial = !_tutorialController.IsTutorialComplete();
     }
 
     private void OnDestroy()
@@ -216,6 +223,23 @@ public class ADSController : MonoBehaviour
         return MaxSdk.IsRewardedAdReady();
     }
 
+    public void ShowAdRewardAction(EnumClass.AdType type, Action onRewarded)
+    {
+        ShowRewardedAD((ok) =>
+        {
+            if (ok)
+                onRewarded();
+        });
+    }
+
+    /// <summary>
+    /// True when rewarded pickups are in use and an ad is ready to pay them out.
+    /// </summary>
+    public bool HasCinemaTableAds()
+    {
+        return _hasRewardedCollectables && CanShowRewardedAD();
+    }
+
     #region X2Offers
 
     public void TryMakeTrashOffer()
@@ -225,7 +249,7 @@ public class ADSController : MonoBehaviour
             if (ok)
             {
                 MakeMoneyEffect();
-                _playerMovement.BoostX2Trash();
+                _playerMovement.BoostSpeedX2();
             }
         });
     }
@@ -285,7 +309,7 @@ public class ADSController : MonoBehaviour
 
     public void AgreeToTrashOffer()
     {
-        _playerMovement.OfferTrashOffer();
+        _playerMovement.BoostSpeedX2();
         CloseTrashOffer();
     }
 
@@ -305,10 +329,10 @@ public class ADSController : MonoBehaviour
         {
             if (ok)
             {
-                if (reward.SpeedReduction > 0)
-                    _playerMovement.BoostRewardedSpeed();
-                if (reward.Money > 0)
-                    _wallet.AddMoney(_rewardedMoneyMultiplier * reward.Money);
+                if (reward.RewardedSpeed > 0)
+                    _playerMovement.StartRewardedMovement(_movementRewardedLenght, reward);
+                if (reward.MoneyAmount > 0)
+                    _wallet.AddMoney((int)(_rewardedMoneyMultiplier * reward.MoneyAmount));
                 Destroy(collectable.gameObject);
             }
         });

@@ -1,13 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
 using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// SaveInPrefs is required because Awake calls _save.Init() and every Buy step calls _save.Save, so
+/// SaveInPrefs is required because Awake calls _save.InitSave() and every Buy step calls _save.Save, so
 /// a missing component would fail on first use.
 /// </summary>
 [RequireComponent(typeof(SaveInPrefs))]
@@ -55,6 +56,16 @@ public class BuyObject : MonoBehaviour
     [SerializeField] 
     private int _baseCost;
 
+    // The purchase's scale-away time for the canvas and the zone's object.
+    [SerializeField] 
+    public float enableDuration;
+
+    [SerializeField] 
+    public GameObject canvasScaler;
+
+    [SerializeField] 
+    public GameObject _gameObject;
+
     public event Action<BuyObject> OnBuy = obj => { };
 
     private ProgressionController _progresssionController;
@@ -71,7 +82,7 @@ public class BuyObject : MonoBehaviour
 
     protected bool _needToBuy = false;
 
-    private bool _isBought = false;
+    public bool _isBought = false;
 
     protected virtual void Awake()
     {
@@ -107,14 +118,14 @@ public class BuyObject : MonoBehaviour
         // Each completed purchase stores its activation, so the unlock is kept between sessions.
         OnBuy += s => _save.SaveActivate();
 
-        _trigger.Enter += TriggerEnter;
-        _trigger.Exit += TriggerExit;
+        _trigger.OnTriggerStart += TriggerEnter;
+        _trigger.OnTriggerEnd += TriggerExit;
 
-        _progresssionController = ProgressionController._instance;
+        _progresssionController = ProgressionController.Instance;
         _playerMovement = PlayerMovement._instance;
         _upgradeController = UpgradeController._instance;
         
-        _save.Init();
+        _save.InitSave();
     }
 
     private void Update()
@@ -130,6 +141,7 @@ public class BuyObject : MonoBehaviour
         if (!_save)
         {
             _save = GetComponent<SaveInPrefs>();
+            cost = _baseCost;
         }
     }
 
@@ -137,8 +149,8 @@ public class BuyObject : MonoBehaviour
     {
         if (_trigger != null)
         {
-            _trigger.Enter -= TriggerEnter;
-            _trigger.Exit -= TriggerExit;
+            _trigger.OnTriggerStart -= TriggerEnter;
+            _trigger.OnTriggerEnd -= TriggerExit;
         }
         
         // A fresh no-op handler replaces the event, so later Invoke calls never reach listeners of
@@ -197,12 +209,12 @@ public class BuyObject : MonoBehaviour
         }
         else if (ForArcade)
         {
-            _progresssionController.JustVisible();
+            _progresssionController.DisplayBuyOptions();
             ArcadeRoom.arcadeControl.Activity(true);
         }
         else
         {
-            _progresssionController.AddInHandMonster();
+            _progresssionController.ObjectBought();
             foreach (GameObject obj in _sellingObjects)
             {
                 obj.SetActive(true);
@@ -214,23 +226,23 @@ public class BuyObject : MonoBehaviour
     {
         // A step is skipped when the wallet can't cover the whole remaining cost, and the loop
         // keeps waiting while HasMoney holds.
-        if (!wallet.HasNotEnoughMoney(cost))
+        if (wallet.CanAfford(cost))
         {
             // Prices of 15 or less are paid in one step; at 50 or more half is paid per step; in
             // between a third. Example: 120 goes to 60, 30, 20, 14, then 0.
             if (cost <= 15)
             {
-                wallet.Pay(cost);
+                wallet.Buy(cost);
                 cost = 0;
             }
             else if (cost >= 50)
             {
-                wallet.Pay(cost/2);
+                wallet.Buy(cost/2);
                 cost /= 2;
             }
             else if (cost >= 15)
             {
-                wallet.Pay(cost/3);
+                wallet.Buy(cost/3);
                 cost -= cost/3;
             }
             // Resetting the timer hides the slider in UpdateSellingObjectState until Update raises
@@ -238,19 +250,34 @@ public class BuyObject : MonoBehaviour
             _timer = 0f;
 
             UpdateSellingObjectState();
-            _save.Save(true);
+            _save.Save(cost);
 
             // Unlock, hiding-object removal, the OnBuy save and the bought flag run once, when the
             // last step brings cost to zero.
             if (cost <= 0)
             {
-                Unlock();
-                BuyWithAnimation();
-                OnBuy?.Invoke(this);
-
-                _isBought = true;
+                BuyIfCan();
             }
         }
+    }
+
+    /// <summary>
+    /// Completes the purchase unless it is bought already: the canvas and the zone's object scale
+    /// away over enableDuration.
+    /// </summary>
+    public void BuyIfCan()
+    {
+        if (_isBought)
+            return;
+
+        cost = 0;
+        canvasScaler.transform.DOScale(Vector3.zero, enableDuration);
+        _gameObject.transform.DOScale(Vector3.zero, enableDuration);
+        Unlock();
+        BuyWithAnimation();
+        OnBuy?.Invoke(this);
+
+        _isBought = true;
     }
 
     protected void BuyWithAnimation()

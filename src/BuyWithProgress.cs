@@ -76,17 +76,47 @@ public class BuyWithProgress : BuyObject
         }
     }
 
+    /// <summary>
+    /// The progress image fills over _waitForBuyTime; then each step takes _startCountForBuy more
+    /// than the last, up to _maxCountPercentForBuy of the cost on entry, never more than the cost
+    /// left or the wallet holds. Steps are _delayBetweenBuys apart, the delay scaled by
+    /// _delayScaleWithBuy after each one, and the step that clears the cost completes the purchase.
+    /// </summary>
     private IEnumerator GetMoney(Wallet wallet)
     {
-        yield break;
+        for (var time = 0f; time < _waitForBuyTime; time += Time.deltaTime)
+        {
+            _progressImage.fillAmount = time / _waitForBuyTime;
+            yield return null;
+        }
+
+        var maxCount = Math.Max(_startCountForBuy, (int)Math.Ceiling(cost * _maxCountPercentForBuy));
+        var delay = _delayBetweenBuys;
+
+        for (var count = _startCountForBuy; cost > 0 && wallet.HasMoney(); count = Math.Min(count + _startCountForBuy, maxCount))
+        {
+            _currentCost = Math.Min(count, Math.Min(cost, wallet.GetMoneyAmount()));
+            wallet.AddMoney(-_currentCost);
+            cost -= _currentCost;
+            UpdateCostText(cost);
+            _save.Save(cost);
+
+            if (cost <= 0)
+                BuyIfCan();
+
+            yield return new WaitForSeconds(delay);
+            delay *= _delayScaleWithBuy;
+        }
     }
 
     public void UpdateCostText(int count)
     {
+        _costText.text = count.ToString();
     }
 
     protected override void OnPlayerExit()
     {
         base.OnPlayerExit();
+        StopAllCoroutines();
     }
 }

@@ -18,7 +18,7 @@ public enum CameraState
 /// </summary>
 public class CameraFollow : MonoBehaviour
 {
-    [SerializeField] private Transform _target;
+    [SerializeField] public Transform _target;
     [SerializeField] private Transform _playerTarget;
     [SerializeField] private Transform _lookAtTarget;
     [SerializeField] private float _smoothSpeed;

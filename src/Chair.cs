@@ -4,6 +4,14 @@ public class Chair : MonoBehaviour
 {
     public Transform sitPlace;
     public SingleClientTable ClientTable;
+    public Transform moneyPoint;
+    public Transform guestTarget;
+    public bool _randomSittingPosition;
+    [HideInInspector] public Customer owner;
+    /// <summary>
+    /// Set by the cinema while a film runs.
+    /// </summary>
+    [HideInInspector] public bool IsInfinite;
     private Animator _animator;
 
     [SerializeField] private Chair _neighbourPlace;
@@ -65,6 +73,11 @@ public class Chair : MonoBehaviour
             _animator.SetBool("isSitting", false);
         }
     }
+
+    /// <summary>
+    /// The play place an arcade chair belongs to.
+    /// </summary>
+    public SinglePlayPlace Place => GetComponentInParent<SinglePlayPlace>();
 
     public bool IsBusy()
     {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public partial class Cinema : MonoBehaviour, IWorkerPlace
 {
@@ -19,6 +18,8 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
     [SerializeField] private float _filmLenght;
     [SerializeField] private float _waitForSits;
     [SerializeField] private GameObject _lightBeam;
+    [SerializeField] private float _minDistanceToGoal;
+    [SerializeField] private IStack _startStack;
 
     private Chair[] _chairs;
     private ADSController _adsController;
@@ -30,6 +31,7 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
     private bool isFilmRunning = false;
 
     private Vector3 _lightScale;
+    private float _filmStartTime;
 
     [SerializeField] private int _trashAmount = 0;
     private int _takenChairs = 0;
@@ -105,6 +107,36 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
         return isFilmRunning;
     }
 
+    public float GetMinDistanceToGoal()
+    {
+        return _minDistanceToGoal;
+    }
+
+    /// <summary>
+    /// Seconds left of the last film; zero or less once it has ended.
+    /// </summary>
+    public float GetMinSecondsToTheEnd()
+    {
+        return _filmStartTime + _filmLenght - Time.time;
+    }
+
+    public IStack GetStartStack()
+    {
+        return _startStack;
+    }
+
+    /// <summary>
+    /// Leaves one random piece of litter at a random trash point of this cinema.
+    /// </summary>
+    private void AddTrash()
+    {
+        _trashAmount++;
+        var trash = Instantiate(TrashPrefabs[Random.Range(0, TrashPrefabs.Length)],
+            TrashSpawnPoints[Random.Range(0, TrashSpawnPoints.Length)].position, Quaternion.identity, transform);
+        trash.HomeCinema = this;
+        _trashTransforms.Add(trash);
+    }
+
     public void PassSingleClient(Customer customer)
     {
         customer.AnimationController.PlayDance();
@@ -128,6 +160,7 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
     IEnumerator FilmGoing()
     {
         isFilmRunning = true;
+        _filmStartTime = Time.time;
 
         foreach (var item in _chairs)
         {
@@ -172,7 +205,7 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
                 customer.ChangeWorker(null);
                 var chair = _chairs[Random.Range(0, _chairs.Length)];
                 customer.SitDown(chair);
-                chair.ShowStack();
+                chair.StartPlaying();
             }
         }
     }

@@ -34,6 +34,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	/// Not serialized, so it is null after load until this class assigns it.
 	/// </summary>
 	private Customer[] _clients; // 0x50
+	public System.Collections.Generic.List<UnityEngine.Transform> ClientSlots;
 
 	// Methods
 
@@ -117,4 +118,13 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 
 	// RVA: 0x9B4EEC Offset: 0x9B4EEC VA: 0x9B4EEC
 	public QueueController GetBusyTicket() { return null; }
+
+	/// <summary>
+	/// The navmesh point nearest to a seat, found within the same 2 units that seating samples.
+	/// </summary>
+	public UnityEngine.Vector3 GetTheNearestSitPointInNavigate(out UnityEngine.AI.NavMeshHit hit, UnityEngine.Vector3 sitPoint)
+	{
+		UnityEngine.AI.NavMesh.SamplePosition(sitPoint, out hit, 2f, UnityEngine.AI.NavMesh.AllAreas);
+		return hit.position;
+	}
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Scripts.Images;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -94,7 +94,7 @@ public partial class Customer : MonoBehaviour
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
         // The walk coroutine is stored so that StandUp and later moves can stop it.
-        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.place));
+        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
         _path = thisCoroutine;
         _takenChair = chair;
     }
@@ -145,7 +145,7 @@ public partial class Customer : MonoBehaviour
 
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
-        var thisCoroutine = StartCoroutine(RoadToTarget(place.place));
+        var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace));
 
         _arcade = arcade;
         _path = thisCoroutine;
@@ -156,7 +156,7 @@ public partial class Customer : MonoBehaviour
     {
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
-        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.place));
+        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
 
         _arcade = arcade;
         _path = thisCoroutine;
@@ -168,7 +168,7 @@ public partial class Customer : MonoBehaviour
         GetComponent<AttentionComponent>().Attention(false);
         StartCoroutine(Timer(() =>
         {
-            _takenPlace.isBusy = true;
+            _takenPlace._hasClient = true;
             _animator.SetFloat("Speed", 0);
             _animator.SetFloat("Forward", 0);
             _animator.SetTrigger("StartPlaying");
@@ -188,11 +188,11 @@ public partial class Customer : MonoBehaviour
         _currentServeType = ServeType.Trash;
         _animator.SetFloat("Speed", 1);
         _animator.SetFloat("Forward", 1);
-        _takenPlace.isBusy = false;
+        _takenPlace._hasClient = false;
         _takenPlace.nextUser = null;
         // The trash stack is picked by matching the play place's food type. If none matches, Find
-        // returns null and reading .place throws.
-        GoToPosition(_trash.Find(x => x.GetFoodType() == _takenPlace.foodType).place.playerPoint);
+        // returns null and reading .transform throws.
+        GoToPosition(_trash.Find(x => x.type == _takenPlace.foodType).transform.position);
     }
 
     public void SitDown(Transform sitPoint)
@@ -210,8 +210,8 @@ public partial class Customer : MonoBehaviour
             }
             else
             {
-                transform.DORotate(_takenChair.place.forward, 3);
-                transform.DOMove(_takenChair.place.position, 1.5f);
+                transform.DORotate(_takenChair.sitPlace.forward, 3);
+                transform.DOMove(_takenChair.sitPlace.position, 1.5f);
             }
         }
         else 
@@ -370,7 +370,7 @@ public partial class Customer : MonoBehaviour
         // This runs after StandUp, so adding the trash item does not depend on chair state.
         if (_currentServeType == ServeType.Trash)
         {
-            var thisTrash = _trash.Find(trash => trash.GetFoodType() == _takenPlace.foodType);
+            var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
         }
     }
@@ -407,7 +407,7 @@ public partial class Customer : MonoBehaviour
 
         if (_currentServeType == ServeType.Trash)
         {
-            var thisTrash = _trash.Find(trash => trash.GetFoodType() == _takenPlace.foodType);
+            var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
         }
     }
@@ -507,7 +507,7 @@ public partial class Customer : MonoBehaviour
         // StartCoroutine runs the walk up to its first yield at once. Only the destination and
         // animation are set before the serve type is changed below, so arrival still sees
         // OrderServe.
-        _path = StartCoroutine(RoadToTarget(_takenChair.place));
+        _path = StartCoroutine(RoadToTarget(_takenChair.sitPlace));
         _currentServeType = ServeType.OrderServe;
 
         if (_food.GetAmountOfItems() > 0)

@@ -24,6 +24,15 @@ public class IStack : MonoBehaviour
     /// </summary>
     [field: SerializeField] public ItemsType type { get; private set; }
 
+    /// <summary>
+    /// How many items this stack holds, e.g. the servings of an order or the pieces of trash.
+    /// </summary>
+    [SerializeField] private int _itemsAmount;
+
+    public int GetAmountOfItems() => _itemsAmount;
+
+    public void AddItem() => _itemsAmount++;
+
     private void Awake() {
     }
 

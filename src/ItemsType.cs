@@ -12,5 +12,6 @@ public enum ItemsType
     // Token: 0x0400032D RID: 813
     Lobster,
     // Token: 0x0400032E RID: 814
-    ToiletPaper
+    ToiletPaper,
+    StackItem
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 
 public class MoneyPack : MonoBehaviour
@@ -44,6 +45,16 @@ public class MoneyPack : MonoBehaviour
             // Touching a wall turns off only the pickup trigger; the other colliders stay active.
             _trigger.enabled = false;
         }
+    }
+
+    /// <summary>
+    /// Lifts the pack by height, then flies it to goal, turned to angle about x.
+    /// </summary>
+    public void Move(Vector3 goal, float height, int angle)
+    {
+        _goalPosition = goal;
+        transform.DORotate(new Vector3(angle, 0, 0), 0.3f);
+        transform.DOMove(transform.position + Vector3.up * height, 0.3f).OnComplete(() => transform.DOMove(goal, 0.3f));
     }
 
     public void MovetoPlayer()

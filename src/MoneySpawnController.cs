@@ -25,6 +25,7 @@ public class MoneySpawnController : MonoBehaviour
     private Vector3 _currentHitOffset;
     private Vector3 _throwVector;
     private float stackYOffset;
+    private Transform _goal;
 
     [SerializeField] private Dictionary<Vector3, int> usedPositions = new Dictionary<Vector3, int>();
     /// <summary>
@@ -90,6 +91,33 @@ public class MoneySpawnController : MonoBehaviour
         customer.StartSpawnMoney();
     }
     
+    /// <summary>
+    /// Starts a new round of payments: money goes to the customer itself until SetNewGoal.
+    /// </summary>
+    public void Init()
+    {
+        _goal = transform;
+        ClearLoopData();
+    }
+
+    public void SetNewGoal(Transform goal)
+    {
+        _goal = goal;
+    }
+
+    /// <summary>
+    /// A single pack is thrown by the customer; a number of packs is laid out at the goal.
+    /// </summary>
+    public void ThrowMoney()
+    {
+        SpawnMoney(1, GetComponent<Customer>());
+    }
+
+    public void ThrowMoney(int count)
+    {
+        SpawnMoney(count, _goal);
+    }
+
     public Vector3 GetPositionForMoneyRaycast()
     {
         Vector3 vector3 =transform.position+new Vector3(0,0,-_moneyZSpawnRange) +

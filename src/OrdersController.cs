@@ -54,6 +54,12 @@ public class OrdersController : MonoBehaviour
 	{
 	}
 
+	public void RemoveOrder()
+	{
+		_wantedOrders.Remove(_currentOrder);
+		_currentOrder = null;
+	}
+
 	public void CompleteCurrentOrder()
 	{
 	}

@@ -4,6 +4,9 @@ public class Player : MonoBehaviour
 {
     [SerializeField] private Hands _hands;
     [SerializeField] private IKControl _handsIK;
+    [SerializeField] private OrderSign _floatingImage;
+    [SerializeField] private Sprite[] _itemsSprites;
+    public Transform _character;
     
     private Rigidbody _rigidbody;
     private Animator _animator;
@@ -13,6 +16,8 @@ public class Player : MonoBehaviour
 
     [field: SerializeField] public Wallet wallet { get; private set; }
     [field: SerializeField] public PlayerMovement movement { get; private set; }
+
+    public PlayerMovement GettingMotion() => movement;
 
     private void Awake()
     {
@@ -25,6 +30,20 @@ public class Player : MonoBehaviour
     private void UpdateIkState(int count)
     {
         _handsIK.ikActive = count > 0;
+    }
+
+    /// <summary>
+    /// Shows the ordered item over the player; the sprites follow the ItemsType order.
+    /// </summary>
+    public void ShowFloatingImage(ItemsType type)
+    {
+        _floatingImage.Enable();
+        _floatingImage.SetSprite(_itemsSprites[(int)type]);
+    }
+
+    public void HideFloatImage()
+    {
+        _floatingImage.Disable();
     }
 
     public void PushButtonAnimation()

@@ -5,12 +5,15 @@ using Random = UnityEngine.Random;
 
 public class PlayerMovement : MonoBehaviour
 {
+    public static PlayerMovement _instance;
+
     [SerializeField] private Joystick _input;
 
     [HideInInspector] public Vector3 movement;
     [SerializeField] private float _speed;
     [SerializeField] private float _rewardedSpeed;
     [SerializeField] private int _rotationSpeed;
+    [SerializeField] private float _boostDuration;
 
     [SerializeField] private GameObject _howerboardModel;
     [SerializeField] private GameObject _jetpackModel;
@@ -40,7 +43,9 @@ public class PlayerMovement : MonoBehaviour
     
     private void Awake()
     {
-       
+        _instance = this;
+        _rigidBody = GetComponent<Rigidbody>();
+        _animator = GetComponentInChildren<Animator>();
     }
 
     /// <summary>
@@ -214,8 +219,30 @@ public class PlayerMovement : MonoBehaviour
         _speed = speed;
     }
 
+    /// <summary>
+    /// Doubles the walking speed for _boostDuration seconds.
+    /// </summary>
+    public void BoostSpeedX2()
+    {
+        _speed *= 2;
+        Invoke(nameof(EndBoostSpeedX2), _boostDuration);
+    }
+
+    private void EndBoostSpeedX2() => _speed /= 2;
+
+    public void Upgrade(float force, UpgradeType type)
+    {
+        ChangeSpeed(_speed + force);
+    }
+
     public void StartRewardedMovement(float rewardedSpeedLenght, SingleReward reward)
     {
+        _currentRewardedType = reward.Type;
+        _maxRewardedTimer = rewardedSpeedLenght;
+        _rewardedTimer = 0;
+        _jetpackModel.SetActive(reward.Type == RewardedType.Jetpack);
+        _howerboardModel.SetActive(reward.Type == RewardedType.Howerboard);
+        _useRewarded = true;
     }
     
     public void StopRewardedMovement()

@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ProgressionController : MonoBehaviour
 {
+    public static ProgressionController Instance;
+
     [SerializeField]
     private SinglePlan[] BuyPlan;
 
@@ -16,11 +18,16 @@ public class ProgressionController : MonoBehaviour
 
     private int _currentProgressionNum;
 
+    private void Awake()
+    {
+        Instance = this;
+    }
+
     private void Start()
     {
-        _saveController = SaveController.Current;
+        _saveController = SaveController.instance;
 
-        _currentProgressionNum = _saveController.GetMaxProgressionIndex();
+        _currentProgressionNum = _saveController.GetProgression();
 
         _tutorialController = GameController.Current.TutorialController;
 
@@ -66,14 +73,14 @@ public class ProgressionController : MonoBehaviour
 
         // Once the tutorial is passed and the last step is bought, the saved index resets to 0 for
         // the next level.
-        if (_tutorialController.IsTutorialPassed && _currentProgressionNum == BuyPlan.Length)
+        if (_tutorialController.IsTutorialComplete() && _currentProgressionNum == BuyPlan.Length)
         {
             if (GameController.Current != null)
                 GameController.Current.UIController.ShowWinPanel();
 
             _tutorialController.LevelFinish();
 
-            _saveController.SetProgressionIndex(0);
+            _saveController.SetProgression(0);
 
             if (GameController.Current != null)
                 GameController.Current.ShopController.Unlock();
@@ -83,11 +90,11 @@ public class ProgressionController : MonoBehaviour
         else
         {
             // After the tutorial, every purchase ends the level as well, saving the new index.
-            if (_tutorialController.IsTutorialPassed)
+            if (_tutorialController.IsTutorialComplete())
             {
                 _tutorialController.LevelFinish();
 
-                _saveController.SetProgressionIndex(_currentProgressionNum);
+                _saveController.SetProgression(_currentProgressionNum);
 
                 if (GameController.Current != null)
                     GameController.Current.ShopController.Unlock();
@@ -96,7 +103,7 @@ public class ProgressionController : MonoBehaviour
             }
             else
             {
-                _saveController.SetProgressionIndex(_currentProgressionNum);
+                _saveController.SetProgression(_currentProgressionNum);
 
                 // During the tutorial, analytics fire only for step 1 and step 3.
                 if (_currentProgressionNum == 3)
@@ -122,7 +129,7 @@ public class ProgressionController : MonoBehaviour
     /// </summary>
     public void DisplayBuyOptions()
     {
-        _saveController.SetProgressionIndex(_currentProgressionNum);
+        _saveController.SetProgression(_currentProgressionNum);
 
         for (var i = 0; i < BuyPlan.Length; i++)
         {

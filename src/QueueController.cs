@@ -55,4 +55,14 @@ public class QueueController : UnityEngine.MonoBehaviour
 
 	// RVA: 0x9B3924 Offset: 0x9B3924 VA: 0x9B3924
 	public int GetClientsAmount() { return 0; }
+
+	/// <summary>
+	/// The customer at the head of the queue leaves it.
+	/// </summary>
+	public void ExitQueue() { RemoveClientFromQueue(_clients[0]); }
+
+	/// <summary>
+	/// The waiting customers move on to their places.
+	/// </summary>
+	public void Continue() { UpdateQueue(); }
 }

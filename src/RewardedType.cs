@@ -8,5 +8,10 @@ public enum RewardedType
     // Token: 0x040004FF RID: 1279
     MoneyBag,
     // Token: 0x04000500 RID: 1280
-    MoneyCase
+    MoneyCase,
+    Tip,
+    Cone,
+    Happy,
+    None,
+    SingleOffer
 }

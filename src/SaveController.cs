@@ -90,12 +90,16 @@ public partial class SaveController : MonoBehaviour {
 
     public void LockBuys() {
         foreach (var buy in _buys) {
-            buy._bought = false;
+            buy._isBought = false;
             // Zero-length tweens snap both the canvas and the object back to full scale.
             buy.canvasScaler.transform.DOScale(Vector3.one, 0);
             buy._gameObject.transform.DOScale(Vector3.one, 0);
         }
 
+        PlayerPrefs.Save();
+    }
+
+    private void Save() {
         PlayerPrefs.Save();
     }
 

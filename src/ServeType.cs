@@ -18,5 +18,7 @@ public enum ServeType
     // Token: 0x040003B5 RID: 949
     Arcade,
     // Token: 0x040003B6 RID: 950
-    End
+    End,
+    OrderServe,
+    Trash
 }

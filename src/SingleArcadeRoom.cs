@@ -11,6 +11,8 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
 
     [SerializeField] private List<Chair> _freeChairs;
     [SerializeField] private List<SinglePlayPlace> _freePlaces;
+    public ArcadeControl arcadeControl;
+    public int nustrasConut;
     private bool isWorkerPlaceTaken;
     public bool HasWorker { get { return isWorkerPlaceTaken; } set { isWorkerPlaceTaken = value; } }
 
@@ -30,8 +32,8 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
     }
 
     /// <summary>
-    /// Rebuilds both free lists from scratch. A spot is free when its chair's stack is stackable,
-    /// and a play place counts only through a child Chair.
+    /// Rebuilds both free lists from scratch. A spot is free when its chair is not busy, and a play
+    /// place counts only through a child Chair.
     /// </summary>
     public void UpdateClientSpots()
     {
@@ -39,7 +41,7 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
         _freePlaces.Clear();
         foreach (var chair in _chairs)
         {
-            if (chair.Stack.IsStackable)
+            if (!chair.IsBusy())
                 _freeChairs.Add(chair);
         }
 
@@ -47,7 +49,7 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
         {
             Chair chair = place.gameObject.GetComponentInChildren<Chair>(true);
 
-            if (chair != null && chair.Stack.IsStackable)
+            if (chair != null && !chair.IsBusy())
                 _freePlaces.Add(place);
         }
     }

@@ -17,6 +17,8 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
 
     public Sprite BurgerSprite;
 
+    public CommonWorker[] workers;
+
     private bool hasWorker;
 
     public bool HasWorker
@@ -75,7 +77,7 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
 
             customer.transform.localPosition = Vector3.zero;
 
-            chair.Trigger.customer = customer;
+            chair.owner = customer;
 
             _freeChairs.Remove(chair);
         };
@@ -87,8 +89,8 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
 
         // A customer is only removed if still listed, so freeing a chair twice leaves the client
         // list unchanged.
-        if (_activeClients.Contains(chair.Trigger.customer))
-            _activeClients.Remove(chair.Trigger.customer);
+        if (_activeClients.Contains(chair.owner))
+            _activeClients.Remove(chair.owner);
 
         _freeChairs.Add(chair);
     }

@@ -11,6 +11,8 @@ public class SingleClientTable : MonoBehaviour
 
     public Transform OrderPlace;
 
+    public bool isBusy;
+
     private Hands _hands;
 
     private Player _player;

@@ -6,14 +6,17 @@ using UnityEngine;
 public class SinglePlayPlace : MonoBehaviour
 {
     public Transform StandPlace;
+    public ItemsType foodType;
+    [HideInInspector] public Customer nextUser;
+    [HideInInspector] public bool nowHasGetTired;
+    [HideInInspector] public bool NeedsWorkingPlayer = true;
 
     private Animator _animator;
 
     [SerializeField]
     private SinglePlayPlace _neighbourPlace;
 
-    [SerializeField]
-    private bool _hasClient;
+    public bool _hasClient;
 
     private void Awake()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 // Token: 0x020000CC RID: 204
 [Serializable]
-public class SingleReward
+public class SingleReward : MonoBehaviour
 {
     // Token: 0x04000504 RID: 1284
     public RewardedType Type;
@@ -25,4 +25,18 @@ public class SingleReward
 
     // Token: 0x0400050A RID: 1290
     public Sprite RewardItemSprite;
+
+    public Transform PointTransform;
+
+    /// <summary>
+    /// Grants the reward: its money goes to the wallet, and a speed reward rides for TimeLenght.
+    /// </summary>
+    public void AcceptItem()
+    {
+        if (MoneyAmount > 0)
+            FindObjectOfType<Wallet>().AddMoney(MoneyAmount);
+
+        if (RewardedSpeed > 0)
+            PlayerMovement._instance.StartRewardedMovement(TimeLenght, this);
+    }
 }

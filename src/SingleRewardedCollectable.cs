@@ -1,3 +1,4 @@
+using System;
 using MoreMountains.Feedbacks;
 using TMPro;
 using UnityEngine;
@@ -37,6 +38,8 @@ public class SingleRewardedCollectable : MonoBehaviour
     private bool _isActive;
 
     private bool _playerInTrigger;
+
+    public event Action<SingleReward, SingleRewardedCollectable> OnCollect;
 
     private void Awake()
     {
@@ -137,6 +140,13 @@ public class SingleRewardedCollectable : MonoBehaviour
         _currentRewardType = RewardedType.None;
     }
 
+    public bool ObjShouldBeActive() => _isActive;
+
+    /// <summary>
+    /// Hands the current reward to the subscribers, which show the ad and pay it out.
+    /// </summary>
+    public void AcceptADSOffer() => OnCollect?.Invoke(_currentReward, this);
+
     public bool HasPointTransform()
     {
         // This needs a reward chosen by an earlier show; before that, _currentReward is null.
@@ -231,6 +241,6 @@ public class SingleRewardedCollectable : MonoBehaviour
 
     public void HideZone()
     {
-        _uiController.HideZonePanel();
+        _uiController.HideRewardedUI();
     }
 }

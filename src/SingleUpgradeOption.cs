@@ -120,7 +120,7 @@ public class SingleUpgradeOption {
         if(adsController != null) {
             // The callback runs when the ad finishes. Only the first level charges money
             // (Prices[0]), and the upgrade is applied only when the ad reports success.
-            adsController.ShowRewarded(delegate (bool ok) {
+            adsController.ShowRewardedAD(delegate (bool ok) {
             if(ok) { 
                 if(_currentUpgradeNum == 0)
                     wallet.SubtractMoney(Prices[0]);
@@ -189,7 +189,7 @@ public class SingleUpgradeOption {
         // This runs for every applied level, including those applied from
         // UpgradeController.ApplyUpgrades.
         if(_adsController != null) {
-            _adsController.ShowInterstitial();
+            _adsController.ShowInterstitialAD(null);
         }
     }
 }

@@ -43,7 +43,7 @@ public class SingleWorkerBuyOption {
 
     public void UpdateRenderers(Wallet wallet) {
         // The comparison is strict, so a wallet holding exactly the price shows LIMITED.
-        if(Price < wallet.MoneyCount) {
+        if(Price < wallet.GetMoneyAmount()) {
             _buttonText.text = "OPEN";
             _buyButtonRenderer.color = _buyColor;
             if(RewardedBuyButton != null) {
@@ -64,31 +64,31 @@ public class SingleWorkerBuyOption {
         if(adsController != null) {
             // Money is charged only while the regular buy button is active. The worker is enabled
             // and saved only when the ad reports success.
-            adsController.ShowRewarded(delegate (bool ok) {
+            adsController.ShowRewardedAD(delegate (bool ok) {
             if(ok) {
                 if(BuyButton.activeSelf)
-                    wallet.SubtractMoney(Price);
+                    wallet.AddMoney(-Price);
                 WorkerObject.SetActive(true);
                 PlayerPrefs.SetInt(SaveName, 1);
                 // This uses the controller stored by InitializeWorkerBuyOption, not the argument,
                 // so initialization must come first.
-                _adsController.ShowInterstitial();
+                _adsController.ShowInterstitialAD(null);
             }
         });
         } else {
             // Without an ad controller, the worker is granted at once at full price.
-            wallet.SubtractMoney(Price);
+            wallet.AddMoney(-Price);
             WorkerObject.SetActive(true);
             PlayerPrefs.SetInt(SaveName, 1);
         }
     }
     public void BuyWorker(Wallet wallet) {
         // Also uses the stored _adsController, so it depends on initialization.
-        if(wallet.MoneyCount >= Price) {
-            wallet.SubtractMoney(Price);
+        if(wallet.GetMoneyAmount() >= Price) {
+            wallet.AddMoney(-Price);
             WorkerObject.SetActive(true);
             PlayerPrefs.SetInt(SaveName,1);
-            _adsController.ShowInterstitial();
+            _adsController.ShowInterstitialAD(null);
         }
     }
 }

@@ -51,6 +51,25 @@ public class Supplier : INeedTrigger, IWorkerPlace
 	private Action<int> _onSuppliesCountChange;
 
 	/// <summary>
+	/// How many workers may queue here; _currentQueueCount is the load Worker sorts suppliers by.
+	/// </summary>
+	public int countPlace = 1;
+
+	[HideInInspector]
+	public int _currentQueueCount;
+
+	/// <summary>
+	/// What a worker carries away from this supplier.
+	/// </summary>
+	public GameObject supplyObject;
+
+	private WorkerQueue _workerQueue;
+
+	private float _maxMovementHeight;
+
+	public WorkerQueue _queue => _workerQueue ??= new WorkerQueue(this, countPlace);
+
+	/// <summary>
 	/// The setter is private, so outside code can only read the type set on the serialized field.
 	/// </summary>
 	public ItemsType suppliesType
@@ -200,5 +219,37 @@ public class Supplier : INeedTrigger, IWorkerPlace
 
 	public void ChangeRespawnTime(float respawnTime)
 	{
+		_respawnTime = respawnTime;
+	}
+
+	public List<IWorkerPlace> ReservePlace(Worker worker)
+	{
+		return _queue.Reserve(worker, 1);
+	}
+
+	/// <summary>
+	/// Registered once per upgrade line: a Speeding line of amount levels makes room for amount more supplies.
+	/// </summary>
+	public void AddUpgrade(UpgradeType type, int amount)
+	{
+		if (type == UpgradeType.Speeding)
+			_maxSupplies += amount;
+	}
+
+	/// <summary>
+	/// Each Speeding level makes supplies respawn force times faster.
+	/// </summary>
+	public void UpgradeForce(float force, UpgradeType type)
+	{
+		if (type == UpgradeType.Speeding)
+			ChangeRespawnTime(_respawnTime / force);
+	}
+
+	/// <summary>
+	/// Supplies fly up to the top of a full pile.
+	/// </summary>
+	public void UpdateMaxMovementHeight()
+	{
+		_maxMovementHeight = _suppliesParent.position.y + _maxSupplies * _prefab.stackOffset;
 	}
 }

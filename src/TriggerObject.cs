@@ -4,6 +4,14 @@ using UnityEngine;
 
 public abstract class TriggerObject : MonoBehaviour
 {
+    // A Fixed trigger keeps its own layer; a Shared one gives it to its whole zone.
+    public enum TriggerType
+    {
+        Fixed,
+        Shared
+    }
+
+    [field: SerializeField] public TriggerType Type { get; private set; }
     [SerializeField] private SpriteRenderer _circleSprite;
     [SerializeField] private Color _normalColor, _blockedColor;
     [SerializeField] protected Collider _myCollider;
@@ -13,6 +21,15 @@ public abstract class TriggerObject : MonoBehaviour
     public virtual event Action<Component> OnTriggerStart;
     public virtual event Action<Component> OnTriggerEnd;
     public virtual event Action<Component> OnTriggerStaying;
+
+    /// <summary>
+    /// Sets the enter and exit listeners, replacing the ones set before.
+    /// </summary>
+    public void Init(Action<Component> onEnter, Action<Component> onExit)
+    {
+        OnTriggerStart = onEnter;
+        OnTriggerEnd = onExit;
+    }
 
     protected virtual void UpdateTrigger()
     {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class TutorialAction : MonoBehaviour
 {
@@ -54,6 +55,14 @@ public class TutorialAction : MonoBehaviour
 	public Transform arrowPoint;
 
 	public bool show;
+
+	public bool _animatedActivation;
+
+	public UnityEvent _activeAction;
+
+	public UnityEvent _eventOnActivation;
+
+	public UnityEvent _completeTutorialevent;
 
 	private bool isActionComplete;
 }

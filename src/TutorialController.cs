@@ -29,11 +29,15 @@ public class TutorialController : MonoBehaviour
 
     private ProgressionController _progressionController;
     private string _saveName;
+    private List<Customer> _characters = new List<Customer>();
+    private int _arrivedCharacters;
 
     private void Awake()
     {
         _progressionController = ProgressionController.Instance;
         _saveName = "tutorial";
+        if (PlayerPrefs.GetInt(_saveName, 0) == 1)
+            _isTutorialCompleted = true;
 
         // Keeps the camera's starting target so later steps can hand it back after pointing
         // elsewhere.
@@ -104,7 +108,7 @@ public class TutorialController : MonoBehaviour
 
         // The activation event fires only after the step is visible, for both animated and instant
         // steps.
-        _activeAction._eventOnActivation?.Raise();
+        _activeAction._eventOnActivation?.Invoke();
     }
 
     private IEnumerator WaitBetweenActions()
@@ -157,6 +161,29 @@ public class TutorialController : MonoBehaviour
 
     public bool IsTutorialComplete() => _isTutorialCompleted;
 
+    public void AddCharacter(Customer character)
+    {
+        if (!_characters.Contains(character))
+            _characters.Add(character);
+    }
+
+    /// <summary>
+    /// Once every tutorial customer has arrived, the next step starts.
+    /// </summary>
+    public void CharacterArrived()
+    {
+        if (++_arrivedCharacters == _characters.Count)
+            StartNextAction();
+    }
+
+    /// <summary>
+    /// Saves the tutorial as passed, so the next level starts without it.
+    /// </summary>
+    public void LevelFinish()
+    {
+        PlayerPrefs.SetInt(_saveName, 1);
+    }
+
     public void ForceNewAction()
     {
         // Throws if no step has been shown yet.
@@ -169,7 +196,7 @@ public class TutorialController : MonoBehaviour
         _isTutorialCompleted = true;
 
         _activeAction.CompleteAction();
-        _activeAction._completeTutorialevent.Raise();
+        _activeAction._completeTutorialevent.Invoke();
 
         // On completion every step is shown, including ones never reached.
         foreach (TutorialAction action in _actions)

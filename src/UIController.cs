@@ -30,6 +30,11 @@ public class UIController : MonoBehaviour
     [SerializeField] private TMP_Text _rewardedSliderText;
 
     [SerializeField] private TMP_Text _versionText;
+    [SerializeField] private Animator _nitroButtonAnimator;
+    [SerializeField] private WinPanel _winPanel;
+    public GameObject CanvasStat;
+    [HideInInspector] public bool offerPanelIsOpened;
+    private Animator _offerAnimator;
     private Image _soundButtonImage;
     private Image _vibrationButtonImage;
 
@@ -40,6 +45,8 @@ public class UIController : MonoBehaviour
 
     private bool _isSettingsOpened;
 
+    public bool isOpenPanel => _isSettingsOpened || offerPanelIsOpened;
+
     private void Awake()
     {
         _settingsButton.onClick.AddListener(OpenSettins);
@@ -47,6 +54,7 @@ public class UIController : MonoBehaviour
         _soundButton.onClick.AddListener(SoundButtonOnClick);
         _vibrationButton.onClick.AddListener(SoundVibrationOnClick);
 
+        _rewardedAcceptButton.onClick.AddListener(AcceptRewardedOffer);
         _rewardedCloseButton.onClick.AddListener(CloseRewardedOffer);
 
         _soundButtonImage = _soundButton.GetComponent<Image>();
@@ -82,7 +90,7 @@ public class UIController : MonoBehaviour
         // grants the item straight away.
         if (_currentRewardedType == RewardedType.SingleOffer)
         {
-            if (_adsController.ShowRewarded())
+            if (_adsController.CanShowRewardedAD())
                 _currentCollectable.AcceptADSOffer();
 
             return;
@@ -90,9 +98,9 @@ public class UIController : MonoBehaviour
 
         // Reached only when the type is not SingleOffer; ShowRewardedUI always sets SingleOffer,
         // so _currentSingleReward comes from an earlier call.
-        AFModule.Instance.LogButtonEvent("UI", "special_reward_accept_" + _currentSingleReward._type.ToString());
+        AFModule.Instance.LogButtonEvent("UI", "special_reward_accept_" + _currentSingleReward.Type.ToString());
         _currentSingleReward.AcceptItem();
-        PopupController.Instance.SetPopup(PopupController.Instance.GetTextColorScheme(_currentSingleReward._type), _currentSingleReward._type.ToString() + " +1");
+        PopupController.Instance.SetPopup(PopupController.Instance.GetTextColorScheme(_currentSingleReward.Type), _currentSingleReward.Type.ToString() + " +1");
     }
 
     public void CloseRewardedOffer()
@@ -101,7 +109,7 @@ public class UIController : MonoBehaviour
 
         // For single offers the collectable also hides its own offer UI.
         if (_currentRewardedType == RewardedType.SingleOffer)
-            _currentCollectable.HideRewardedUI();
+            _currentCollectable.HideZone();
     }
 
     public void ShowRewardedUI(SingleReward reward, SingleRewardedCollectable collectable, string rewardText)
@@ -112,8 +120,8 @@ public class UIController : MonoBehaviour
         _currentSingleReward = reward;
         _rewardText.text = rewardText;
 
-        _rewardedNameText.text = reward._type.ToString();
-        _rewardedItemImage.sprite = reward.GetImage();
+        _rewardedNameText.text = reward.Type.ToString();
+        _rewardedItemImage.sprite = reward.RewardItemSprite;
 
         _rewardedUIAnimator.SetBool("active", true);
     }
@@ -121,6 +129,38 @@ public class UIController : MonoBehaviour
     public void HideRewardedUI()
     {
         _rewardedUIAnimator.SetBool("active", false);
+    }
+
+    public void ShowRewardedPanel(RewardedType type)
+    {
+        _currentRewardedType = type;
+        _rewardedNameText.text = type.ToString();
+        _rewardedUIAnimator.SetBool("active", true);
+    }
+
+    public void ShowTipPanel(int moneyAmount)
+    {
+        _rewardText.text = moneyAmount.ToString();
+        ShowRewardedPanel(RewardedType.Tip);
+    }
+
+    public void ShowWinPanel() => _winPanel.Activate();
+
+    public void NitroButtonBlinking(bool state) => _nitroButtonAnimator.SetBool("blinking", state);
+
+    public void SetX2OfferAnimator(Animator animator) => _offerAnimator = animator;
+
+    public void SetTrashOfferAnimator(Animator animator) => _offerAnimator = animator;
+
+    public void SetMoneyEffectAnimator(Animator animator) => _offerAnimator = animator;
+
+    /// <summary>
+    /// Opens or closes the offer whose animator was set last.
+    /// </summary>
+    public void ShowOfferPanel(bool state)
+    {
+        offerPanelIsOpened = state;
+        _offerAnimator.SetBool("active", state);
     }
 
     private void OpenSettins()
@@ -173,8 +213,8 @@ public class UIController : MonoBehaviour
     {
         _rewardedSliderAnimator.SetBool("active", true);
 
-        _rewardedSliderText.text = reward._type.ToString();
-        _rewardedSliderImage.sprite = reward.GetImage();
+        _rewardedSliderText.text = reward.Type.ToString();
+        _rewardedSliderImage.sprite = reward.RewardItemSprite;
     }
 
     public void HideRewardedSlider()

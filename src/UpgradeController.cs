@@ -6,6 +6,8 @@ using UnityEngine.Serialization;
 /// </summary>
 public class UpgradeController : MonoBehaviour {
 
+    public static UpgradeController _instance;
+
     public Animator UpgradePanelAnimator;
 
     public SingleUpgradeOption[] UpgradeOptions;
@@ -16,6 +18,8 @@ public class UpgradeController : MonoBehaviour {
     Worker[] Workers;
     public Hands PlayerHands;
     public PlayerMovement MovementController;
+    // The queue whose worker a worker purchase sets.
+    public GameObject dd;
 
     public Color BuyColor;
     public Color GrayColor;
@@ -24,6 +28,7 @@ public class UpgradeController : MonoBehaviour {
     ADSController _adsController;
 
     void Awake() {
+        _instance = this;
         // A missing key reads as 0. Only the Hands component is destroyed, while its object is
         // just deactivated.
         if(PlayerPrefs.GetInt("IsWorkerBought") == 0) {

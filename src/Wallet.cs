@@ -84,6 +84,11 @@ public class Wallet : MonoBehaviour
         _moneyText.text = _moneyValue.ToString();
     }
 
+    public void AddMoney(float count)
+    {
+        AddMoney((int)Math.Round(count));
+    }
+
     /// <summary>
     /// On success the price is taken through AddMoney(-price), which raises OnMoneyChange and
     /// OnMoneyAdd with the negative amount. OnMoneySpend fires only when the purchase fails.
@@ -99,6 +104,11 @@ public class Wallet : MonoBehaviour
         OnMoneySpend?.Invoke(price);
 
         return false;
+    }
+
+    public bool HasMoney()
+    {
+        return _moneyValue > 0;
     }
 
     public bool CanAfford(int count)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 
 public partial class Worker : MonoBehaviour
 {
@@ -56,7 +55,7 @@ public partial class Worker : MonoBehaviour
         _currentService = null;
         _currentTrash = null;
         _currentPlace = null;
-        _currentTask = null;
+        _currentTask = WorkerTask.HangAround;
         gameObject.SetActive(false);
     }
 
@@ -171,7 +170,7 @@ public partial class Worker : MonoBehaviour
         {
             // SetTrashCollecting resets _trashToCollect, but GetClosestTrash reads it first, so
             // the list must already hold an entry from an earlier call or this throws.
-            SetTrashCollecting(GetClosestTrash().Cinema);
+            SetTrashCollecting(GetClosestTrash().HomeCinema);
             return;
         }
 
@@ -213,7 +212,7 @@ public partial class Worker : MonoBehaviour
 
     private bool HasTicketPlace()
     {
-        return _ticketService._queue.HasAvailablePlace();
+        return _ticketService.queue.CanHoldMore();
     }
 
     /// <summary>
@@ -293,7 +292,6 @@ public partial class Worker : MonoBehaviour
     private void SetGetPopcornTask(Supplier supplier)
     {
         _currentSupplier = supplier;
-        _currentService = supplier;
         _currentPlace = supplier.ReservePlace(this);
         UpdateIkState(_currentPlace.Count);
         UpdateHandsView(_currentSupplier.supplyObject);
@@ -306,7 +304,6 @@ public partial class Worker : MonoBehaviour
     private void SetGetColaTask(Supplier supplier)
     {
         _currentSupplier = supplier;
-        _currentService = supplier;
         _currentPlace = supplier.ReservePlace(this);
         UpdateIkState(_currentPlace.Count);
         UpdateHandsView(_currentSupplier.supplyObject);
@@ -370,7 +367,7 @@ public partial class Worker : MonoBehaviour
                 {
                     // This starts a new coroutine every step while not in place; RoadToTarget
                     // exits at once unless isMoving is true.
-                    _path = StartCoroutine(RoadToTarget(_currentService.transform));
+                    _path = StartCoroutine(RoadToTarget(_currentSupplier.transform));
                 }
                 else
                 {
@@ -379,13 +376,13 @@ public partial class Worker : MonoBehaviour
                     if (_timer < 0 && _hands._type == HandsType.Empty)
                     {
                         _timer += 0.2f;
-                        AudioManager.Instance.EnableTakePackageSFX();
+                        AudioManager.Current.EnableTakePackageSFX();
                         StartCoroutine(GetPopcornAnimation(_currentPlace.Count));
                     }
 
                     // Work at a spot only progresses while this worker is the single client in
                     // that queue; otherwise the timer is reset to 0.1 and the worker walks again.
-                    if (_currentService._queue.GetClientsCount(this) == 1)
+                    if (_currentSupplier._queue.GetClientsCount(this) == 1)
                     {
                         if (_timer < 0)
                         {
@@ -420,11 +417,11 @@ public partial class Worker : MonoBehaviour
                     if (_timer < 0 && _hands._type == HandsType.Empty)
                     {
                         _timer += 0.2f;
-                        AudioManager.Instance.EnableTakePackageSFX();
+                        AudioManager.Current.EnableTakePackageSFX();
                         StartCoroutine(GetPopcornAnimation(_currentPlace.Count));
                     }
 
-                    if (_currentService._queue.GetClientsCount(this) == 1)
+                    if (_currentSupplier._queue.GetClientsCount(this) == 1)
                     {
                         if (_timer < 0)
                         {
@@ -454,7 +451,7 @@ public partial class Worker : MonoBehaviour
                 }
                 else
                 {
-                    if (_currentService._queue.GetClientsCount(this) == 1)
+                    if (_currentService.queue.GetClientsAmount() == 1)
                     {
                         if (_timer < 0)
                         {
@@ -485,7 +482,7 @@ public partial class Worker : MonoBehaviour
                     if (_timer < 0 && _hands._type == HandsType.Empty)
                     {
                         _timer += 0.2f;
-                        AudioManager.Instance.EnableTrashSFX();
+                        AudioManager.Current.EnableTrashSFX();
                         StartCoroutine(ThrowAwayTrashAnimation(_currentPlace.Count));
                     }
 
@@ -528,14 +525,14 @@ public partial class Worker : MonoBehaviour
             case WorkerTask.TrashCollected:
                 if (_inPlace == false)
                 {
-                    _path = StartCoroutine(RoadToTarget(_currentTrash.Cinema.transform));
+                    _path = StartCoroutine(RoadToTarget(_currentTrash.HomeCinema.transform));
                 }
                 else
                 {
                     if (_timer < 0 && _hands._type == HandsType.Full)
                     {
                         _timer += 0.2f;
-                        AudioManager.Instance.EnableGetTrashSFX();
+                        AudioManager.Current.EnableGetTrashSFX();
                         StartCoroutine(ThrowPaperTrashAnimation(GetCurrentPaperTrash()));
                     }
 
@@ -562,7 +559,7 @@ public partial class Worker : MonoBehaviour
 
                         // Still holding paper trash: fresh places are requested from the hall
                         // queue sized by what remains, and the worker moves there.
-                        _currentPlace = _currentTrash.Cinema._queue.GetPlacesForTrash(this, GetCurrentPaperTrash());
+                        _currentPlace = _currentTrash.HomeCinema._queue.GetPlacesForTrash(this, GetCurrentPaperTrash());
 
                         _timer = 0.1f;
                         _inPlace = false;
@@ -595,6 +592,8 @@ public partial class Worker : MonoBehaviour
     {
         _hasTask = false;
         _path = null;
+        _currentSupplier?._queue.Free(this);
+        _currentCinema?._queue.Free(this);
         _currentService = null;
         _currentSupplier = null;
         _currentTrashBin = null;

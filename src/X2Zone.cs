@@ -6,6 +6,8 @@ using Random = UnityEngine.Random;
 
 public class X2Zone : MonoBehaviour
 {
+    public static X2Zone Trailer;
+
     [SerializeField] private TriggerObject _trigger;
     [SerializeField] private ADSController _adsController;
     [SerializeField] private Wallet _wallet;
@@ -18,9 +20,10 @@ public class X2Zone : MonoBehaviour
     
     private void Awake()
     {
-        _trigger.OnCollisionEntered += MultiplyMoney;
-        _trigger.OnCollisionExited += CloseOffer;
+        _trigger.OnTriggerStart += MultiplyMoney;
+        _trigger.OnTriggerEnd += CloseOffer;
         _startScale = transform.localScale;
+        Trailer = this;
     }
 
     private void Update()
@@ -65,15 +68,15 @@ public class X2Zone : MonoBehaviour
     protected virtual void MultiplyMoney(Component other)
     {
         var current = PlayerPurchaseManager.GetCurrency(EnumClass.Currency.Soft);
-        _wallet.RemoveCurrency(0);
+        _wallet.AddMoney(0);
         // The reward callback adds current, removes it, then adds it twice, leaving a net gain of
         // twice the balance read before the ad.
         _adsController.ShowAdRewardAction(EnumClass.AdType.MultiplyMoney, () =>
         {
-            _wallet.AddCurrency(current);
-            _wallet.RemoveCurrency(current);
-            _wallet.AddCurrency(current);
-            _wallet.AddCurrency(current);
+            _wallet.AddMoney(current);
+            _wallet.AddMoney(-current);
+            _wallet.AddMoney(current);
+            _wallet.AddMoney(current);
             
             Debug.Log("Multiply 2");
         });

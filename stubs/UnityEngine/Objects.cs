@@ -92,6 +92,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (!Components.Any(r.requiredType.IsInstanceOfType)) AddComponent(r.requiredType);
             var c = (Component)Activator.CreateInstance(type, true);
             Serializer.FillDefaults(c);
             Attach(c);

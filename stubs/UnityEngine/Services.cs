@@ -85,6 +85,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Prefs[key] = ("string", value ?? "");
         public static string GetString(string key) => Prefs.TryGetValue(key, out var p) && p.type == "string" ? p.value : "";
         public static void DeleteKey(string key) => Prefs.Remove(key);
+        public static bool HasKey(string key) => Prefs.ContainsKey(key);
 
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
 
@@ -138,5 +139,6 @@ namespace UnityEngine.SceneManagement
     {
         public static string activeSceneName = "Level1";
         public static Scene GetActiveScene() => new Scene { name = activeSceneName };
+        public static void LoadScene(string sceneName) => activeSceneName = sceneName;
     }
 }

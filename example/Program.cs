@@ -1,0 +1,92 @@
+// The host: builds the level (Level.cs) and runs the engine's loop on the player's input, a line at a time:
+//   move X Z SECONDS | goto NAME | wait SECONDS | tap NAME | quit
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    static readonly Dictionary<TMP_Text, string> Texts = new Dictionary<TMP_Text, string>();
+    static readonly Dictionary<GameObject, bool> Panels = new Dictionary<GameObject, bool>();
+
+    public static int Main()
+    {
+        var level = Level.Build();
+        Engine.Step(0.1f);
+        Show(level);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            var word = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (word.Length == 0) continue;
+            float F(int i) => float.Parse(word[i], CultureInfo.InvariantCulture);
+            switch (word[0])
+            {
+                case "move": Hold(level, new Vector3(F(1), 0, F(2)), F(3)); break;
+                case "wait": Engine.Step(F(1)); break;
+                case "goto": GoTo(level, string.Join(' ', word.Skip(1))); break;
+                case "tap": Tap(string.Join(' ', word.Skip(1))); break;
+                case "quit": Engine.Quit(); return 0;
+                default: Console.WriteLine("? move X Z SECONDS | goto NAME | wait SECONDS | tap NAME | quit"); continue;
+            }
+            Show(level);
+        }
+        Engine.Quit();
+        return 0;
+    }
+
+    static void Hold(Level level, Vector3 direction, float seconds)
+    {
+        level.Stick.Direction = direction;
+        Engine.Step(seconds);
+        level.Stick.Direction = Vector3.zero;
+        Engine.Step(0.1f);
+    }
+
+    static void GoTo(Level level, string name)
+    {
+        var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name);
+        if (target == null) { Console.WriteLine($"no object '{name}'"); return; }
+        var player = level.Player.transform;
+        for (var t = 0f; t < 30; t += 0.1f)
+        {
+            var to = target.position - player.position;
+            to.y = 0;
+            if (to.magnitude < 0.3f) break;
+            level.Stick.Direction = to.magnitude > 1 ? to.normalized : to;
+            Engine.Step(0.1f);
+        }
+        level.Stick.Direction = Vector3.zero;
+        Engine.Step(0.1f);
+    }
+
+    static void Tap(string name)
+    {
+        var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
+        if (button == null) { Console.WriteLine($"no button '{name}'"); return; }
+        button.onClick.Invoke();
+        Engine.Step(0.1f);
+    }
+
+    static void Show(Level level)
+    {
+        foreach (var text in Object.FindObjectsOfType<TMP_Text>(true))
+            if (!Texts.TryGetValue(text, out var old) || old != text.text)
+            {
+                Texts[text] = text.text;
+                if (!string.IsNullOrEmpty(text.text)) Console.WriteLine($"  text {text.name}: {text.text}");
+            }
+        foreach (var panel in Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(g => g.name.EndsWith("Panel")))
+            if (!Panels.TryGetValue(panel, out var was) || was != panel.activeInHierarchy)
+            {
+                if (Panels.ContainsKey(panel) || panel.activeInHierarchy)
+                    Console.WriteLine($"  panel {panel.name}: {(panel.activeInHierarchy ? "open" : "closed")}");
+                Panels[panel] = panel.activeInHierarchy;
+            }
+        Console.WriteLine($"  player at {level.Player.transform.position}, balance {level.Wallet.GetMoneyAmount()}");
+    }
+}

@@ -1,0 +1,12 @@
+public static class EnumClass
+{
+    public enum Currency
+    {
+        Soft
+    }
+
+    public enum AdType
+    {
+        MultiplyMoney
+    }
+}

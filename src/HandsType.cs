@@ -1,0 +1,5 @@
+public enum HandsType
+{
+    Empty,
+    Full
+}

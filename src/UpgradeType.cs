@@ -1,0 +1,6 @@
+public enum UpgradeType
+{
+    Speeding,
+    Holding,
+    Selling
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WaiterZone : MonoBehaviour
+{
+    /// <summary>
+    /// Places taken in all waiter zones, shared by every chair.
+    /// </summary>
+    public static int OccupiedPlace;
+}

@@ -1,0 +1,9 @@
+public enum WorkerTask
+{
+    TicketService,
+    TrashService,
+    TrashCollected,
+    PopcornSupplier,
+    ColaSupplier,
+    HangAround
+}
