@@ -7,6 +7,9 @@ public class AudioManager : MonoBehaviour
     [SerializeField] private AudioSource _audioSource;
     [SerializeField] private AudioClip _bopClip;
     [SerializeField] private bool _hasSounds;
+    [SerializeField] private AudioClip _takePackageClip;
+    [SerializeField] private AudioClip _trashClip;
+    [SerializeField] private AudioClip _getTrashClip;
 
     private void Awake()
     {
@@ -25,5 +28,17 @@ public class AudioManager : MonoBehaviour
     private void PlaySound()
     {
         _audioSource.PlayOneShot(_bopClip);
+    }
+
+    public void EnableTakePackageSFX() => PlayClip(_takePackageClip);
+
+    public void EnableTrashSFX() => PlayClip(_trashClip);
+
+    public void EnableGetTrashSFX() => PlayClip(_getTrashClip);
+
+    private void PlayClip(AudioClip clip)
+    {
+        if (_hasSounds)
+            _audioSource.PlayOneShot(clip);
     }
 }

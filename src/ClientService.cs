@@ -78,6 +78,8 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
 	public void FreePlace() { }
 
+	public System.Collections.Generic.List<IWorkerPlace> ReservePlace(Worker worker) { _worker = worker; TakePlace(); return new System.Collections.Generic.List<IWorkerPlace> { this }; }
+
 	// RVA: 0x9B5230 Offset: 0x9B5230 VA: 0x9B5230
 	private void Update() { }
 

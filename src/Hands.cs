@@ -22,6 +22,8 @@ public class Hands : MonoBehaviour
     public event Action<int> onItemsCountChange;
     
     public bool IsPlayerHands;
+    public GameObject PlayerHandsObject;
+    [HideInInspector] public HandsType _type;
     private void Start()
     {
         
@@ -39,8 +41,8 @@ public class Hands : MonoBehaviour
                 return false;
 
             if (HasItem(ItemsType.StackItem) &&
-                _items[^1].Type != ItemsType.StackItem &&
-                item.Type != ItemsType.StackItem)
+                _items[^1].type != ItemsType.StackItem &&
+                item.type != ItemsType.StackItem)
                 return false;
         }
         
@@ -163,7 +165,7 @@ public class Hands : MonoBehaviour
         for (int i = itemsAmount - 1; i >= 0; i--)
         {
             var newItem = items[i];
-            if (newItem.Type != type)
+            if (newItem.type != type)
                 continue;
             
             if (i != itemsAmount - 1)
@@ -203,7 +205,7 @@ public class Hands : MonoBehaviour
         // Counts by linear scan, so every limit check is O(n) in the held item count.
         for (int i = 0; i < ItemsAmount(); i++)
         {
-            if (_items[i].Type == type)
+            if (_items[i].type == type)
             {
                 items++;
             }
@@ -218,6 +220,14 @@ public class Hands : MonoBehaviour
             return;
     }
     
+    /// <summary>
+    /// Puts the max panel on top of a full stack.
+    /// </summary>
+    public void CalculateHandHeight()
+    {
+        _maxPanel.localPosition = _holdPosition.localPosition - OffsetOn(_maxCount);
+    }
+
     public void ChangeStackSize(int num)
     {
     }

@@ -14,6 +14,20 @@ public class IKControl : MonoBehaviour
         animator = GetComponent<Animator>();
     }
 
+    public void SetWeight(float weight)
+    {
+        ikActive = weight > 0;
+    }
+
+    /// <summary>
+    /// The left hand reaches for the first place and the right hand for the last one.
+    /// </summary>
+    public void SetPositions(System.Collections.Generic.List<IWorkerPlace> places)
+    {
+        leftHandObj = places[0].gameObject.transform;
+        rightHandObj = places[places.Count - 1].gameObject.transform;
+    }
+
     /// <summary>
     /// Unity calls this during the IK pass only when the animator layer has IK Pass enabled.
     /// </summary>

@@ -1,4 +1,5 @@
 using System.Collections;
+using DG.Tweening;
 using UnityEngine;
 
 public class IStack : MonoBehaviour
@@ -34,6 +35,17 @@ public class IStack : MonoBehaviour
     public void AddItem() => _itemsAmount++;
 
     private void Awake() {
+    }
+
+    public void SetParent(Transform parent) {
+        transform.SetParent(parent);
+    }
+
+    /// <summary>
+    /// Slides to a position given in the parent's space.
+    /// </summary>
+    public void SMove(Vector3 localPosition) {
+        transform.DOMove(transform.parent.TransformPoint(localPosition), 0.2f);
     }
 
     public virtual void OnFromSupplytake() {

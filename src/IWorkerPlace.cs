@@ -11,4 +11,6 @@ public interface IWorkerPlace
 
     // Token: 0x060005F1 RID: 1521
     void FreePlace();
+
+    UnityEngine.GameObject gameObject { get; }
 }

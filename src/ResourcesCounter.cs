@@ -13,7 +13,7 @@ public class ResourcesCounter : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        _playerHands.UpdateResourcesCount += UpdateResourceCounter;
+        _playerHands.onItemsCountChange += UpdateResourceCounter;
     }
 
     private void UpdateResourceCounter(int a)

@@ -88,7 +88,7 @@ public class SingleUpgradeOption {
     public void UpdateRenderers(Wallet wallet) {
         // The comparison is strict, so a wallet holding exactly the price takes the LIMITED
         // branch.
-        if(Prices[_currentUpgradeNum] < wallet.MoneyCount) {
+        if(Prices[_currentUpgradeNum] < wallet.GetMoneyAmount()) {
             _buttonText.text = "OPEN";
             LVLText.color = _buyColor;
             _buyButtonRenderer.color = _buyColor;
@@ -123,7 +123,7 @@ public class SingleUpgradeOption {
             adsController.ShowRewardedAD(delegate (bool ok) {
             if(ok) { 
                 if(_currentUpgradeNum == 0)
-                    wallet.SubtractMoney(Prices[0]);
+                    wallet.AddMoney(-Prices[0]);
                 ApplyUpgrade();
             }
         });
@@ -135,8 +135,8 @@ public class SingleUpgradeOption {
         // Both arrays are checked so the index below stays in range.
         if(_currentUpgradeNum >= UpgradeForces.Length || _currentUpgradeNum >= Prices.Length)
             return;
-        if(wallet.MoneyCount >= Prices[_currentUpgradeNum]) {
-            wallet.SubtractMoney(Prices[_currentUpgradeNum]);
+        if(wallet.GetMoneyAmount() >= Prices[_currentUpgradeNum]) {
+            wallet.AddMoney(-Prices[_currentUpgradeNum]);
             ApplyUpgrade();
         }
         // Once the last level is bought, the rewarded button shows MAX.

@@ -7,7 +7,7 @@ using UnityEngine;
 /// TakePlace and FreePlace only set the HasWorker flag and keep no count, so calling either one
 /// twice leaves the same state as calling it once.
 /// </summary>
-public class TrashBin : MonoBehaviour, IWorkerPlace
+public class TrashBin : IStack, IWorkerPlace
 {
     public Transform WorkerPlace;
     [SerializeField] private float _trashDelay;
@@ -26,6 +26,12 @@ public class TrashBin : MonoBehaviour, IWorkerPlace
     public bool HasWorker { get; set; }
     
     public bool OnlyForTrash;
+
+    /// <summary>
+    /// Pieces of trash in the bin, and whether a worker is filling or emptying it.
+    /// </summary>
+    [HideInInspector] public int _count;
+    [HideInInspector] public bool _isUsed;
 
     public event Action onUse;
 

@@ -21,14 +21,11 @@ public partial class Worker
     }
 
     /// <summary>
-    /// Holding resizes the hands' stack to force items; Selling makes the worker walk force times faster.
+    /// Holding and Selling levels both make the worker walk faster by force, as they do the player.
     /// </summary>
     public void Upgrade(float force, UpgradeType type)
     {
-        if (type == UpgradeType.Holding)
-            _hands.ChangeStackSize((int)force);
-        else if (type == UpgradeType.Selling)
-            ChangeSpeed(_agent.speed * force);
+        ChangeSpeed(_agent.speed + force);
     }
 
     /// <summary>

@@ -166,7 +166,7 @@ namespace UnityEngine
         static void Report(Exception e)
         {
             Errors.Add(e);
-            Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message}\n{e.StackTrace}");
+            Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message} {e.StackTrace?.Split('\n')[0].Trim()}");
         }
 
         internal static void Wake(Component c)

@@ -1,0 +1,322 @@
+// The level's parts: the player, the cinema (tickets, snacks, the hall, the bin, the exit), the café, the arcade,
+// the customers, the upgrades and the worker, the progression's buy zones, the ads and the x2 zone.
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using static Scene;
+
+public partial class Level
+{
+    static Hands MakeHands(GameObject owner, int max, bool player)
+    {
+        var hold = Make("HoldPosition", owner.transform.position + new Vector3(0, 1, 0.5f), owner.transform);
+        var maxPanel = Make("MaxPanel", owner.transform.position + Vector3.up * 2.5f, owner.transform);
+        maxPanel.SetActive(false);
+        var hands = owner.Add<Hands>().Set("_maxCount", max).Set("_maxInLine", 5).Set("_lineOffset", 0.3f)
+            .Set("_holdPosition", hold.transform).Set("_maxPanel", maxPanel.transform);
+        hands.IsPlayerHands = player;
+        return hands;
+    }
+
+    static IKControl MakeIK(GameObject owner)
+    {
+        var ik = owner.Add<IKControl>();
+        ik.leftHandObj = Make("LeftHand", owner.transform.position + new Vector3(-0.3f, 1, 0.5f), owner.transform).transform;
+        ik.rightHandObj = Make("RightHand", owner.transform.position + new Vector3(0.3f, 1, 0.5f), owner.transform).transform;
+        return ik;
+    }
+
+    void BuildPlayer()
+    {
+        var stick = Make("Joystick", Vector3.zero, _canvas);
+        Stick = stick.Add<Joystick>();
+        var go = Make("Player", Vector3.zero);
+        go.tag = "Player";
+        go.Add<Rigidbody>().mass = 5;
+        var body = go.Box(new Vector3(0.8f, 2, 0.8f), false);
+        body.center = Vector3.up;
+        var model = Make("Model", Vector3.zero, go.transform);
+        var hoverboard = Make("Hoverboard", Vector3.zero, model.transform);
+        var jetpack = Make("Jetpack", Vector3.zero, model.transform);
+        hoverboard.SetActive(false); jetpack.SetActive(false);
+        var movement = go.Add<PlayerMovement>().Set("_input", Stick).Set("_speed", 3f).Set("_rewardedSpeed", 6f).Set("_rotationSpeed", 10)
+            .Set("_boostDuration", 10f).Set("_howerboardModel", hoverboard).Set("_jetpackModel", jetpack).Set("_modelTransform", model.transform);
+        var moneyText = Text("MoneyText", _canvas);
+        var x2Text = Panel("X2Text", _canvas);
+        Wallet = go.Add<Wallet>().Set("_moneyText", moneyText).Set("_startMoney", 50);
+        Wallet.X2Text = x2Text;
+        var save = go.GetComponent<SaveInPrefs>();
+        save._saveType = SaveType.Money; save.parameter = "money";
+        go.Add<MoneySave>();
+        Hands = MakeHands(go, 5, true);
+        var ik = MakeIK(go);
+        var sign = Make("FloatingImage", Vector3.up * 3, go.transform);
+        var floating = sign.Add<OrderSign>().Set("_spriteHodler", sign.Add<SpriteRenderer>());
+        Player = go.Add<Player>().Set("_hands", Hands).Set("_handsIK", ik).Set("wallet", Wallet).Set("movement", movement)
+            .Set("_floatingImage", floating).Set("_itemsSprites", System.Enum.GetNames(typeof(ItemsType)).Select(Blank).ToArray());
+        Player._character = model.transform;
+        Game.Set("_player", Player);
+        var counter = Make("ColaCounterText", Vector3.zero, _canvas);
+        counter.Add<ResourcesCounter>().Set("_counterText", counter.Add<TMP_Text>()).Set("_counterType", ItemsType.Cola).Set("_playerHands", Hands);
+
+        var cam = Make("Main Camera", new Vector3(0, 10, -8));
+        cam.tag = "MainCamera";
+        cam.Add<Camera>();
+        cam.Add<CameraFollow>().Set("_target", go.transform).Set("_playerTarget", go.transform).Set("_smoothSpeed", 5f)
+            .Set("_defineOffsetOnStart", true).Set("_offset", new Vector3(0, 10, -8));
+        Tutorial.Set("_player", Player);
+    }
+
+    ClientService Counter(string name, Vector3 at, ServeType type, ServeType next, IStack resource, Transform parent)
+    {
+        var go = Make(name, at, parent);
+        var queue = go.Add<QueueController>().Set("_spaceBetween", 1f).Set("_maxCapacity", 4).Set("_canBeOverflowed", false)
+            .Set("_points", Points(name + "Point", go.transform, at + new Vector3(0, 0, 2), new Vector3(0, 0, 1), 4));
+        var trigger = Zone(name + "Zone", at + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), go.transform);
+        var visual = Make(name + "Visual", at, go.transform);
+        var sign = Make(name + "Sign", at + Vector3.up * 3, go.transform);
+        var service = go.Add<ClientService>().Set("_visual", visual.Add<VisualScale>()).Set("_queue", queue).Set("_serveType", type)
+            .Set("_trigger", trigger).Set("_needResourcesToServe", resource != null).Set("_serveResource", resource).Set("_serveDelay", 1f)
+            .Set("_moneySpawnPoint", Make(name + "MoneyPoint", at + new Vector3(1.5f, 0, -1), go.transform).transform).Set("_nextQueue", next);
+        service.WorkerPlace = trigger.transform;
+        service.Sign = sign.Add<OrderSign>().Set("_spriteHodler", sign.Add<SpriteRenderer>());
+        service.ServiceSprite = Blank(name);
+        service.TipAnimator = Make(name + "Tip", at, go.transform).Add<Animator>();
+        service.TicketsText = Text(name + "SeatsText", go.transform);
+        go.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack);
+        return service;
+    }
+
+    Supplier MakeSupplier(string name, Vector3 at, IStack prefab, ItemsType type, Transform parent)
+    {
+        var go = Make(name, at, parent);
+        var zone = Zone(name + "Zone", at + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), go.transform);
+        var timer = Make(name + "Timer", at + Vector3.up * 2, go.transform);
+        var supplier = go.Add<Supplier>().Set("_trigger", zone).Set("_prefab", prefab).Set("_suppliesType", type).Set("_takeDelay", 0.2f)
+            .Set("_respawnTime", 1f).Set("_suppliesParent", Make(name + "Supplies", at, go.transform).transform).Set("_isMaxAtStart", true)
+            .Set("_countOnStart", 6).Set("_timer", timer.Add<ProgressTimer>().Set("_progress", timer.Add<Image>()).Set("_maxValue", 1f));
+        supplier.WorkerPlace = zone.transform;
+        supplier.countPlace = 1;
+        supplier.supplyObject = go;
+        return supplier;
+    }
+
+    MoneyPack _moneyPack;
+
+    void BuildCinema()
+    {
+        var pack = Make("MoneyPack", Vector3.zero, _prefabs);
+        pack.Add<Rigidbody>().isKinematic = true;
+        _moneyPack = pack.Add<MoneyPack>().Set("_trigger", pack.Box(new Vector3(0.6f, 0.4f, 0.6f))).Set("value", 5)
+            .Set("PhyscsRigidbody", pack.GetComponent<Rigidbody>());
+        var cola = Item<IStack>("Cola", ItemsType.Cola, _prefabs);
+        var popcorn = Item<IStack>("Popcorn", ItemsType.Popcorn, _prefabs);
+        var trash = Item<IStack>("Trash", ItemsType.Trash, _prefabs);
+
+        var map = Make("CinemaMap", Vector3.zero);
+        map.tag = "CinemaMap";
+        var cinema = map.transform;
+        Tickets = Counter("TicketCounter", new Vector3(5, 0, 5), ServeType.Ticket, ServeType.Cola, null, cinema);
+        TicketQueue = Tickets.GetComponent<QueueController>();
+        ColaCounter = Counter("ColaCounter", new Vector3(-8, 0, 5), ServeType.Cola, ServeType.Popcorn, cola, cinema);
+        PopcornCounter = Counter("PopcornCounter", new Vector3(-8, 0, -3), ServeType.Popcorn, ServeType.Cinema, popcorn, cinema);
+        Cola = MakeSupplier("ColaSupplier", new Vector3(-4, 0, 5), cola, ItemsType.Cola, cinema);
+        Popcorn = MakeSupplier("PopcornSupplier", new Vector3(-4, 0, -3), popcorn, ItemsType.Popcorn, cinema);
+
+        var hall = Make("CinemaHall", new Vector3(0, 0, 15), cinema);
+        hall.Box(new Vector3(8, 2, 4));
+        var chairs = Points("Chair", hall.transform, new Vector3(-3, 0, 15), new Vector3(2, 0, 0), 4).Select(p =>
+        {
+            var chair = p.gameObject.Add<Chair>();
+            chair.sitPlace = p;
+            chair.moneyPoint = Make(p.name + "Money", p.position + new Vector3(0, 0, -1), p).transform;
+            return chair;
+        }).ToArray();
+        Hall = hall.Add<Cinema>().Set("_filmLenght", 10f).Set("_waitForSits", 2f).Set("_lightBeam", Make("LightBeam", hall.transform.position, hall.transform))
+            .Set("_minDistanceToGoal", 0.5f).Set("_startStack", trash);
+        Hall.WorkerPlace = hall.transform;
+        Hall.TrashSpawnPoints = chairs.Select(c => c.sitPlace).ToArray();
+        Hall.TrashPrefabs = new[] { trash };
+        Hall.TipAnimator = Make("HallTip", hall.transform.position, hall.transform).Add<Animator>();
+        Hall.TipText = Text("HallTipText", hall.transform);
+        Hall.AmountText = Text("HallSeatsText", hall.transform);
+
+        var bin = Make("TrashBin", new Vector3(6, 0, 12), cinema);
+        bin.Box(new Vector3(1.5f, 2, 1.5f));
+        Bin = bin.Add<TrashBin>().Set("_trashDelay", 0.2f).Set("_trashPosition", bin.transform);
+        Bin.WorkerPlace = bin.transform;
+        Bin.OnlyForTrash = true;
+        Bin.Set("type", ItemsType.Trash);
+
+        Map = map.Add<CinemaMap>().Set("_tickets", new[] { TicketQueue }).Set("_orders", new[] { Tickets, ColaCounter, PopcornCounter })
+            .Set("_cinemas", new[] { Hall });
+        Map.exit = Make("Exit", new Vector3(0, 0, -15), cinema).transform;
+        Map.tiketsSprite = Blank("tickets");
+    }
+
+    void BuildCafe()
+    {
+        var go = Make("Cafe", new Vector3(12, 0, -5));
+        var table = Make("CafeTable", go.transform.position, go.transform);
+        var trigger = Zone("CafeTableZone", table.transform.position + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), table.transform);
+        CafeTable = table.Add<SingleClientTable>();
+        CafeTable.Trigger = trigger;
+        CafeTable.OrderPlace = Make("OrderPlace", table.transform.position + Vector3.up, table.transform).transform;
+        foreach (var p in Points("CafeChair", go.transform, go.transform.position + new Vector3(-1, 0, 1), new Vector3(2, 0, 0), 2))
+        {
+            var chair = p.gameObject.Add<Chair>();
+            chair.sitPlace = p; chair.ClientTable = CafeTable; chair.moneyPoint = table.transform; chair.guestTarget = p;
+        }
+        Cafe = go.Add<SingleCafe>();
+        Cafe.LobsterSprite = Blank("lobster"); Cafe.BurgerSprite = Blank("burger");
+        Map.Set("_cafes", new[] { Cafe });
+    }
+
+    void BuildArcade()
+    {
+        var go = Make("Arcade", new Vector3(12, 0, 8));
+        var machine = Make("ArcadeMachine", go.transform.position, go.transform);
+        var places = Points("PlayPlace", go.transform, go.transform.position + new Vector3(-1, 0, 1), new Vector3(2, 0, 0), 2).Select(p =>
+        {
+            var place = p.gameObject.Add<SinglePlayPlace>();
+            place.StandPlace = p;
+            p.gameObject.Add<SinglePlayCharacter>().Set("_animator", p.gameObject.Add<Animator>());
+            return place;
+        }).ToList();
+        Arcade = go.Add<SingleArcadeRoom>().Set("_freePlaces", places);
+        Arcade.arcadeControl = machine.Add<ArcadeControl>();
+        Map.Set("_arcades", new[] { Arcade });
+    }
+
+    void BuildCustomers()
+    {
+        var prefab = Make("Customer", Vector3.zero, _prefabs);
+        var agent = prefab.Add<NavMeshAgent>();
+        agent.speed = 3;
+        var animator = prefab.Add<Animator>();
+        var ik = MakeIK(prefab);
+        var signGo = Make("OrderSign", Vector3.up * 3, prefab.transform);
+        var orders = prefab.Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
+            .Set("_showSign", true);
+        var orderList = new[] { ServeType.Ticket, ServeType.Cola, ServeType.Popcorn, ServeType.Cinema }.Select(t =>
+        {
+            var o = Make("Order" + t, Vector3.zero, prefab.transform).Add<Order>().Set("_type", t);
+            o.orderSprite = Blank(t.ToString());
+            return o;
+        }).ToArray();
+        orders.Set("_orders", orderList);
+        prefab.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack);
+        prefab.Add<AttentionComponent>().Set("_attentionSign", Panel("AttentionSign", prefab.transform)).Set("_patience", 20f);
+        var customer = prefab.Add<Customer>().Set("_animator", animator).Set("_agent", agent).Set("_ordersController", orders).Set("_map", Map)
+            .Set("_iKControl", ik).Set("_colaPlace", ik.leftHandObj).Set("_leftHandPlace", ik.leftHandObj)
+            .Set("_popcornPlace", ik.rightHandObj).Set("_rightHandPlace", ik.rightHandObj);
+        customer.Set("AnimationController", prefab.Add<AnimationController>().Set("_animator", animator));
+
+        Map.ClientSlots = Points("ClientSlot", Map.transform, new Vector3(0, 0, -12), Vector3.right, 6).ToList();
+        Spawner = Make("ClientsSpawner", new Vector3(0, 0, -12)).Add<ClientsSpawner>().Set("_map", Map).Set("_prefab", customer)
+            .Set("_spawnPoint", Map.ClientSlots[0]).Set("_spawnDelay", 3f);
+    }
+
+    void BuildUpgrades()
+    {
+        var worker = Make("Worker", new Vector3(3, 0, 0));
+        worker.SetActive(false);
+        var hands = MakeHands(worker, 4, false);
+        Worker = worker.Add<Worker>().Set("_hands", hands).Set("_handsIK", MakeIK(worker));
+        worker.Add<NavMeshAgent>().speed = 3;
+        Worker.ParentZone = worker.transform;
+        Worker._colaSuppliers = new List<Supplier> { Cola };
+        Worker._popcornSuppliers = new List<Supplier> { Popcorn };
+        Worker._ticketService = Tickets; Worker._colaService = ColaCounter; Worker._popcornService = PopcornCounter;
+        Worker._cinemaServices = new List<Cinema> { Hall };
+        Worker._trashBin = Bin;
+
+        var go = Make("UpgradeZone", new Vector3(0, 0, -6));
+        var zone = Zone("UpgradeTrigger", go.transform.position, new Vector3(2, 2, 2), go.transform);
+        go.Add<SingleUpgradeZone>().Set("_trigger", zone);
+        var panel = Panel("UpgradePanel", _canvas, true);
+        SingleUpgradeOption Option(string name, UpgradeType type, float[] forces) => new SingleUpgradeOption
+        {
+            Prices = new[] { 20, 40, 80 }, UpgradeForces = forces, Type = type, SaveName = name,
+            BuyButton = Button(name + "BuyButton", panel.transform).gameObject, RewardedButton = Button(name + "RewardedButton", panel.transform).gameObject,
+            LVLText = Text(name + "LVL", panel.transform)
+        };
+        Upgrades = go.Add<UpgradeController>();
+        Upgrades.UpgradePanelAnimator = panel.Add<Animator>();
+        Upgrades.UpgradeOptions = new[] { Option("Speed", UpgradeType.Speeding, new[] { 0.5f, 1f, 1.5f }),
+            Option("Capacity", UpgradeType.Holding, new[] { 1f, 2f, 3f }), Option("Income", UpgradeType.Selling, new[] { 0.2f, 0.4f, 0.6f }) };
+        Upgrades.PlayerHands = Hands;
+        Upgrades.MovementController = Player.movement;
+        Upgrades.dd = go;
+        go.Add<Queue>();
+    }
+
+    BuyObject BuyZone<T>(string name, Vector3 at, int cost, params GameObject[] selling) where T : BuyObject
+    {
+        var go = Make(name, at);
+        go.Box(new Vector3(2, 2, 2));
+        go.Add<HandsTrigger>();
+        var canvas = Make(name + "Canvas", at + Vector3.up * 2, go.transform);
+        var buy = go.Add<T>().Set("_baseCost", cost).Set("_costText", Text(name + "Cost", canvas.transform))
+            .Set("_sellingObjects", selling.ToList()).Set("_hidingObjects", new List<GameObject>());
+        buy.canvasScaler = canvas; buy._gameObject = Make(name + "Model", at, go.transform);
+        buy.enableDuration = 0.3f;
+        var save = go.GetComponent<SaveInPrefs>();
+        save._saveType = typeof(T) == typeof(BuyWithProgress) ? SaveType.BuysWithProgress : SaveType.Buys;
+        save.parameter = name;
+        return buy;
+    }
+
+    void BuildProgression()
+    {
+        var workerZone = BuyZone<BuyObject>("BuyWorker", new Vector3(-3, 0, -8), 60);
+        workerZone.Set("ForWorker", true).Set("BuyWorker", Worker);
+        var arcadeZone = BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120);
+        arcadeZone.Set("ForArcade", true).Set("ArcadeRoom", Arcade).Set("ArcadeRoom", Arcade);
+        var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 100, Cafe.gameObject);
+        cafeZone.Set("_delayBetweenBuys", 0.2f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
+            .Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());
+        Plan = new[] { workerZone, cafeZone, arcadeZone };
+        var steps = Plan.Select((b, i) =>
+        {
+            var step = Make("Step" + i, Vector3.zero).Add<SinglePlan>();
+            b.transform.SetParent(step.transform);
+            step.Plan = new[] { b };
+            return step;
+        }).ToArray();
+        Progression.Set("BuyPlan", steps);
+    }
+
+    void BuildAds()
+    {
+        var collectable = Make("RewardedCollectable", Vector3.zero, _prefabs);
+        collectable.Box(new Vector3(1.5f, 2, 1.5f));
+        collectable.Add<HandsTrigger>();
+        SingleReward Reward(RewardedType type, int money, float speed)
+        {
+            var r = Make(type + "Reward", Vector3.zero, collectable.transform).Add<SingleReward>();
+            r.Type = type; r.MoneyAmount = money; r.RewardedSpeed = speed; r.TimeLenght = 5; r.RewardName = type.ToString();
+            r.Model = Make(type + "Model", Vector3.zero, r.transform); r.RewardItemSprite = Blank(type.ToString()); r.PointTransform = r.transform;
+            return r;
+        }
+        collectable.Add<SingleRewardedCollectable>().Set("_rewards", new[] { Reward(RewardedType.MoneyBag, 100, 0), Reward(RewardedType.Jetpack, 0, 8) });
+        var offers = Panel("OfferPanels", _canvas, true);
+        Ads = Make("ADSController", Vector3.zero).Add<ADSController>().Set("_interstitialInterval", 60f)
+            .Set("_rewardedCollectable", collectable.GetComponent<SingleRewardedCollectable>())
+            .Set("_rewardedPositions", Points("RewardedPosition", null, new Vector3(-6, 0, -10), new Vector3(4, 0, 0), 2))
+            .Set("_rewardedMoneyMultiplier", 2f).Set("_movementRewardedLenght", 5f).Set("_hasRewardedCollectables", true);
+        Ads.TrashADPercentChance = 50;
+        Ads.TrashOfferAnimator = Make("TrashOfferPanel", Vector3.zero, _prefabs).Add<Animator>();
+        Ads.X2OfferAnimator = Make("X2OfferPanel", Vector3.zero, _prefabs).Add<Animator>();
+        Ads.moneyEffectAnimator = Make("MoneyEffect", Vector3.zero, _prefabs).Add<Animator>();
+        Ads.TrashOfferText = Text("TrashOfferText", offers.transform);
+        Ads.MoneyEffectTextText = Text("MoneyEffectText", offers.transform);
+
+        var x2 = Make("X2Zone", new Vector3(-3, 0, -3));
+        x2.Box(new Vector3(1.5f, 2, 1.5f));
+        X2 = x2.Add<X2Zone>().Set("_trigger", x2.Add<HandsTrigger>()).Set("_adsController", Ads).Set("_wallet", Wallet);
+    }
+}
