@@ -86,7 +86,7 @@ public partial class Level
         service.ServiceSprite = Blank(name);
         service.TipAnimator = Make(name + "Tip", at, go.transform).Add<Animator>();
         service.TicketsText = Text(name + "SeatsText", go.transform);
-        go.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack);
+        AddMoneySpawner(go);
         return service;
     }
 
@@ -106,12 +106,27 @@ public partial class Level
 
     MoneyPack _moneyPack;
 
-    void BuildCinema()
+    // Packs stack 3 high on a 4 x 4 grid at a money point; a single pack is thrown 1 high.
+    void AddMoneySpawner(GameObject go) => go.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack)
+        .Set("_maxYHeight", 1.2f).Set("_moneyXSpawnRange", 0.6f).Set("_moneyZSpawnRange", 0.6f).Set("MoneyThrowForce", 1f);
+
+    // The money pack prefab, and a bill spawner over two ground tiles (layer 8) with its spawn point.
+    void BuildMoney()
     {
         var pack = Make("MoneyPack", Vector3.zero, _prefabs);
         pack.Add<Rigidbody>().isKinematic = true;
         _moneyPack = pack.Add<MoneyPack>().Set("_trigger", pack.Box(new Vector3(0.6f, 0.4f, 0.6f))).Set("value", 5)
             .Set("PhyscsRigidbody", pack.GetComponent<Rigidbody>());
+        for (var x = -12; x <= -11; x++)
+            Make("MoneyTile", new Vector3(x, -0.05f, -10), null).Box(new Vector3(1, 0.1f, 1), false).gameObject.layer = 8;
+        Make("MoneySpawner", new Vector3(-12, 0, -10)).Add<MoneySpawner>().Set("_money", _moneyPack).Set("_groundMask", (LayerMask)(1 << 8))
+            .Set("_hitOffset", Vector3.right);
+        Make("MoneySpawnPoint", new Vector3(-12, 0, -8));
+    }
+
+    void BuildCinema()
+    {
+        BuildMoney();
         var cola = Item<IStack>("Cola", ItemsType.Cola, _prefabs);
         var popcorn = Item<IStack>("Popcorn", ItemsType.Popcorn, _prefabs);
         var trash = Item<IStack>("Trash", ItemsType.Trash, _prefabs);
@@ -208,7 +223,7 @@ public partial class Level
             return o;
         }).ToArray();
         orders.Set("_orders", orderList);
-        prefab.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack);
+        AddMoneySpawner(prefab);
         prefab.Add<AttentionComponent>().Set("_attentionSign", Panel("AttentionSign", prefab.transform)).Set("_patience", 20f);
         var customer = prefab.Add<Customer>().Set("_animator", animator).Set("_agent", agent).Set("_ordersController", orders).Set("_map", Map)
             .Set("_iKControl", ik).Set("_colaPlace", ik.leftHandObj).Set("_leftHandPlace", ik.leftHandObj)

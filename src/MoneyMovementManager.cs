@@ -17,11 +17,14 @@ public class MoneyMovementManager : MonoBehaviour
 
     void Start()
     {
+        Current = this;
     }
 
     void FixedUpdate()
     {
-        
+        // Backwards, since a pack that arrives removes itself from the list.
+        for (int i = _moneyPacks.Count - 1; i >= 0; i--)
+            _moneyPacks[i].MovetoPlayer();
     }
 
     public void PickUpByPlayer(MoneyPack money)

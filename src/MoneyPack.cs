@@ -30,6 +30,7 @@ public class MoneyPack : MonoBehaviour
         if (other.transform.CompareTag("Player"))
         {
             MoneyMovementManager.Current.PickUpByPlayer(this);
+            _playerTransform = other.transform;
             _playerWallet = GameController.GetPlayerWallet();
             foreach (var VARIABLE in GetComponentsInChildren<Collider>())
             {
@@ -57,9 +58,18 @@ public class MoneyPack : MonoBehaviour
         transform.DOMove(transform.position + Vector3.up * height, 0.3f).OnComplete(() => transform.DOMove(goal, 0.3f));
     }
 
+    /// <summary>
+    /// One fixed step of the flight to the player, faster each step; on arrival the value goes
+    /// to the wallet and the pack back to the pool.
+    /// </summary>
     public void MovetoPlayer()
     {
-        
+        _speed += 20f * Time.deltaTime;
+        var goal = _playerTransform.position + Vector3.up;
+        transform.position = Vector3.MoveTowards(transform.position, goal, _speed * Time.deltaTime);
+        if (transform.position != goal) return;
+        _playerWallet.AddMoney(value);
+        Destroy();
     }
 
     public void DiactivateForATime(float duration)

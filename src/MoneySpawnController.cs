@@ -9,10 +9,10 @@ public class MoneySpawnController : MonoBehaviour
     [SerializeField] private float MoneyThrowForce;
     
     [HeaderAttribute("Bounds")]
-    private float _maxYHeight;
+    [SerializeField] private float _maxYHeight;
     private float _upStartSpawnPoint;
-    private float _moneyXSpawnRange;
-    private float _moneyZSpawnRange;
+    [SerializeField] private float _moneyXSpawnRange;
+    [SerializeField] private float _moneyZSpawnRange;
     
     [HeaderAttribute("Offsets and Grid")]
     private float _leanDelay;
@@ -79,7 +79,8 @@ public class MoneySpawnController : MonoBehaviour
     }
     
     /// <summary>
-    /// Spawns one physics pack at the customer's money point whatever count is passed.
+    /// Spawns one physics pack at the customer's money point whatever count is passed, and
+    /// throws it MoneyThrowForce high to the goal.
     /// </summary>
     public void SpawnMoney(int count, Customer customer)
     {
@@ -89,6 +90,8 @@ public class MoneySpawnController : MonoBehaviour
         pack.transform.localPosition = customer.GetMoneyPointLocalpos();
     
         customer.StartSpawnMoney();
+        pack.transform.SetParent(_goal);
+        pack.Move(_goal.position, MoneyThrowForce, 0);
     }
     
     /// <summary>

@@ -31,6 +31,7 @@ public class ObjectPooler : MonoBehaviour
     {
         pack.gameObject.SetActive(false);
         pack.transform.SetParent(transform);
-        _poolOfPack[pack].Push(pack);
+        // A pack made elsewhere (MoneySpawner instantiates its own) is only put away.
+        if (_poolOfPack.TryGetValue(pack, out var pool)) pool.Push(pack);
     }
 }
