@@ -45,7 +45,7 @@ public partial class Level
         var movement = go.Add<PlayerMovement>().Set("_input", Stick).Set("_speed", 3f).Set("_rewardedSpeed", 6f).Set("_rotationSpeed", 10)
             .Set("_boostDuration", 10f).Set("_howerboardModel", hoverboard).Set("_jetpackModel", jetpack).Set("_modelTransform", model.transform);
         var moneyText = Text("MoneyText", _canvas);
-        var x2Text = Panel("X2Text", _canvas);
+        var x2Text = Text("X2Text", _canvas).gameObject;
         Wallet = go.Add<Wallet>().Set("_moneyText", moneyText).Set("_startMoney", 50);
         Wallet.X2Text = x2Text;
         var save = go.GetComponent<SaveInPrefs>();
@@ -272,14 +272,17 @@ public partial class Level
 
     void BuildProgression()
     {
+        // The worker and the arcade machine stand on their own: buying them moves no plan step on.
         var workerZone = BuyZone<BuyObject>("BuyWorker", new Vector3(-3, 0, -8), 60);
         workerZone.Set("ForWorker", true).Set("BuyWorker", Worker);
-        var arcadeZone = BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120);
-        arcadeZone.Set("ForArcade", true).Set("ArcadeRoom", Arcade).Set("ArcadeRoom", Arcade);
-        var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 100, Cafe.gameObject);
-        cafeZone.Set("_delayBetweenBuys", 0.2f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
-            .Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());
-        Plan = new[] { workerZone, cafeZone, arcadeZone };
+        BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120).Set("ArcadeRoom", Arcade);
+        var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 50, Cafe.gameObject);
+        cafeZone.Set("_waitForBuyTime", 0.5f).Set("_delayBetweenBuys", 0.2f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
+            .Set("_maxCountPercentForBuy", 0.2f).Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());
+        var decor = Make("Decor", new Vector3(-12, 0, -9));
+        var decorZone = BuyZone<BuyObject>("BuyDecor", new Vector3(-10, 0, -9), 120, decor);
+        decorZone.Set("_hidingObjects", new List<GameObject> { Make("DecorFence", new Vector3(-11, 0, -9), decorZone.transform) });
+        Plan = new[] { cafeZone, decorZone };
         var steps = Plan.Select((b, i) =>
         {
             var step = Make("Step" + i, Vector3.zero).Add<SinglePlan>();

@@ -84,6 +84,8 @@ public class BuyObject : MonoBehaviour
 
     public bool _isBought = false;
 
+    private bool _loaded;
+
     protected virtual void Awake()
     {
         FindComponents();
@@ -125,7 +127,10 @@ public class BuyObject : MonoBehaviour
         _playerMovement = PlayerMovement._instance;
         _upgradeController = UpgradeController._instance;
         
+        // A saved zone resumes its cost; one saved at 0 is bought again at once, its step already counted.
+        _save.OnLoad += () => { cost = _save.cost; _loaded = cost <= 0; if (_loaded) { enableDuration = 0; BuyIfCan(); } };
         _save.InitSave();
+        UpdateCostText();
     }
 
     private void Update()
@@ -209,12 +214,14 @@ public class BuyObject : MonoBehaviour
         }
         else if (ForArcade)
         {
-            _progresssionController.DisplayBuyOptions();
+            if (!_loaded)
+                _progresssionController.DisplayBuyOptions();
             ArcadeRoom.arcadeControl.Activity(true);
         }
         else
         {
-            _progresssionController.ObjectBought();
+            if (!_loaded)
+                _progresssionController.ObjectBought();
             foreach (GameObject obj in _sellingObjects)
             {
                 obj.SetActive(true);
@@ -250,6 +257,7 @@ public class BuyObject : MonoBehaviour
             _timer = 0f;
 
             UpdateSellingObjectState();
+            UpdateCostText();
             _save.Save(cost);
 
             // Unlock, hiding-object removal, the OnBuy save and the bought flag run once, when the

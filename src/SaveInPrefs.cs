@@ -64,14 +64,15 @@ public class SaveInPrefs : MonoBehaviour {
     }
 
     /// <summary>
-    /// Null while nothing is saved under name.
+    /// Null while nothing is saved under name, or the SaveController keeps no saves of this type.
     /// </summary>
     public int? GetData(string name) {
-        return PlayerPrefs.HasKey(Key + name) ? PlayerPrefs.GetInt(Key + name) : null;
+        return SaveController.instance.NeedToSave(_saveType) && PlayerPrefs.HasKey(Key + name) ? PlayerPrefs.GetInt(Key + name) : null;
     }
 
     public void SetData(string name, int value) {
-        PlayerPrefs.SetInt(Key + name, value);
+        if (SaveController.instance.NeedToSave(_saveType))
+            PlayerPrefs.SetInt(Key + name, value);
     }
 
     public void WriteAllData() {
