@@ -279,9 +279,9 @@ public partial class Level
         var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 50, Cafe.gameObject);
         cafeZone.Set("_waitForBuyTime", 0.5f).Set("_delayBetweenBuys", 0.2f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
             .Set("_maxCountPercentForBuy", 0.2f).Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());
-        var decor = Make("Decor", new Vector3(-12, 0, -9));
-        var decorZone = BuyZone<BuyObject>("BuyDecor", new Vector3(-10, 0, -9), 120, decor);
-        decorZone.Set("_hidingObjects", new List<GameObject> { Make("DecorFence", new Vector3(-11, 0, -9), decorZone.transform) });
+        var decor = Make("Decor", new Vector3(-14, 0, 2));
+        var decorZone = BuyZone<BuyObject>("BuyDecor", new Vector3(-12, 0, 2), 120, decor);
+        decorZone.Set("_hidingObjects", new List<GameObject> { Make("DecorFence", new Vector3(-13, 0, 2), decorZone.transform) });
         Plan = new[] { cafeZone, decorZone };
         var steps = Plan.Select((b, i) =>
         {
