@@ -277,7 +277,7 @@ public partial class Level
         workerZone.Set("ForWorker", true).Set("BuyWorker", Worker);
         BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120).Set("ArcadeRoom", Arcade);
         var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 50, Cafe.gameObject);
-        cafeZone.Set("_waitForBuyTime", 0.5f).Set("_delayBetweenBuys", 0.2f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
+        cafeZone.Set("_waitForBuyTime", 1f).Set("_delayBetweenBuys", 0.5f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
             .Set("_maxCountPercentForBuy", 0.2f).Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());
         var decor = Make("Decor", new Vector3(-14, 0, 2));
         var decorZone = BuyZone<BuyObject>("BuyDecor", new Vector3(-12, 0, 2), 120, decor);
