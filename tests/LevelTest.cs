@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Each test plays the example's level, with its own prefs file.</summary>
 public abstract class LevelTest : System.IDisposable
 {
-    protected readonly Level Level;
+    protected Level Level;
     readonly string _prefs = System.IO.Path.GetTempFileName();
 
     protected LevelTest() : this(false) { }
@@ -24,9 +24,9 @@ public abstract class LevelTest : System.IDisposable
         Engine.Quit();
         Engine.Reset();
         PlayerPrefs.Path = _prefs;
-        var level = Level.Build(tutorial);
+        Level = Level.Build(tutorial);
         Engine.Step(0.1f);
-        return level;
+        return Level;
     }
 
     protected void Walk(Vector3 to)
