@@ -55,6 +55,12 @@ public partial class Level
         var ik = MakeIK(go);
         var sign = Make("FloatingImage", Vector3.up * 3, go.transform);
         var floating = sign.Add<OrderSign>().Set("_spriteHodler", sign.Add<SpriteRenderer>());
+        sign.Add<Billboard>().Set("_ignoreY", true);
+        var skins = new[] { Make("SkinA", Vector3.zero, model.transform), Make("SkinB", Vector3.zero, model.transform) };
+        foreach (var skin in skins) skin.SetActive(false);
+        model.Add<RandomObject>().Set("skinnedMeshRenderer", skins);
+        model.Add<RandomMaterial>().Set("_changeOnStart", true).Set("_renderer", model.Add<MeshRenderer>())
+            .Set("_materials", new List<Material> { new Material { name = "Red" }, new Material { name = "Blue" } });
         Player = go.Add<Player>().Set("_hands", Hands).Set("_handsIK", ik).Set("wallet", Wallet).Set("movement", movement)
             .Set("_floatingImage", floating).Set("_itemsSprites", System.Enum.GetNames(typeof(ItemsType)).Select(Blank).ToArray());
         Player._character = model.transform;
@@ -65,9 +71,32 @@ public partial class Level
         var cam = Make("Main Camera", new Vector3(0, 10, -8));
         cam.tag = "MainCamera";
         cam.Add<Camera>();
-        cam.Add<CameraFollow>().Set("_target", go.transform).Set("_playerTarget", go.transform).Set("_smoothSpeed", 5f)
-            .Set("_defineOffsetOnStart", true).Set("_offset", new Vector3(0, 10, -8));
-        Tutorial.Set("_player", Player);
+        var follow = cam.Add<CameraFollow>().Set("_target", Make("CameraTarget", Vector3.zero, go.transform).transform)
+            .Set("_playerTarget", go.transform).Set("_smoothSpeed", 5f).Set("_defineOffsetOnStart", true).Set("_offset", new Vector3(0, 10, -8));
+        Tutorial.Set("_player", Player).Set("_camera", follow);
+        Make("CinemaRoom", new Vector3(0, 0, 2)).Box(new Vector3(17, 2, 34)).gameObject.Add<SingleRoomTrigger>().State = CameraState.Forward;
+        Make("CafeRoom", new Vector3(12.5f, 0, -5)).Box(new Vector3(6, 2, 6)).gameObject.Add<SingleRoomTrigger>().State = CameraState.Right;
+    }
+
+    /// <summary>The tutorial's steps, in order, and the tutorial customer whose tasks finish them.</summary>
+    void BuildTutorial(bool tutorial)
+    {
+        TutorialAction Step(string name, Transform at, bool animated)
+        {
+            var step = Make(name, at.position + Vector3.up * 3, at).Add<TutorialAction>();
+            step._animatedActivation = animated;
+            return step;
+        }
+        var trashPickUp = Step("TrashPickUpTutorial", Hall.transform, false);
+        var trashBin = Step("TrashBinTutorial", Bin.transform, false);
+        var upgrade = Step("UpgradeTutorial", Upgrades.transform, true);
+        Tutorial.Set("_actions", new List<TutorialAction> { Step("TicketTutorial", Tickets.transform, true), trashPickUp, trashBin, upgrade })
+            .Set("_isTutorialCompleted", !tutorial);
+        if (!tutorial) return;
+        var customer = Object.Instantiate(_prefabs.GetComponentInChildren<Customer>(true), Map.ClientSlots[1].position, Quaternion.identity);
+        customer.name = "TutorialCustomer";
+        customer.Set("IsTutorialCharacter", true).Set("TrashPickUpAction", trashPickUp).Set("TrashbinAction", trashBin).Set("UpgradeAction", upgrade);
+        Tutorial.gameObject.Add<TutorialMapIniter>().Set("_customer", customer);
     }
 
     ClientService Counter(string name, Vector3 at, ServeType type, ServeType next, IStack resource, Transform parent)

@@ -58,6 +58,7 @@ public partial class Level
         BuildUpgrades();
         BuildProgression();
         BuildAds();
+        BuildTutorial(tutorial);
     }
 
     // ---- small makers ----
@@ -107,6 +108,8 @@ public partial class Level
         var win = winPanel.Add<WinPanel>().Set("_group", winPanel.Add<CanvasGroup>()).Set("_text", Text("WinText", winPanel.transform));
         win.next = Button("NextButton", winPanel.transform);
         var settings = Panel("SettingsPanel", _canvas, true);
+        Make("OldUIController", Vector3.zero, settings.transform).Add<OldUIController>()
+            .Set("_vibrationToggle", Make("VibrationToggle", Vector3.zero, settings.transform).Add<Toggle>());
         var rewarded = Panel("RewardedPanel", _canvas, true);
         UI = Make("UIController", Vector3.zero, _canvas).Add<UIController>()
             .Set("_settingsButton", Button("SettingsButton", _canvas)).Set("_settingsCloseButton", Button("SettingsCloseButton", settings.transform))
@@ -118,9 +121,15 @@ public partial class Level
             .Set("_rewardText", Text("RewardText", rewarded.transform)).Set("_rewardedItemImage", Make("RewardedItem", Vector3.zero, rewarded.transform).Add<Image>())
             .Set("_rewardedSliderAnimator", Make("RewardedSlider", Vector3.zero, rewarded.transform).Add<Animator>())
             .Set("_rewardedSlider", Make("Slider", Vector3.zero, rewarded.transform).Add<Slider>()).Set("_rewardedSliderImage", Make("SliderImage", Vector3.zero, rewarded.transform).Add<Image>())
-            .Set("_rewardedSliderText", Text("SliderText", rewarded.transform)).Set("_versionText", Text("VersionText", _canvas))
+            .Set("_rewardedSliderText", Text("SliderText", rewarded.transform)).Set("_versionText", Version())
             .Set("_nitroButtonAnimator", Make("NitroButton", Vector3.zero, _canvas).Add<Animator>()).Set("_winPanel", win);
         UI.CanvasStat = _canvas.gameObject;
+        TMP_Text Version()
+        {
+            var text = Text("VersionText", _canvas);
+            text.gameObject.Add<MultiClickButton>().Set("_timeForclick", 1f).Set("_neededClicks", 5).actionButton = Button("VersionButton", text.transform);
+            return text;
+        }
 
         var tip = Make("TipController", Vector3.zero, _canvas);
         var tips = tip.Add<TipController>().Set("_tipAnimator", tip.Add<Animator>()).Set("_tipText", Text("TipText", tip.transform))

@@ -13,10 +13,11 @@ public static class Program
 {
     static readonly Dictionary<TMP_Text, string> Texts = new Dictionary<TMP_Text, string>();
     static readonly Dictionary<GameObject, bool> Panels = new Dictionary<GameObject, bool>();
+    static readonly Dictionary<Object, string> Views = new Dictionary<Object, string>();
 
-    public static int Main()
+    public static int Main(string[] args)
     {
-        var level = Level.Build();
+        var level = Level.Build(tutorial: args.Contains("tutorial"));
         Engine.Step(0.1f);
         Show(level);
         string line;
@@ -88,6 +89,18 @@ public static class Program
                     Console.WriteLine($"  panel {panel.name}: {(panel.activeInHierarchy ? "open" : "closed")}");
                 Panels[panel] = panel.activeInHierarchy;
             }
-        Console.WriteLine($"  player at {level.Player.transform.position}, balance {level.Wallet.GetMoneyAmount()}");
+        // The settings panel opens by its animator; the buttons show their state by sprite; the tutorial shows its steps.
+        var views = Object.FindObjectsOfType<Image>(true).Where(i => i.sprite != null && i.GetComponent<Button>() != null)
+            .Select(i => ((Object)i, $"button {i.name}: {i.sprite.name}"))
+            .Concat(Object.FindObjectsOfType<Animator>(true).Where(a => a.name == "SettingsPanel")
+                .Select(a => ((Object)a, $"settings: {(a.GetBool("opened") ? "open" : "closed")}")))
+            .Concat(Object.FindObjectsOfType<TutorialAction>(true).Select(a => ((Object)a, $"tutorial step {a.name}: {(a.gameObject.activeInHierarchy ? "shown" : "hidden")}")));
+        foreach (var (view, said) in views)
+            if (!Views.TryGetValue(view, out var was) || was != said)
+            {
+                Views[view] = said;
+                Console.WriteLine("  " + said);
+            }
+        Console.WriteLine($"  player at {level.Player.transform.position}, camera at {Camera.main.transform.position}, balance {level.Wallet.GetMoneyAmount()}");
     }
 }

@@ -60,10 +60,10 @@ public class CameraFollow : MonoBehaviour
         _leftRotation = Quaternion.Euler(_forwardRotation.x, -_forwardRotation.y*3, transform.rotation.z);
         
         // These offsets replace _offset only when ChangeState runs; until then the inspector or
-        // measured offset stays in use.
-        _forwardOffset = new Vector3(0, 9.6f, -6.8f);
-        _leftOffset = new Vector3(-2.2f, 2f, -1.2f);
-        _rightOffset = new Vector3(3,2,-0.8f);
+        // measured offset stays in use. Like it they are target minus camera.
+        _forwardOffset = new Vector3(0, -9.6f, 6.8f);
+        _leftOffset = new Vector3(2.2f, -2f, 1.2f);
+        _rightOffset = new Vector3(-3,-2,0.8f);
     }
 
     public void TargetPlayer()

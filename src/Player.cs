@@ -21,7 +21,12 @@ public class Player : MonoBehaviour
 
     private void Awake()
     {
-        
+        _rigidbody = GetComponent<Rigidbody>();
+        _animator = GetComponentInChildren<Animator>();
+        _adsController = FindObjectOfType<ADSController>();
+        _cameraController = FindObjectOfType<CameraFollow>();
+        _tipController = FindObjectOfType<TipController>();
+        _hands.onItemsCountChange += UpdateIkState;
     }
     
     /// <summary>
@@ -66,6 +71,10 @@ public class Player : MonoBehaviour
         {
             construction.Interact(this);
         }
+
+        // A room's trigger turns the camera to that room's view.
+        if (other.TryGetComponent<SingleRoomTrigger>(out var room))
+            _cameraController.ChangeState(room.State);
     }
 
     private void OnTriggerExit(Collider other)

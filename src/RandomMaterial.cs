@@ -11,18 +11,19 @@ public class RandomMaterial : MonoBehaviour
     [SerializeField] private List<Material> _materials;
 
     private void Start() {
+        if (_changeOnStart)
+            ChangeMaterial();
     }
 
     public void ChangeMaterial() {
+        SetMaterial(_materials[Random.Range(0, _materials.Count)]);
     }
 
     public void SetMaterial(Material material) {
+        _renderer.material = material;
     }
 
-    /// <summary>
-    /// Callers currently get null and must handle it.
-    /// </summary>
     public Material GetCurrentMaterial() {
-        return null;
+        return _renderer.material;
     }
 }

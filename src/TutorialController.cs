@@ -48,9 +48,7 @@ public class TutorialController : MonoBehaviour
     {
         yield return new WaitForSeconds(_startDelay);
 
-        // Starts at -1 so the first StartNextAction moves to index 0; ShowAction(_actions[0]) here
-        // does not advance it, so the first step is shown once by Start and again if
-        // StartNextAction runs next.
+        // Starts at -1 so the first StartNextAction moves to index 0.
         _currentAction = -1;
 
         if (_activateOnStart)
@@ -61,7 +59,7 @@ public class TutorialController : MonoBehaviour
                 action.gameObject.SetActive(!action._animatedActivation);
 
             // Throws if _actions is empty.
-            StartCoroutine(ShowAction(_actions[0]));
+            StartNextAction();
             _camera._target = _cameraTarget;
         }
     }
@@ -168,12 +166,11 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Once every tutorial customer has arrived, the next step starts.
+    /// Counts the tutorial customers that have arrived; their served orders finish the steps.
     /// </summary>
     public void CharacterArrived()
     {
-        if (++_arrivedCharacters == _characters.Count)
-            StartNextAction();
+        _arrivedCharacters++;
     }
 
     /// <summary>

@@ -69,7 +69,9 @@ public class UIController : MonoBehaviour
     {
         _adsController = ADSController.Instance;
 
-        // A missing preference counts as on, so sound and vibration default to enabled.
+        // A missing preference counts as on, so sound and vibration default to enabled; a saved
+        // mute pauses the audio again.
+        AudioListener.pause = PlayerPrefs.GetInt("sound", 1) != 1;
         if (PlayerPrefs.GetInt("sound", 1) == 1)
             _soundButtonImage.sprite = _activeSettingButtonImage;
         else

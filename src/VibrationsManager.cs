@@ -20,18 +20,18 @@ public class VibrationsManager : MonoBehaviour {
     }
 
     public void MakeLittleVibration() {
-        // A missing "Vibrations" key reads as 1 (on). Any other value disables vibration.
-        if(PlayerPrefs.GetInt("Vibrations",1) != 1 || SingleTrauma == 0)
+        // A missing "isVibrationOn" key reads as 1 (on). Any other value disables vibration.
+        if(PlayerPrefs.GetInt("isVibrationOn",1) != 1 || SingleTrauma == 0)
             return;
         _currentTrauma += SingleTrauma;
     }
     public void MakeBigVibration() {
-        if(PlayerPrefs.GetInt("Vibrations",1) != 1)
+        if(PlayerPrefs.GetInt("isVibrationOn",1) != 1)
             return;
         _currentTrauma += SingleBigTrauma;
     }
     public void MakeContiniousVibration() {
-        if(PlayerPrefs.GetInt("Vibrations", 1) != 1)
+        if(PlayerPrefs.GetInt("isVibrationOn", 1) != 1)
             return;
         // Replaces the current trauma instead of adding to it.
         _currentTrauma = ContiniousVibrationTrauma;
