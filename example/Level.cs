@@ -140,7 +140,7 @@ public partial class Level
         popup.Add<PopupController>().Set("_popupAnimator", popup.Add<Animator>()).Set("_popupText", Text("PopupText", popup.transform))
             .Set("_textColorSchemes", new[] { Color.white });
 
-        var arrow = Make("TutorialArrow", Vector3.zero).Add<TutorialArrow>();
+        var arrow = Panel("TutorialArrow", null).Add<TutorialArrow>();
         Tutorial = Make("TutorialController", Vector3.zero).Add<TutorialController>().Set("_arrow", arrow)
             .Set("_activateOnStart", tutorial).Set("_startDelay", 0.5f).Set("_timeToWait", 1f).Set("_delayToShowNextAction", 1f);
         Progression = Make("ProgressionController", Vector3.zero).Add<ProgressionController>();

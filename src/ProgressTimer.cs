@@ -42,6 +42,8 @@ public class ProgressTimer : Sign {
 
     public void StartCountDown() {
         _ended = false;
+        // The timer hides itself between countdowns; a coroutine needs it shown.
+        Enable();
         countDown = StartCoroutine(CountDown());
     }
 
