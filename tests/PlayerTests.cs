@@ -62,19 +62,13 @@ public class PlayerTests : LevelTest
         var cam = Camera.main.transform;
         Walk(new Vector3(0, 0, 6));
         Engine.Step(2);
-        Assert.Equal(new Vector3(0, 9.6f, -6.8f), cam.position - Level.Player.transform.position, new Near());
+        Assert.True((cam.position - Level.Player.transform.position - new Vector3(0, 9.6f, -6.8f)).magnitude < 0.1f);
         Walk(new Vector3(12, 0, -5)); // into the café's room
         Engine.Step(3);
-        Assert.Equal(new Vector3(3, 2, -0.8f), cam.position - Level.Player.transform.position, new Near());
+        Assert.True((cam.position - Level.Player.transform.position - new Vector3(3, 2, -0.8f)).magnitude < 0.1f);
         var sign = Find<Billboard>("FloatingImage").transform;
         var away = sign.position - cam.position; away.y = 0;
         Assert.True(Vector3.Dot(sign.forward, away.normalized) > 0.99f);
-    }
-
-    class Near : System.Collections.Generic.IEqualityComparer<Vector3>
-    {
-        public bool Equals(Vector3 a, Vector3 b) => (a - b).magnitude < 0.1f;
-        public int GetHashCode(Vector3 v) => 0;
     }
 
     [Fact]
@@ -123,7 +117,7 @@ public class PlayerTests : LevelTest
     {
         var level = Restart(tutorial: true);
         var tutorial = level.Tutorial;
-        TutorialAction Step(string name) => Find<TutorialAction>(name);
+        static TutorialAction Step(string name) => Find<TutorialAction>(name);
         Engine.Step(0.5f);
         Assert.True(Find<TutorialArrow>("TutorialArrow").gameObject.activeSelf); // the arrow goes to the animated step first
         Assert.False(Step("TicketTutorial").gameObject.activeSelf);
