@@ -73,7 +73,7 @@ public class SaveTests : LevelTest
         Engine.Step(1f);
         Assert.True(level.Plan[1].IsBought());
         Assert.True(Shown("Decor"));
-        Assert.Equal(2, level.Saves.GetProgression());
+        Assert.Equal(0, level.Saves.GetProgression()); // the last step, after the tutorial, starts the next level
     }
 
     [Fact]
