@@ -119,7 +119,7 @@ public partial class Level
         var map = Make("CinemaMap", Vector3.zero);
         map.tag = "CinemaMap";
         var cinema = map.transform;
-        Tickets = Counter("TicketCounter", new Vector3(5, 0, 5), ServeType.Ticket, ServeType.Cola, null, cinema);
+        Tickets = Counter("TicketCounter", new Vector3(5, 0, 5), ServeType.Ticket, ServeType.Cinema, null, cinema);
         TicketQueue = Tickets.GetComponent<QueueController>();
         ColaCounter = Counter("ColaCounter", new Vector3(-8, 0, 5), ServeType.Cola, ServeType.Popcorn, cola, cinema);
         PopcornCounter = Counter("PopcornCounter", new Vector3(-8, 0, -3), ServeType.Popcorn, ServeType.Cinema, popcorn, cinema);
@@ -135,9 +135,12 @@ public partial class Level
             chair.moneyPoint = Make(p.name + "Money", p.position + new Vector3(0, 0, -1), p).transform;
             return chair;
         }).ToArray();
-        Hall = hall.Add<Cinema>().Set("_filmLenght", 10f).Set("_waitForSits", 2f).Set("_lightBeam", Make("LightBeam", hall.transform.position, hall.transform))
+        hall.Add<CinemaPlace>();
+        Hall = hall.Add<Cinema>().Set("_filmLenght", 10f).Set("_waitForSits", 5f).Set("_copyMaterial", new Material { name = "Darkness" }).Set("_lightBeam", Make("LightBeam", hall.transform.position, hall.transform))
             .Set("_minDistanceToGoal", 0.5f).Set("_startStack", trash);
         Hall.WorkerPlace = hall.transform;
+        Hall.DarknessRenderer = Make("Darkness", hall.transform.position, hall.transform).Add<MeshRenderer>();
+        Hall.DarknessRenderer.material = new Material();
         Hall.TrashSpawnPoints = chairs.Select(c => c.sitPlace).ToArray();
         Hall.TrashPrefabs = new[] { trash };
         Hall.TipAnimator = Make("HallTip", hall.transform.position, hall.transform).Add<Animator>();
@@ -198,12 +201,13 @@ public partial class Level
         agent.speed = 3;
         var animator = prefab.Add<Animator>();
         var ik = MakeIK(prefab);
-        var signGo = Make("OrderSign", Vector3.up * 3, prefab.transform);
-        var orders = prefab.Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
+        var ordersGo = Make("Orders", Vector3.zero, Make("OrdersCanvas", Vector3.zero, prefab.transform).transform);
+        var signGo = Make("OrderSign", Vector3.up * 3, ordersGo.transform);
+        var orders = ordersGo.Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
             .Set("_showSign", true);
-        var orderList = new[] { ServeType.Ticket, ServeType.Cola, ServeType.Popcorn, ServeType.Cinema }.Select(t =>
+        var orderList = new[] { ServeType.Cola, ServeType.Popcorn, ServeType.Cinema }.Select(t =>
         {
-            var o = Make("Order" + t, Vector3.zero, prefab.transform).Add<Order>().Set("_type", t);
+            var o = Make("Order" + t, Vector3.zero, ordersGo.transform).Add<Order>().Set("_type", t);
             o.orderSprite = Blank(t.ToString());
             return o;
         }).ToArray();

@@ -1,6 +1,7 @@
 using NaughtyAttributes;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 
@@ -46,6 +47,7 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
     private Material _material;
     private bool _needToShowTutorial;
     private Color _materialColor;
+    private float _sitsTimer;
 
     private void Awake()
     {
@@ -58,6 +60,27 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
         // film's darkening does not change the shared asset.
         _materialColor = DarknessRenderer.material.color;
         _material = new Material(_copyMaterial);
+    }
+
+    /// <summary>
+    /// The film starts once everyone who took a place sits and _waitForSits has passed with no one else coming.
+    /// </summary>
+    private void Update()
+    {
+        if (isFilmRunning || _takenChairs == 0 || _chairs.Any(chair => chair.owner != null && chair.owner.isMoving))
+            _sitsTimer = _waitForSits;
+        else if ((_sitsTimer -= Time.deltaTime) <= 0)
+            StartCoroutine(FilmGoing());
+    }
+
+    /// <summary>
+    /// A chair with no owner, kept for the customer from now on.
+    /// </summary>
+    public Transform GetFreeSitPlace(Customer customer)
+    {
+        var chair = _chairs.First(item => item.owner == null);
+        chair.owner = customer;
+        return chair.sitPlace;
     }
 
     public void ShowTip()
@@ -161,6 +184,7 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
     {
         isFilmRunning = true;
         _filmStartTime = Time.time;
+        print($"{name}: the film starts");
 
         foreach (var item in _chairs)
         {
@@ -190,6 +214,14 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
         foreach (var item in _chairs)
         {
             item.IsInfinite = false;
+        }
+
+        print($"{name}: the film ends");
+        // The audience gets up, each leaving litter on the seats.
+        foreach (var item in _activeClients)
+        {
+            FreePlace();
+            item.EndFilm();
         }
 
         _adsController.HasCinemaTableAds();

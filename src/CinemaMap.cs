@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>
 /// Registry of the ticket queues, service counters, halls, cafés and arcade rooms in one scene.
 /// These arrays are the only place collections this class holds.
@@ -39,85 +41,108 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	// Methods
 
 	// RVA: 0x9B3694 Offset: 0x9B3694 VA: 0x9B3694
-	private void Awake() { }
+	private void Awake() { instance = this; }
 
 	// RVA: 0x9B36EC Offset: 0x9B36EC VA: 0x9B36EC
-	public int GetSeatsAmount() { return 0; }
+	public int GetSeatsAmount() { return _cinemas.Sum(cinema => cinema.GetComponentsInChildren<Chair>().Length); }
 
 	// RVA: 0x9B37C8 Offset: 0x9B37C8 VA: 0x9B37C8
-	public int GetEmptySeatsAmount() { return 0; }
+	public int GetEmptySeatsAmount() { return _cinemas.Sum(cinema => cinema.CountAvailablePlaceForTrash); }
 
 	// RVA: 0x9B38F8 Offset: 0x9B38F8 VA: 0x9B38F8
-	public int GetClientsWaitingForTickets() { return 0; }
+	public int GetClientsWaitingForTickets() { return _tickets.Sum(ticket => ticket.GetClientsAmount()); }
 
 	// RVA: 0x9B396C Offset: 0x9B396C VA: 0x9B396C
-	public QueueController GetEmptyTicketsService() { return null; }
+	public QueueController GetEmptyTicketsService() { return _tickets.FirstOrDefault(ticket => ticket.CanHoldMore()); }
 
 	// RVA: 0x9B3B88 Offset: 0x9B3B88 VA: 0x9B3B88
-	public bool IsThereEmptyTickets() { return default; }
+	public bool IsThereEmptyTickets() { return GetEmptyTicketsService() != null; }
 
 	// RVA: 0x9B3C1C Offset: 0x9B3C1C VA: 0x9B3C1C
-	public bool IsThereEmptyOrderService() { return default; }
+	public bool IsThereEmptyOrderService() { return _orders.Any(service => service.queue.CanHoldMore()); }
 
 	// RVA: 0x9B3CB8 Offset: 0x9B3CB8 VA: 0x9B3CB8
-	public bool IsThereBusyOrderService(ServeType type) { return default; }
+	public bool IsThereBusyOrderService(ServeType type) { return GetBusyService(type) != null; }
 
 	// RVA: 0x9B3D6C Offset: 0x9B3D6C VA: 0x9B3D6C
-	public bool IsThereEmptyOrderService(ServeType type) { return default; }
+	public bool IsThereEmptyOrderService(ServeType type) { return GetService(type) != null; }
 
 	// RVA: 0x9B3E20 Offset: 0x9B3E20 VA: 0x9B3E20
-	public bool CanServe(ServeType type) { return default; }
+	/// <summary>
+	/// Whether a customer can be served this type now: a hall, café or arcade with room, or a counter with room
+	/// whose place someone holds (the player or a worker).
+	/// </summary>
+	public bool CanServe(ServeType type)
+	{
+		switch (type)
+		{
+			case ServeType.Cinema: return isThereEmptyCinemas();
+			case ServeType.Cafe: return isThereEmptyCafe();
+			case ServeType.Arcade: return isThereEmptyArcade();
+			default: return _orders.Any(service => service.serveType == type && service.HasWorker && service.queue.CanHoldMore());
+		}
+	}
 
 	// RVA: 0x9B3ED8 Offset: 0x9B3ED8 VA: 0x9B3ED8
-	public bool isThereEmptyCinemas() { return default; }
+	public bool isThereEmptyCinemas() { return GetEmptyCinema() != null; }
 
 	// RVA: 0x9B3F6C Offset: 0x9B3F6C VA: 0x9B3F6C
-	public bool isThereEmptyCafe() { return default; }
+	public bool isThereEmptyCafe() { return _cafes.Any(cafe => cafe.gameObject.activeInHierarchy && cafe.CanTakePlace()); }
 
 	// RVA: 0x9B4000 Offset: 0x9B4000 VA: 0x9B4000
-	public bool isThereEmptyArcade() { return default; }
+	public bool isThereEmptyArcade() { return _arcades.Any(arcade => arcade.gameObject.activeInHierarchy && arcade.CanTakePlace()); }
 
 	// RVA: 0x9B4094 Offset: 0x9B4094 VA: 0x9B4094
-	public bool isThereBusyOrderService(ServeType type) { return default; }
+	public bool isThereBusyOrderService(ServeType type) { return IsThereBusyOrderService(type); }
 
 	// RVA: 0x9B4148 Offset: 0x9B4148 VA: 0x9B4148
-	public Cinema GetClosestEmptyCinema(Customer customer) { return null; }
+	public Cinema GetClosestEmptyCinema(Customer customer) { return Closest(_cinemas.Where(IsEmpty), customer); }
 
 	// RVA: 0x9B4314 Offset: 0x9B4314 VA: 0x9B4314
-	public SingleCafe GetClosestEmptyCafe(Customer customer) { return null; }
+	public SingleCafe GetClosestEmptyCafe(Customer customer) { return Closest(_cafes.Where(cafe => cafe.gameObject.activeInHierarchy && cafe.CanTakePlace()), customer); }
 
 	// RVA: 0x9B44E0 Offset: 0x9B44E0 VA: 0x9B44E0
-	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return null; }
+	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return Closest(_arcades.Where(arcade => arcade.gameObject.activeInHierarchy && arcade.CanTakePlace()), customer); }
 
 	// RVA: 0x9B46AC Offset: 0x9B46AC VA: 0x9B46AC
-	public ClientService GetService(ServeType type) { return null; }
+	public ClientService GetService(ServeType type) { return _orders.FirstOrDefault(service => service.serveType == type && service.queue.CanHoldMore()); }
 
 	// RVA: 0x9B4718 Offset: 0x9B4718 VA: 0x9B4718
-	public Cinema GetEmptyCinema() { return null; }
+	public Cinema GetEmptyCinema() { return _cinemas.FirstOrDefault(IsEmpty); }
 
 	// RVA: 0x9B48C4 Offset: 0x9B48C4 VA: 0x9B48C4
-	public ClientService GetBusyService(ServeType type) { return null; }
+	public ClientService GetBusyService(ServeType type) { return _orders.FirstOrDefault(service => service.serveType == type && service.HasClient()); }
 
 	// RVA: 0x9B4998 Offset: 0x9B4998 VA: 0x9B4998
-	public ClientService GetClosestService(ServeType type, Customer customer) { return null; }
+	public ClientService GetClosestService(ServeType type, Customer customer) { return Closest(_orders.Where(service => service.serveType == type && service.queue.CanHoldMore()), customer); }
 
 	// RVA: 0x9B4B8C Offset: 0x9B4B8C VA: 0x9B4B8C
-	public bool isThereTrashCinemas() { return default; }
+	public bool isThereTrashCinemas() { return GetTrashyCinema() != null; }
 
 	// RVA: 0x9B4C20 Offset: 0x9B4C20 VA: 0x9B4C20
-	public bool isThereBusyCinemas() { return default; }
+	public bool isThereBusyCinemas() { return GetBusyCinema() != null; }
 
 	// RVA: 0x9B4CBC Offset: 0x9B4CBC VA: 0x9B4CBC
-	public Cinema GetTrashyCinema() { return null; }
+	public Cinema GetTrashyCinema() { return _cinemas.FirstOrDefault(cinema => cinema.HasTrash()); }
 
 	// RVA: 0x9B4D4C Offset: 0x9B4D4C VA: 0x9B4D4C
-	public Cinema GetBusyCinema() { return null; }
+	public Cinema GetBusyCinema() { return _cinemas.FirstOrDefault(cinema => cinema.IsFilmRunning()); }
 
 	// RVA: 0x9B4E50 Offset: 0x9B4E50 VA: 0x9B4E50
-	public bool HasCinemaToClean() { return default; }
+	public bool HasCinemaToClean() { return _cinemas.Any(cinema => cinema.HasTrash() && !cinema.IsFilmRunning()); }
 
 	// RVA: 0x9B4EEC Offset: 0x9B4EEC VA: 0x9B4EEC
-	public QueueController GetBusyTicket() { return null; }
+	public QueueController GetBusyTicket() { return _tickets.FirstOrDefault(ticket => ticket.GetClientsAmount() > 0); }
+
+	/// <summary>
+	/// A hall takes customers while no film runs and a chair is free of customers and litter.
+	/// </summary>
+	private static bool IsEmpty(Cinema cinema) { return cinema.gameObject.activeInHierarchy && !cinema.IsFilmRunning() && cinema.CanTakePlace(); }
+
+	private static T Closest<T>(System.Collections.Generic.IEnumerable<T> places, Customer customer) where T : UnityEngine.Component
+	{
+		return places.OrderBy(place => UnityEngine.Vector3.Distance(place.transform.position, customer.transform.position)).FirstOrDefault();
+	}
 
 	/// <summary>
 	/// The navmesh point nearest to a seat, found within the same 2 units that seating samples.

@@ -70,46 +70,141 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	// Methods
 
 	// RVA: 0x9B4F50 Offset: 0x9B4F50 VA: 0x9B4F50
-	private void Start() { }
+	private void Start()
+	{
+		_map = CinemaMap.instance;
+		_moneySpawnController = GetComponent<MoneySpawnController>();
+		_moneySpawnController.Init();
+		_moneySpawnController.SetNewGoal(_moneySpawnPoint);
+		_trigger.Init(OnPlayerEnter, OnPlayerExit);
+		_itsTimeToServe = _serveDelay;
+		Sign.gameObject.SetActive(false);
+	}
 
 	// RVA: 0x9B521C Offset: 0x9B521C VA: 0x9B521C Slot: 6
-	public void TakePlace() { }
+	public void TakePlace() { HasWorker = true; }
 
 	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
-	public void FreePlace() { }
+	public void FreePlace() { HasWorker = false; }
 
 	public System.Collections.Generic.List<IWorkerPlace> ReservePlace(Worker worker) { _worker = worker; TakePlace(); return new System.Collections.Generic.List<IWorkerPlace> { this }; }
 
 	// RVA: 0x9B5230 Offset: 0x9B5230 VA: 0x9B5230
-	private void Update() { }
+	private void Update()
+	{
+		_quesTimer -= UnityEngine.Time.deltaTime;
+		if (_quesTimer <= 0)
+		{
+			_quesTimer = 0.5f;
+			CheckQueues();
+		}
+
+		// The first client is served _serveDelay after someone stands here, then one every _serveDelay.
+		_ServeActive = HasWorker && HasClient();
+		if (!_ServeActive)
+			return;
+		_itsTimeToServe -= UnityEngine.Time.deltaTime;
+		if (_itsTimeToServe > 0)
+			return;
+		_itsTimeToServe = _serveDelay;
+		ServeClient();
+	}
 
 	// RVA: 0x9B5954 Offset: 0x9B5954 VA: 0x9B5954
-	public void ShowTip() { }
+	public void ShowTip()
+	{
+		// Shown once, for the first client waiting with no one here; the player coming hides it.
+		if (_tipMade)
+			return;
+		_tipMade = true;
+		TipAnimator.SetBool("IsVisible", true);
+	}
 
 	// RVA: 0x9B53C4 Offset: 0x9B53C4 VA: 0x9B53C4
-	private void ShowSign() { }
+	private void ShowSign()
+	{
+		if (_signShown)
+			return;
+		_signShown = true;
+		Sign.Enable();
+		Sign.SetSprite(ServiceSprite);
+	}
 
 	// RVA: 0x9B510C Offset: 0x9B510C VA: 0x9B510C
-	public void HideSign() { }
+	public void HideSign()
+	{
+		if (!_signShown)
+			return;
+		_signShown = false;
+		Sign.Disable();
+	}
 
 	// RVA: 0x9B5398 Offset: 0x9B5398 VA: 0x9B5398
-	public bool HasClient() { return default; }
+	public bool HasClient() { return _queue.GetClientInQueue(out _, false); }
 
 	// RVA: 0x9B5404 Offset: 0x9B5404 VA: 0x9B5404
-	public bool AreQueuesFull() { return default; }
+	/// <summary>
+	/// Whether the place the served clients go on to (_nextQueue) has no room.
+	/// </summary>
+	public bool AreQueuesFull() { return !_map.CanServe(_nextQueue) && !_map.IsThereEmptyOrderService(_nextQueue); }
 
 	// RVA: 0x9B5724 Offset: 0x9B5724 VA: 0x9B5724
-	public void ServeClient() { }
+	public void ServeClient()
+	{
+		if (AreQueuesFull() || !_queue.GetClientInQueue(out var client, false))
+			return;
+		if (_needResourcesToServe)
+		{
+			var hands = _isPlayer ? _hands : _worker.GetComponent<Hands>();
+			if (!hands.GetItem(_serveResource.type, out var item))
+				return;
+			hands.RemoveItem(item);
+			item.Disappear();
+		}
+
+		_queue.RemoveClientFromQueue(client);
+		_visual.ScaleUp();
+		_moneySpawnController.ThrowMoney(1);
+		print($"{name} served {client.name}");
+		client.Served();
+	}
 
 	// RVA: 0x9B5AE8 Offset: 0x9B5AE8 VA: 0x9B5AE8
-	private void OnPlayerEnter(UnityEngine.Component flag) { }
+	private void OnPlayerEnter(UnityEngine.Component flag)
+	{
+		if (!flag.TryGetComponent(out _player))
+			return;
+		_isPlayer = true;
+		_hands = _player.GetComponent<Hands>();
+		TipAnimator.SetBool("IsVisible", false);
+		TakePlace();
+	}
 
 	// RVA: 0x9B5C90 Offset: 0x9B5C90 VA: 0x9B5C90
-	private void OnPlayerExit(UnityEngine.Component other) { }
+	private void OnPlayerExit(UnityEngine.Component other)
+	{
+		if (!other.TryGetComponent(out _player))
+			return;
+		_isPlayer = false;
+		FreePlace();
+	}
 
 	// RVA: 0x9B587C Offset: 0x9B587C VA: 0x9B587C
-	private void CheckQueues() { }
+	private void CheckQueues()
+	{
+		_queuesAreFull = AreQueuesFull();
+		if (_serveType == ServeType.Ticket)
+			ShowSeatsAmount();
+		// The sign calls for someone to serve while a client waits with room to go on.
+		if (HasClient() && !HasWorker && !_queuesAreFull)
+		{
+			ShowSign();
+			ShowTip();
+		}
+		else
+			HideSign();
+	}
 
 	// RVA: 0x9B5134 Offset: 0x9B5134 VA: 0x9B5134
-	private void ShowSeatsAmount() { }
+	private void ShowSeatsAmount() { TicketsText.text = _map.GetEmptySeatsAmount() + "/" + _map.GetSeatsAmount(); }
 }

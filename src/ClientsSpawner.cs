@@ -43,6 +43,8 @@ public class ClientsSpawner : MonoBehaviour
     private IEnumerator HumanSpawning()
     {
         var client = Instantiate(_prefab, _spawnPoint.transform.position, _spawnPoint.transform.rotation);
+        client.name = _prefab.name + count;
+        client.GetComponentInChildren<OrdersController>().SetData(client, _map);
         yield return null;
     }
 }

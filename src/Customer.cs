@@ -234,7 +234,8 @@ public partial class Customer : MonoBehaviour
         StopCoroutine(_path);
         _isSitting = false;
 
-        _cafe.workers[0].isBusy = false;
+        if (_cafe != null)
+            _cafe.workers[0].isBusy = false;
         if (_takenChair != null)
         {
             _takenChair.owner = null;
@@ -321,6 +322,8 @@ public partial class Customer : MonoBehaviour
     {
         _cinema = cinema;
         _minDistanceToGoal = cinema.GetMinDistanceToGoal();
+        _currentServeType = ServeType.Cinema;
+        _takenChair = target.GetComponentInParent<Chair>();
         
         if (_path != null)
         {
@@ -328,7 +331,7 @@ public partial class Customer : MonoBehaviour
             _path = null;
         }
 
-        _path = StartCoroutine(RoadToTarget(target));
+        _path = StartCoroutine(RoadToTargetWithSit(target));
     }
     
     private IEnumerator RoadToTarget(Vector3 target)
@@ -496,11 +499,8 @@ public partial class Customer : MonoBehaviour
             yield return new WaitForSeconds(5);
         }
 
-        // The game stays paused for 3 real waits of WaitForSeconds, then resumes before the
-        // customer leaves.
-        teldenix.States.Instance.SetPause(true);
+        // The customer stays seated 3 s before leaving.
         yield return new WaitForSeconds(3);
-        teldenix.States.Instance.SetPause(false);
 
         _food = _cinema.GetStartStack();
 
@@ -526,6 +526,8 @@ public partial class Customer : MonoBehaviour
             // be set.
             _currentQueue.Continue();
         }
+
+        _ordersController.SelectServiceAfterFilm();
     }
 
     public void SetCinemaMap(CinemaMap map)

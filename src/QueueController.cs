@@ -33,28 +33,65 @@ public class QueueController : UnityEngine.MonoBehaviour
 	// Methods
 
 	// RVA: 0x9B5CCC Offset: 0x9B5CCC VA: 0x9B5CCC
-	private void Awake() { }
+	private void Awake()
+	{
+		_clients = new System.Collections.Generic.List<Customer>();
+		if (!_generateQueueOnStart)
+			return;
+		// One point a place, _spaceBetween apart along the parent's forward.
+		_points = new UnityEngine.Transform[_maxCapacity];
+		for (int i = 0; i < _maxCapacity; i++)
+		{
+			_points[i] = new UnityEngine.GameObject("QueuePoint" + i).transform;
+			_points[i].SetParent(_queuePointsParent);
+			_points[i].position = _queuePointsParent.position + _queuePointsParent.forward * (_spaceBetween * i);
+		}
+	}
 
 	// RVA: 0x9B5EA4 Offset: 0x9B5EA4 VA: 0x9B5EA4
-	public void AddToQueue(Customer human) { }
+	public void AddToQueue(Customer human)
+	{
+		_clients.Add(human);
+		human.ChangeQueue(this);
+		print($"{human.name} joins {name} ({_clients.Count}/{_maxCapacity})");
+		human.GoToPosition(GetPoint(_clients.Count - 1));
+	}
 
 	// RVA: 0x9B3B34 Offset: 0x9B3B34 VA: 0x9B3B34
-	public bool CanHoldMore() { return default; }
+	public bool CanHoldMore() { return _canBeOverflowed || _clients.Count < _maxCapacity; }
 
 	// RVA: 0x9B600C Offset: 0x9B600C VA: 0x9B600C
-	public void UpdateQueue() { }
+	public void UpdateQueue() { _clients.RemoveAll(client => client == null); SetNewPositionsToClients(); }
 
 	// RVA: 0x9B606C Offset: 0x9B606C VA: 0x9B606C
-	public void SetNewPositionsToClients() { }
+	public void SetNewPositionsToClients()
+	{
+		for (int i = 0; i < _clients.Count; i++)
+			_clients[i].GoToPosition(GetPoint(i));
+	}
+
+	/// <summary>
+	/// Clients past the last point stand on the last one.
+	/// </summary>
+	private UnityEngine.Vector3 GetPoint(int index) { return _points[System.Math.Min(index, _points.Length - 1)].position; }
 
 	// RVA: 0x9B59A8 Offset: 0x9B59A8 VA: 0x9B59A8
-	public bool GetClientInQueue(out Customer human, bool isClientMoving) { human = null; return false; }
+	public bool GetClientInQueue(out Customer human, bool isClientMoving)
+	{
+		human = _clients.Count > 0 ? _clients[0] : null;
+		return human != null && human.isMoving == isClientMoving;
+	}
 
 	// RVA: 0x9B5A88 Offset: 0x9B5A88 VA: 0x9B5A88
-	public void RemoveClientFromQueue(Customer human) { }
+	public void RemoveClientFromQueue(Customer human)
+	{
+		_clients.Remove(human);
+		human.ChangeQueue(null);
+		UpdateQueue();
+	}
 
 	// RVA: 0x9B3924 Offset: 0x9B3924 VA: 0x9B3924
-	public int GetClientsAmount() { return 0; }
+	public int GetClientsAmount() { return _clients.Count; }
 
 	/// <summary>
 	/// The customer at the head of the queue leaves it.
