@@ -11,6 +11,8 @@ public class MoneyTests : LevelTest
     // What a ticket sale does on the counter: packs laid out at its money point.
     Transform Sell(int count)
     {
+        Level.Spawner.enabled = false; // no real customers paying in between
+        foreach (var c in Object.FindObjectsOfType<Customer>()) Object.Destroy(c.gameObject);
         var point = Find("TicketCounterMoneyPoint");
         var money = Level.Tickets.GetComponent<MoneySpawnController>();
         money.Init();
