@@ -15,7 +15,7 @@ public partial class Level
         var hold = Make("HoldPosition", owner.transform.position + new Vector3(0, 1, 0.5f), owner.transform);
         var maxPanel = Make("MaxPanel", owner.transform.position + Vector3.up * 2.5f, owner.transform);
         maxPanel.SetActive(false);
-        var hands = owner.Add<Hands>().Set("_maxCount", max).Set("_maxInLine", 5).Set("_lineOffset", 0.3f)
+        var hands = owner.Add<Hands>().Set("_maxCount", max).Set("_maxInLine", 5).Set("_lineOffset", 1f)
             .Set("_holdPosition", hold.transform).Set("_maxPanel", maxPanel.transform);
         hands.IsPlayerHands = player;
         return hands;
@@ -90,14 +90,21 @@ public partial class Level
         return service;
     }
 
-    Supplier MakeSupplier(string name, Vector3 at, IStack prefab, ItemsType type, Transform parent)
+    // A pile of 6 places in two rows of 3. Placed: the pile's items stand there in the scene (found on start) and it starts
+    // with 2 of them; otherwise the places are empty points that the supplier fills with its prefab, and it starts full.
+    Supplier MakeSupplier(string name, Vector3 at, IStack prefab, ItemsType type, Transform parent, bool placed = false)
     {
         var go = Make(name, at, parent);
         var zone = Zone(name + "Zone", at + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), go.transform);
         var timer = Make(name + "Timer", at + Vector3.up * 2, go.transform);
+        var supplies = Make(name + "Supplies", at, go.transform).transform;
+        for (var i = 0; i < 6; i++)
+            (placed ? Item<IStack>(name + "Item" + i, type, supplies).transform : Make(name + "Place" + i, Vector3.zero, supplies).transform)
+                .position = at + new Vector3(i % 3 * 0.5f - 0.5f, i / 3 * 0.5f, 0);
         var supplier = go.Add<Supplier>().Set("_trigger", zone).Set("_prefab", prefab).Set("_suppliesType", type).Set("_takeDelay", 0.2f)
-            .Set("_respawnTime", 1f).Set("_suppliesParent", Make(name + "Supplies", at, go.transform).transform).Set("_isMaxAtStart", true)
-            .Set("_countOnStart", 6).Set("_timer", timer.Add<ProgressTimer>().Set("_progress", timer.Add<Image>()).Set("_maxValue", 1f));
+            .Set("_respawnTime", 1f).Set("_timeToRespawn", 1f).Set("_suppliesParent", supplies).Set("_searchOnStart", placed)
+            .Set("_isMaxAtStart", !placed).Set("_countOnStart", 2)
+            .Set("_timer", timer.Add<ProgressTimer>().Set("_progress", timer.Add<Image>()).Set("_maxValue", 1f));
         supplier.WorkerPlace = zone.transform;
         supplier.countPlace = 1;
         supplier.supplyObject = go;
@@ -124,7 +131,7 @@ public partial class Level
         ColaCounter = Counter("ColaCounter", new Vector3(-8, 0, 5), ServeType.Cola, ServeType.Popcorn, cola, cinema);
         PopcornCounter = Counter("PopcornCounter", new Vector3(-8, 0, -3), ServeType.Popcorn, ServeType.Cinema, popcorn, cinema);
         Cola = MakeSupplier("ColaSupplier", new Vector3(-4, 0, 5), cola, ItemsType.Cola, cinema);
-        Popcorn = MakeSupplier("PopcornSupplier", new Vector3(-4, 0, -3), popcorn, ItemsType.Popcorn, cinema);
+        Popcorn = MakeSupplier("PopcornSupplier", new Vector3(-4, 0, -3), popcorn, ItemsType.Popcorn, cinema, true);
 
         var hall = Make("CinemaHall", new Vector3(0, 0, 15), cinema);
         hall.Box(new Vector3(8, 2, 4));

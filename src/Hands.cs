@@ -26,18 +26,18 @@ public class Hands : MonoBehaviour
     [HideInInspector] public HandsType _type;
     private void Start()
     {
-        
+        CalculateHandHeight();
     }
 
     /// <summary>
-    /// With ignoreLimits false, refuses once StackItem count reaches _maxCount, and refuses a
+    /// With ignoreLimits false, refuses once the item count reaches _maxCount, and refuses a
     /// non-StackItem onto a top non-StackItem when any StackItem is held.
     /// </summary>
     public bool TakeItem(IStack item, bool ignoreLimits = false)
     {
         if (ignoreLimits == false)
         {
-            if (ItemsAmount(ItemsType.StackItem) >= _maxCount)
+            if (ItemsAmount() >= _maxCount)
                 return false;
 
             if (HasItem(ItemsType.StackItem) &&
@@ -53,6 +53,7 @@ public class Hands : MonoBehaviour
         CheckForMax(1);
 
         _items.Add(item);
+        UpdateItemsOffset(_items.Count - 1);
         
         return true;
     }
@@ -81,7 +82,7 @@ public class Hands : MonoBehaviour
 
     public bool CanTakeItems()
     {
-        if (ItemsAmount(ItemsType.StackItem) >= _maxCount)
+        if (ItemsAmount() >= _maxCount)
             return false;
 
         return true;
@@ -188,6 +189,7 @@ public class Hands : MonoBehaviour
     public void RemoveItem(IStack item)
     {
         _items.Remove(item);
+        CheckForMax(0);
     }
     
     public int ItemsAmount()
@@ -218,6 +220,10 @@ public class Hands : MonoBehaviour
     {
         if (Application.isPlaying == false)
             return;
+
+        // a is the change about to be made to the items.
+        _maxPanel.gameObject.SetActive(ItemsAmount() + a >= _maxCount);
+        onItemsCountChange?.Invoke(ItemsAmount() + a);
     }
     
     /// <summary>
@@ -230,5 +236,8 @@ public class Hands : MonoBehaviour
 
     public void ChangeStackSize(int num)
     {
+        _maxCount += num;
+        CalculateHandHeight();
+        CheckForMax(0);
     }
 }

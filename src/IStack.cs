@@ -49,44 +49,80 @@ public class IStack : MonoBehaviour
     }
 
     public virtual void OnFromSupplytake() {
+        pickedUp = true;
+        DisablePickUp();
     }
 
+    /// <summary>
+    /// Picked up loose; trash leaves its cinema's count.
+    /// </summary>
     public virtual void OnTake() {
+        OnFromSupplytake();
+        if (HomeCinema != null && HomeCinema.GetTrash().Remove(this))
+            HomeCinema.PickUpTrash();
+        if (_nextAction != null)
+            _nextAction.CompleteAction();
     }
     
     public virtual void Disable() {
+        gameObject.SetActive(false);
     }
 
     public void EnablePickUp() {
+        _collider.enabled = true;
     }
 
     public void DisablePickUp() {
+        _collider.enabled = false;
     }
 
     public bool CanPickUp() {
-        return false;
+        return pickedUp == false && _collider.enabled;
+    }
+
+    /// <summary>
+    /// A loose item goes into the player's hands that touch it.
+    /// </summary>
+    private void OnTriggerEnter(Collider other) {
+        if (CanPickUp() && other.TryGetComponent(out Hands hands) && hands.IsPlayerHands && hands.TakeItem(this))
+            OnTake();
     }
 
     /// <summary>
     /// Timed overload of DisablePickUp, separate from the parameterless one.
     /// </summary>
     public void DisablePickUp(float duration) {
+        StartCoroutine(DisabledCorutine(duration));
     }
 
     private IEnumerator DisabledCorutine(float duration) {
-        yield break;
+        DisablePickUp();
+        yield return new WaitForSeconds(duration);
+        EnablePickUp();
     }
 
     public void CancelAllTweens() {
+        transform.DOKill();
     }
 
     public void Disappear() {
+        CancelAllTweens();
+        transform.DOScale(Vector3.zero, 0.2f).OnComplete(Destroy);
     }
 
     public void RotateModel() {
+        _modelTransform.localRotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
     }
 
+    /// <summary>
+    /// Put down in the cinema as its trash, to be picked up again.
+    /// </summary>
     public void TransformToTrash(Cinema cinema) {
+        HomeCinema = cinema;
+        type = ItemsType.Trash;
+        pickedUp = false;
+        SetParent(cinema.transform);
+        EnablePickUp();
     }
 
     /// <summary>
@@ -94,8 +130,12 @@ public class IStack : MonoBehaviour
     /// with the controller that runs them.
     /// </summary>
     public void TransformToTrash(Cinema cinema, TutorialAction TrashBinAction, TutorialAction UpgradeAction, TutorialAction TrashPickUpAction, TutorialController tutorialController) {
+        _nextAction = TrashPickUpAction;
+        _tutorialController = tutorialController;
+        TransformToTrash(cinema);
     }
 
     private void Destroy() {
+        Destroy(gameObject);
     }
 }

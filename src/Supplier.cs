@@ -127,45 +127,105 @@ public class Supplier : INeedTrigger, IWorkerPlace
 
 	private bool _hasWorker;
 
+	/// <summary>
+	/// Hides INeedTrigger's Awake, so the trigger subscription is made here.
+	/// </summary>
 	protected void Awake()
 	{
+		SubscribeToTriggers();
+		onSuppliesCountChange += CheckIfFull;
+		onSuppliesCountChange += UpdateTimer;
 	}
 
 	public void TakePlace()
 	{
+		HasWorker = true;
 	}
 
 	public void FreePlace()
 	{
+		HasWorker = false;
 	}
 
+	/// <summary>
+	/// Each child of _suppliesParent is a place of the pile; with _searchOnStart the pile's items are already there.
+	/// </summary>
 	private void Start()
 	{
+		if (_searchOnStart)
+			_supplies = new List<IStack>(_suppliesParent.GetComponentsInChildren<IStack>(true));
+		else
+			for (int i = 0, places = _suppliesParent.childCount; i < places; i++)
+				_supplies.Add(SpawnSupply(_suppliesParent.GetChild(i)));
+
+		_maxSupplies += _supplies.Count;
+		_currentSupply = _isMaxAtStart ? _maxSupplies : _countOnStart;
+		for (int i = 0; i < _supplies.Count; i++)
+		{
+			_supplies[i].DisablePickUp();
+			_supplies[i].gameObject.SetActive(i < _currentSupply);
+		}
+
+		_timer.SetMaxValues(_respawnTime);
+		UpdateSuppliesCount();
 	}
 
+	/// <summary>
+	/// While below the maximum, one supply comes back every _respawnTime; the timer shows the time left.
+	/// </summary>
 	private void FixedUpdate()
 	{
+		if (_isFull)
+			return;
+
+		_timeToRespawn -= Time.fixedDeltaTime;
+		_timer.SetProgress(_timeToRespawn);
+		if (_timeToRespawn > 0)
+			return;
+
+		_timeToRespawn = _respawnTime;
+		AddSupply();
+		UpdateSuppliesCount();
 	}
 
 	public bool HasSupply()
 	{
-		return default(bool);
+		return _currentSupply > 0;
 	}
 
 	private void CheckIfFull(int currentCount)
 	{
+		_isFull = currentCount >= _maxSupplies;
+		if (_isFull)
+			_timeToRespawn = _respawnTime;
 	}
 
+	/// <summary>
+	/// Takes up again once supplies have come back or the hands have room.
+	/// </summary>
 	public override void OnTriggerStaying(Component flag)
 	{
+		if (_countDown == null && _hands != null && HasSupply() && _hands.CanTakeItems())
+			_countDown = StartCoroutine(TakeSupplies(_hands));
 	}
 
 	public override void OnTriggerStart(Component flag)
 	{
+		if (flag.TryGetComponent(out Hands hands) == false)
+			return;
+
+		_hands = hands;
+		_countDown = StartCoroutine(TakeSupplies(hands));
 	}
 
 	public override void OnTriggerEnd(Component flag)
 	{
+		if (flag.TryGetComponent(out Hands hands) == false || hands != _hands)
+			return;
+
+		StopCoroutine(_countDown);
+		_countDown = null;
+		_hands = null;
 	}
 
 	/// <summary>
@@ -173,30 +233,48 @@ public class Supplier : INeedTrigger, IWorkerPlace
 	/// </summary>
 	public IEnumerator TakeSupplies(Hands hands)
 	{
-		return null;
+		while (HasSupply() && hands.CanTakeItems())
+		{
+			var supply = SpawnSupply(PutAwaySupply().transform);
+			hands.TakeItem(supply);
+			supply.OnFromSupplytake();
+			UpdateSuppliesCount();
+			yield return new WaitForSeconds(_takeDelay);
+		}
+
+		_countDown = null;
 	}
 
 	private IStack SpawnSupply(Transform point)
 	{
-		return null;
+		return Instantiate(_prefab, point.position, point.rotation, _suppliesParent);
 	}
 
 	public void UpdateSuppliesCount()
 	{
+		_onSuppliesCountChange?.Invoke(_currentSupply);
 	}
 
 	private void AddSupply()
 	{
+		_supplies[_currentSupply].gameObject.SetActive(true);
+		_currentSupply++;
 	}
 
+	/// <summary>
+	/// Hides the top supply of the pile; a copy spawned at its place goes to the hands.
+	/// </summary>
 	private IStack PutAwaySupply()
 	{
-		return null;
+		var supply = GetCurrentSupply();
+		supply.gameObject.SetActive(false);
+		_currentSupply--;
+		return supply;
 	}
 
 	private IStack GetCurrentSupply()
 	{
-		return null;
+		return _supplies[_currentSupply - 1];
 	}
 
 	/// <summary>
@@ -204,22 +282,30 @@ public class Supplier : INeedTrigger, IWorkerPlace
 	/// </summary>
 	public bool GetLastSupplyPosition(out Transform transform)
 	{
-		transform = null;
-		return default(bool);
+		transform = HasSupply() ? GetCurrentSupply().transform : null;
+		return HasSupply();
 	}
 
 	public bool HasItem<T>(T example) where T : IStack
 	{
-		return default(bool);
+		return example.type == _suppliesType && HasSupply();
 	}
 
+	/// <summary>
+	/// The timer shows while the pile waits for supplies and hides once it is full.
+	/// </summary>
 	private void UpdateTimer(int currentCount)
 	{
+		if (_isFull)
+			_timer.Disable();
+		else
+			_timer.Enable();
 	}
 
 	public void ChangeRespawnTime(float respawnTime)
 	{
 		_respawnTime = respawnTime;
+		_timer.SetMaxValues(respawnTime);
 	}
 
 	public List<IWorkerPlace> ReservePlace(Worker worker)

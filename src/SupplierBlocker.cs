@@ -19,9 +19,13 @@ public class SupplierBlocker : MonoBehaviour
 
 	public void BlockSupplier()
 	{
+		_blockState = true;
+		_trigger.Block();
 	}
 
 	public void UnBlockSupplier()
 	{
+		_blockState = false;
+		_trigger.UnBlock();
 	}
 }

@@ -43,15 +43,28 @@ public class TrashBin : IStack, IWorkerPlace
     public void FreePlace() => HasWorker = false;
 
     private void OnTriggerEnter(Collider other) {
+        if (other.TryGetComponent(out Hands hands))
+            _throwOut = StartCoroutine(DestroyDishes(hands));
     }
 
     private void OnTriggerStay(Collider other) {
     }
 
     private void OnTriggerExit(Collider other) {
+        if (_throwOut != null && other.TryGetComponent(out Hands _))
+            StopCoroutine(_throwOut);
     }
 
+    /// <summary>
+    /// Throws the top item of the hands away every _trashDelay; an OnlyForTrash bin stops at anything but trash.
+    /// </summary>
     private IEnumerator DestroyDishes(Hands hands) {
-        yield break;
+        while (hands.GetLastItem() is IStack item && (OnlyForTrash == false || item.type == ItemsType.Trash)) {
+            hands.RemoveItem(item);
+            item.SetParent(_trashPosition);
+            item.Disappear();
+            onUse?.Invoke();
+            yield return new WaitForSeconds(_trashDelay);
+        }
     }
 }
