@@ -159,7 +159,7 @@ public class Supplier : INeedTrigger, IWorkerPlace
 				_supplies.Add(SpawnSupply(_suppliesParent.GetChild(i)));
 
 		_maxSupplies += _supplies.Count;
-		_currentSupply = _isMaxAtStart ? _maxSupplies : _countOnStart;
+		_currentSupply = _isMaxAtStart ? _supplies.Count : _countOnStart;
 		for (int i = 0; i < _supplies.Count; i++)
 		{
 			_supplies[i].DisablePickUp();
@@ -255,8 +255,14 @@ public class Supplier : INeedTrigger, IWorkerPlace
 		_onSuppliesCountChange?.Invoke(_currentSupply);
 	}
 
+	/// <summary>
+	/// Past the pile's places (room made by upgrades) a supply is spawned on the top one.
+	/// </summary>
 	private void AddSupply()
 	{
+		if (_currentSupply == _supplies.Count)
+			_supplies.Add(SpawnSupply(GetCurrentSupply().transform));
+		_supplies[_currentSupply].DisablePickUp();
 		_supplies[_currentSupply].gameObject.SetActive(true);
 		_currentSupply++;
 	}
@@ -320,6 +326,7 @@ public class Supplier : INeedTrigger, IWorkerPlace
 	{
 		if (type == UpgradeType.Speeding)
 			_maxSupplies += amount;
+		UpdateSuppliesCount();
 	}
 
 	/// <summary>

@@ -70,6 +70,18 @@ public class SupplyTests : LevelTest
     }
 
     [Fact]
+    public void RoomMadeByAnUpgradeIsFilledOnTopOfThePile()
+    {
+        Level.Cola.AddUpgrade(UpgradeType.Speeding, 2);
+        var counts = new List<int>();
+        Level.Cola.onSuppliesCountChange += counts.Add;
+        Engine.Step(2.5f);
+        Assert.Equal(new[] { 7, 8 }, counts);
+        Assert.True(Level.Cola.GetLastSupplyPosition(out var top));
+        Assert.False(top.GetComponent<IStack>().CanPickUp());
+    }
+
+    [Fact]
     public void StandingAtAnEmptiedPileTakesAgainAsSuppliesComeBack()
     {
         var counts = new List<int>();
