@@ -98,6 +98,7 @@ public class CustomerTests : LevelTest
         Level.TicketQueue.RemoveClientFromQueue(customer);
         Level.ColaCounter.queue.AddToQueue(customer);
         customer.OnServe += () => served = true;
+        Walk(new Vector3(-8, 0, 0)); // around the cola supplier
         Walk(new Vector3(-8, 0, 3.5f));
         Engine.Step(3);
         Assert.False(served);
