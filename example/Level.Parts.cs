@@ -222,12 +222,13 @@ public partial class Level
 
     void BuildUpgrades()
     {
+        // Active in the scene: the UpgradeController hides it until a worker is bought.
         var worker = Make("Worker", new Vector3(3, 0, 0));
-        worker.SetActive(false);
         var hands = MakeHands(worker, 4, false);
         Worker = worker.Add<Worker>().Set("_hands", hands).Set("_handsIK", MakeIK(worker));
         worker.Add<NavMeshAgent>().speed = 3;
         Worker.ParentZone = worker.transform;
+        Worker.WorkerObject = worker;
         Worker._colaSuppliers = new List<Supplier> { Cola };
         Worker._popcornSuppliers = new List<Supplier> { Popcorn };
         Worker._ticketService = Tickets; Worker._colaService = ColaCounter; Worker._popcornService = PopcornCounter;
@@ -237,19 +238,33 @@ public partial class Level
         var go = Make("UpgradeZone", new Vector3(0, 0, -6));
         var zone = Zone("UpgradeTrigger", go.transform.position, new Vector3(2, 2, 2), go.transform);
         go.Add<SingleUpgradeZone>().Set("_trigger", zone);
+        Player.gameObject.Add<TriggerFlag>();
         var panel = Panel("UpgradePanel", _canvas, true);
+        GameObject ButtonWithText(string name) { var b = Button(name, panel.transform); Text(name + "Text", b.transform); return b.gameObject; }
         SingleUpgradeOption Option(string name, UpgradeType type, float[] forces) => new SingleUpgradeOption
         {
-            Prices = new[] { 20, 40, 80 }, UpgradeForces = forces, Type = type, SaveName = name,
-            BuyButton = Button(name + "BuyButton", panel.transform).gameObject, RewardedButton = Button(name + "RewardedButton", panel.transform).gameObject,
-            LVLText = Text(name + "LVL", panel.transform)
+            UpgradeAmount = forces.Length, Prices = new[] { 20, 40, 80 }, UpgradeForces = forces, Type = type, SaveName = name,
+            BuyButton = ButtonWithText(name + "BuyButton"), RewardedButton = ButtonWithText(name + "RewardedButton"),
+            LVLText = Text(name + "LVL", panel.transform).Set("text", "LVL 0")
         };
-        Upgrades = go.Add<UpgradeController>();
+        Upgrades = go.Add<UpgradeController>().Set("Workers", new[] { Worker });
         Upgrades.UpgradePanelAnimator = panel.Add<Animator>();
-        Upgrades.UpgradeOptions = new[] { Option("Speed", UpgradeType.Speeding, new[] { 0.5f, 1f, 1.5f }),
-            Option("Capacity", UpgradeType.Holding, new[] { 1f, 2f, 3f }), Option("Income", UpgradeType.Selling, new[] { 0.2f, 0.4f, 0.6f }) };
+        // Walking: the player's and the workers' speed; Supplies: the suppliers' respawn; Selling: speed again.
+        Upgrades.UpgradeOptions = new[] { Option("Walking", UpgradeType.Holding, new[] { 2f, 1f, 1f }),
+            Option("Supplies", UpgradeType.Speeding, new[] { 1.5f, 1.5f, 1.5f }), Option("Selling", UpgradeType.Selling, new[] { 0.5f, 0.5f, 0.5f }) };
+        Upgrades.WorkerOptions = new[] { new SingleWorkerBuyOption { WorkerObject = worker, Price = 30, SaveName = "IsWorkerBought",
+            BuyButton = ButtonWithText("WorkerBuyButton"), RewardedBuyButton = ButtonWithText("WorkerRewardedButton") } };
+        for (var i = 0; i < Upgrades.UpgradeOptions.Length; i++)
+        {
+            var n = i;
+            Upgrades.UpgradeOptions[n].BuyButton.GetComponent<Button>().onClick.AddListener(() => Upgrades.BuyUpgrade(n));
+            Upgrades.UpgradeOptions[n].RewardedButton.GetComponent<Button>().onClick.AddListener(() => Upgrades.BuyRewardedUpgrade(n));
+        }
+        Upgrades.WorkerOptions[0].BuyButton.GetComponent<Button>().onClick.AddListener(() => Upgrades.BuyWorker(0));
+        Upgrades.WorkerOptions[0].RewardedBuyButton.GetComponent<Button>().onClick.AddListener(() => Upgrades.BuyRewardedWorker(0));
         Upgrades.PlayerHands = Hands;
         Upgrades.MovementController = Player.movement;
+        Upgrades.BuyColor = new Color(0, 1, 0); Upgrades.GrayColor = new Color(0.5f, 0.5f, 0.5f);
         Upgrades.dd = go;
         go.Add<Queue>();
     }

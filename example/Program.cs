@@ -13,6 +13,7 @@ public static class Program
 {
     static readonly Dictionary<TMP_Text, string> Texts = new Dictionary<TMP_Text, string>();
     static readonly Dictionary<GameObject, bool> Panels = new Dictionary<GameObject, bool>();
+    static readonly Dictionary<Animator, string> States = new Dictionary<Animator, string>();
 
     public static int Main()
     {
@@ -88,6 +89,10 @@ public static class Program
                     Console.WriteLine($"  panel {panel.name}: {(panel.activeInHierarchy ? "open" : "closed")}");
                 Panels[panel] = panel.activeInHierarchy;
             }
+        foreach (var animator in Object.FindObjectsOfType<Animator>(true).Where(a => a.currentState != null))
+            if (!States.TryGetValue(animator, out var was) || was != $"{animator.currentState} {animator.GetFloat("Speed")}")
+                Console.WriteLine($"  animator {animator.name}: {States[animator] = $"{animator.currentState} {animator.GetFloat("Speed")}"}");
+        if (level.Worker != null && level.Worker.gameObject.activeInHierarchy) Console.WriteLine($"  worker at {level.Worker.transform.position}");
         Console.WriteLine($"  player at {level.Player.transform.position}, balance {level.Wallet.GetMoneyAmount()}");
     }
 }

@@ -73,10 +73,10 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	private void Start() { }
 
 	// RVA: 0x9B521C Offset: 0x9B521C VA: 0x9B521C Slot: 6
-	public void TakePlace() { }
+	public void TakePlace() { _hasWorker = true; }
 
 	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
-	public void FreePlace() { }
+	public void FreePlace() { _hasWorker = false; }
 
 	public System.Collections.Generic.List<IWorkerPlace> ReservePlace(Worker worker) { _worker = worker; TakePlace(); return new System.Collections.Generic.List<IWorkerPlace> { this }; }
 

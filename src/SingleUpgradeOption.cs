@@ -87,9 +87,10 @@ public class SingleUpgradeOption {
 
     public void UpdateRenderers(Wallet wallet) {
         // The comparison is strict, so a wallet holding exactly the price takes the LIMITED
-        // branch.
-        if(Prices[_currentUpgradeNum] < wallet.GetMoneyAmount()) {
-            _buttonText.text = "OPEN";
+        // branch. Past the last level the buttons show MAX.
+        bool max = _currentUpgradeNum >= Prices.Length;
+        if(max || Prices[_currentUpgradeNum] < wallet.GetMoneyAmount()) {
+            _buttonText.text = max ? "MAX LEVEL" : "OPEN";
             LVLText.color = _buyColor;
             _buyButtonRenderer.color = _buyColor;
             if(_buttonText.text != "MAX LEVEL" && RewardedButton != null) {

@@ -11,6 +11,7 @@ public class UpgradeController : MonoBehaviour {
     public Animator UpgradePanelAnimator;
 
     public SingleUpgradeOption[] UpgradeOptions;
+    public SingleWorkerBuyOption[] WorkerOptions = new SingleWorkerBuyOption[0];
     [SerializeField]
     Supplier[] Suppliers;
     Hands[] WorkersHands;
@@ -29,16 +30,11 @@ public class UpgradeController : MonoBehaviour {
 
     void Awake() {
         _instance = this;
-        // A missing key reads as 0. Only the Hands component is destroyed, while its object is
-        // just deactivated.
+        // A missing key reads as 0: workers stay hidden until bought. The player's hands stay.
         if(PlayerPrefs.GetInt("IsWorkerBought") == 0) {
-            PlayerHands.PlayerHandsObject.SetActive(false);
-            Destroy(PlayerHands);
             for(int i = 0; i < Workers.Length;i++)
                 if(Workers[i].WorkerObject.activeSelf)
                     Workers[i].WorkerObject.SetActive(false);
-            Destroy(Workers[0].gameObject);
-            
         }
         // Labels are restored from saves before any upgrade is applied. A saved 0 keeps the
         // scene's label text.
@@ -48,18 +44,25 @@ public class UpgradeController : MonoBehaviour {
         }
     }
 
+    void Start() {
+        InitializeWorkersAndUpgrades();
+        ApplyUpgrades();
+    }
+
     /// <summary>
     /// This must run before ApplyUpgrades, since options need these references. It includes
-    /// inactive Hands.
+    /// inactive Hands, but not the player's.
     /// </summary>
     public void InitializeWorkersAndUpgrades() {
         _wallet = FindObjectOfType<Wallet>();
         _adsController = FindObjectOfType<ADSController>();
 
         Suppliers = FindObjectsOfType<Supplier>();
-        WorkersHands = FindObjectsOfType<Hands>(true);
+        WorkersHands = System.Array.FindAll(FindObjectsOfType<Hands>(true), h => !h.IsPlayerHands);
         for(int i = 0; i < UpgradeOptions.Length;i++)
             UpgradeOptions[i].InitializeUpgradeOption(Suppliers, WorkersHands, Workers, PlayerHands, MovementController, BuyColor,GrayColor,_adsController);
+        foreach(var option in WorkerOptions)
+            option.InitializeWorkerBuyOption(_adsController, BuyColor, GrayColor);
     }
 
     public void OpenUpgrageMenu() {
@@ -82,18 +85,29 @@ public class UpgradeController : MonoBehaviour {
         UpgradeOptions[num].BuyUpgrade(_wallet,_adsController);
     }
 
+    public void BuyWorker(int num) {
+        WorkerOptions[num].BuyWorker(_wallet);
+        UpdateVisual();
+    }
+
+    public void BuyRewardedWorker(int num) {
+        WorkerOptions[num].BuyWorker(_wallet, _adsController);
+    }
+
     void UpdateVisual() {
         for(int i = 0;i < UpgradeOptions.Length;i++) {
             UpgradeOptions[i].UpdateRenderers(_wallet);
         }
+        foreach(var option in WorkerOptions)
+            option.UpdateRenderers(_wallet);
     }
 
     public void ApplyUpgrades() {
         for(int i = 0; i < UpgradeOptions.Length; i++) {
-            // Depends on the label text set in Awake. The loop bound is reread from PlayerPrefs
-            // each pass, and ApplyUpgrade rewrites that same key.
+            // Depends on the label text set in Awake. The saved count is read once, as
+            // ApplyUpgrade rewrites that same key.
             if(UpgradeOptions[i].LVLText.text != "LVL 0") {
-                for(int j = 0; j < PlayerPrefs.GetInt(UpgradeOptions[i].SaveName);j++) {
+                for(int j = 0, saved = PlayerPrefs.GetInt(UpgradeOptions[i].SaveName); j < saved;j++) {
                     UpgradeOptions[i].ApplyUpgrade();
                 }
             }

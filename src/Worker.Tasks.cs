@@ -1,13 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AI;
 
 public partial class Worker
 {
     public GameObject WorkerObject;
 
     /// <summary>
-    /// Set by the BuyObject that hired this worker; with _start set the worker goes to work once enabled.
+    /// Set by the BuyObject that hired this worker. A worker goes to work once its object is enabled, as a purchase does.
     /// </summary>
     [HideInInspector] public BuyObject _buyObject;
     [HideInInspector] public bool _start;
@@ -16,16 +17,16 @@ public partial class Worker
 
     private void OnEnable()
     {
-        if (_start)
-            ActivateWorker();
+        ActivateWorker();
     }
 
     /// <summary>
-    /// Holding and Selling levels both make the worker walk faster by force, as they do the player.
+    /// Holding and Selling levels both make the worker walk faster by force, as they do the player; a worker not yet
+    /// bought is upgraded too.
     /// </summary>
     public void Upgrade(float force, UpgradeType type)
     {
-        ChangeSpeed(_agent.speed + force);
+        GetComponent<NavMeshAgent>().speed += force;
     }
 
     /// <summary>

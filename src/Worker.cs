@@ -212,7 +212,7 @@ public partial class Worker : MonoBehaviour
 
     private bool HasTicketPlace()
     {
-        return _ticketService.queue.CanHoldMore();
+        return _ticketService.HasWorker == false;
     }
 
     /// <summary>
@@ -366,7 +366,7 @@ public partial class Worker : MonoBehaviour
                 if (_inPlace == false)
                 {
                     // This starts a new coroutine every step while not in place; RoadToTarget
-                    // exits at once unless isMoving is true.
+                    // exits at once while isMoving is true.
                     _path = StartCoroutine(RoadToTarget(_currentSupplier.transform));
                 }
                 else
@@ -390,9 +390,8 @@ public partial class Worker : MonoBehaviour
                             _hands._type = HandsType.Full;
                             EndTask();
                             // After a supplier pickup the task turns into TicketService with full
-                            // hands, so the next step walks to _currentService, which EndTask has
-                            // just set to null.
-                            _currentTask = WorkerTask.TicketService;
+                            // hands: the worker takes the supplies to the popcorn counter.
+                            TakeToCounter(_popcornService);
                             _timer = 0;
                             return;
                         }
@@ -428,7 +427,7 @@ public partial class Worker : MonoBehaviour
                             UpdateHandsView(_currentSupplier.supplyObject);
                             _hands._type = HandsType.Full;
                             EndTask();
-                            _currentTask = WorkerTask.TicketService;
+                            TakeToCounter(_colaService);
                             _timer = 0;
                             return;
                         }
@@ -451,7 +450,7 @@ public partial class Worker : MonoBehaviour
                 }
                 else
                 {
-                    if (_currentService.queue.GetClientsAmount() == 1)
+                    if (_currentService.HasWorker)
                     {
                         if (_timer < 0)
                         {
@@ -584,6 +583,14 @@ public partial class Worker : MonoBehaviour
     
     }
 
+    private void TakeToCounter(ClientService counter)
+    {
+        _currentService = counter;
+        _currentPlace = counter.ReservePlace(this);
+        _hasTask = true;
+        _currentTask = WorkerTask.TicketService;
+    }
+
     /// <summary>
     /// Clears targets but not _currentPlace or _currentCinema; callers that need IK reset do that
     /// themselves.
@@ -594,7 +601,9 @@ public partial class Worker : MonoBehaviour
         _path = null;
         _currentSupplier?._queue.Free(this);
         _currentCinema?._queue.Free(this);
+        _currentService?.FreePlace();
         _currentService = null;
+        _inPlace = false;
         _currentSupplier = null;
         _currentTrashBin = null;
         _currentTrash = null;
@@ -623,13 +632,10 @@ public partial class Worker : MonoBehaviour
     private IEnumerator RoadToTarget(Transform target)
     {
         if (isMoving == true)
-        {
-        } else
-        {
             yield break;
-        }
 
-        Debug.Log("RoadToTarget Transform");
+        isMoving = true;
+
         IkCanRotated(true);
         _agent.destination = target.position;
         // Waits one frame so the agent can compute a path before remainingDistance is read.
@@ -642,20 +648,17 @@ public partial class Worker : MonoBehaviour
 
         IkCanRotated(false);
         _path = null;
+        isMoving = false;
         _inPlace = true;
     }
 
     private IEnumerator RoadToTarget(Vector3 target)
     {
         if (isMoving == true)
-        {
-        }
-        else
-        {
             yield break;
-        }
 
-        Debug.Log("RoadToTarget Vector3");
+        isMoving = true;
+
         IkCanRotated(true);
         _agent.destination = target;
 
@@ -667,6 +670,7 @@ public partial class Worker : MonoBehaviour
 
         IkCanRotated(false);
         _path = null;
+        isMoving = false;
         _inPlace = true;
     }
 
