@@ -45,7 +45,7 @@ public partial class Level
         var movement = go.Add<PlayerMovement>().Set("_input", Stick).Set("_speed", 3f).Set("_rewardedSpeed", 6f).Set("_rotationSpeed", 10)
             .Set("_boostDuration", 10f).Set("_howerboardModel", hoverboard).Set("_jetpackModel", jetpack).Set("_modelTransform", model.transform);
         var moneyText = Text("MoneyText", _canvas);
-        var x2Text = Panel("X2Text", _canvas);
+        var x2Text = Text("X2Text", _canvas).gameObject;
         Wallet = go.Add<Wallet>().Set("_moneyText", moneyText).Set("_startMoney", 50);
         Wallet.X2Text = x2Text;
         var save = go.GetComponent<SaveInPrefs>();
@@ -292,31 +292,47 @@ public partial class Level
 
     void BuildAds()
     {
+        // The pickup prefab: its first child is the visual root with the trigger, the feedback and the reward models.
         var collectable = Make("RewardedCollectable", Vector3.zero, _prefabs);
-        collectable.Box(new Vector3(1.5f, 2, 1.5f));
-        collectable.Add<HandsTrigger>();
+        var pickup = Make("RewardedPickup", Vector3.zero, collectable.transform);
+        pickup.Box(new Vector3(1.5f, 2, 1.5f));
+        pickup.Add<HandsTrigger>();
+        pickup.Add<MoreMountains.Feedbacks.MMF_Player>();
         SingleReward Reward(RewardedType type, int money, float speed)
         {
-            var r = Make(type + "Reward", Vector3.zero, collectable.transform).Add<SingleReward>();
+            var r = Make(type + "Reward", Vector3.zero, pickup.transform).Add<SingleReward>();
             r.Type = type; r.MoneyAmount = money; r.RewardedSpeed = speed; r.TimeLenght = 5; r.RewardName = type.ToString();
             r.Model = Make(type + "Model", Vector3.zero, r.transform); r.RewardItemSprite = Blank(type.ToString()); r.PointTransform = r.transform;
             return r;
         }
-        collectable.Add<SingleRewardedCollectable>().Set("_rewards", new[] { Reward(RewardedType.MoneyBag, 100, 0), Reward(RewardedType.Jetpack, 0, 8) });
-        var offers = Panel("OfferPanels", _canvas, true);
+        collectable.Add<SingleRewardedCollectable>().Set("_rewards", new[] { Reward(RewardedType.Jetpack, 0, 8), Reward(RewardedType.Howerboard, 0, 8),
+            Reward(RewardedType.MoneyBag, 100, 0), Reward(RewardedType.MoneyCase, 200, 0) });
         Ads = Make("ADSController", Vector3.zero).Add<ADSController>().Set("_interstitialInterval", 60f)
             .Set("_rewardedCollectable", collectable.GetComponent<SingleRewardedCollectable>())
-            .Set("_rewardedPositions", Points("RewardedPosition", null, new Vector3(-6, 0, -10), new Vector3(4, 0, 0), 2))
+            .Set("_rewardedPositions", Points("RewardedPosition", null, new Vector3(8, 0, -12), new Vector3(4, 0, 0), 2))
             .Set("_rewardedMoneyMultiplier", 2f).Set("_movementRewardedLenght", 5f).Set("_hasRewardedCollectables", true);
         Ads.TrashADPercentChance = 50;
-        Ads.TrashOfferAnimator = Make("TrashOfferPanel", Vector3.zero, _prefabs).Add<Animator>();
-        Ads.X2OfferAnimator = Make("X2OfferPanel", Vector3.zero, _prefabs).Add<Animator>();
-        Ads.moneyEffectAnimator = Make("MoneyEffect", Vector3.zero, _prefabs).Add<Animator>();
-        Ads.TrashOfferText = Text("TrashOfferText", offers.transform);
-        Ads.MoneyEffectTextText = Text("MoneyEffectText", offers.transform);
+        // The trash offer is copied onto the canvas when made; its buttons watch the ad or close it.
+        var trash = Panel("TrashOfferPanel", _prefabs, true);
+        Ads.TrashOfferAnimator = trash.Add<Animator>();
+        Text("TrashOfferText", trash.transform).text = "x2 money";
+        var accept = Button("TrashAcceptButton", trash.transform);
+        accept.onClick.AddListener(Ads.TryMakeTrashOffer); accept.onClick.AddListener(Ads.CloseTrashOffer);
+        Button("TrashCloseButton", trash.transform).onClick.AddListener(Ads.CloseTrashOffer);
+        var effect = Panel("MoneyEffect", _prefabs, true);
+        Ads.moneyEffectAnimator = effect.Add<Animator>();
+        Text("MoneyEffectText", effect.transform).text = "x2";
+        Button("TrailerOfferButton", _canvas).onClick.AddListener(Ads.OpenTrailerOffer);
 
-        var x2 = Make("X2Zone", new Vector3(-3, 0, -3));
+        // The x2 zone: its first child is the turning model; its offer panel waits hidden inside it.
+        var x2 = Make("X2Zone", new Vector3(-12, 0, 0));
         x2.Box(new Vector3(1.5f, 2, 1.5f));
+        Make("X2Model", Vector3.zero, x2.transform);
+        var x2Offer = Panel("X2OfferPanel", x2.transform);
+        Ads.X2OfferAnimator = x2Offer.Add<Animator>();
+        var x2Accept = Button("X2AcceptButton", x2Offer.transform);
+        x2Accept.onClick.AddListener(Ads.TryMakeTrailerOffer); x2Accept.onClick.AddListener(Ads.CloseX2Offer);
+        Button("X2CloseButton", x2Offer.transform).onClick.AddListener(Ads.CloseX2Offer);
         X2 = x2.Add<X2Zone>().Set("_trigger", x2.Add<HandsTrigger>()).Set("_adsController", Ads).Set("_wallet", Wallet);
     }
 }

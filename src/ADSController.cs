@@ -49,6 +49,7 @@ public class ADSController : MonoBehaviour
     private bool _hasTutorial;
     private bool _canCount;
     private bool _needToUpdateTimer;
+    private Animator _trashOffer;
 
     private void Awake()
     {
@@ -75,7 +76,7 @@ public class ADSController : MonoBehaviour
         _playerMovement = FindObjectOfType<PlayerMovement>();
         _input = FindObjectOfType<Joystick>();
         // A TutorialController must exist in the scene, because it is dereferenced here.
-        _hasTutorial = !_tutorialController.IsTutorialComplete();
+        _hasTutorial = _tutorialController.IsTutorialActive();
     }
 
     private void OnDestroy()
@@ -85,6 +86,8 @@ public class ADSController : MonoBehaviour
 
     private void Update()
     {
+        // Counting starts at once without a tutorial, else when it completes.
+        _canCount = !_hasTutorial || _tutorialController.IsTutorialComplete();
         if (_canCount)
         {
             if (_needToUpdateTimer)
@@ -131,13 +134,12 @@ public class ADSController : MonoBehaviour
         }
     }
 
-    public void CountCollectableRewarded()
+    public void CountCollectableRewarded(SingleRewardedCollectable collected)
     {
-        // Frees the first active position in array order, which is not necessarily the pickup that
-        // was collected. Both timers are then re-rolled.
+        // Frees the position of the collected pickup. Both timers are then re-rolled.
         foreach (var pos in _rewardedPositions)
         {
-            if (pos.gameObject.activeSelf)
+            if (pos.gameObject.activeSelf && pos.position == collected.transform.position)
             {
                 pos.gameObject.SetActive(false);
                 // IndexOf would give -1 if the position were active but not taken. The pairing
@@ -187,12 +189,16 @@ public class ADSController : MonoBehaviour
                 Instantiate(_rewardedCollectable, pos, Quaternion.identity).GetComponent<SingleRewardedCollectable>();
             // Each spawned instance gets its own subscription.
             _moneyRewardedCollectable.OnCollect += AgreeToRewardedCollectableOffer;
+            // MoneyBag or MoneyCase.
+            _moneyRewardedCollectable.ShowRewardedCollectable(_takenRewardedPositions[^1], (RewardedType)Random.Range(2, 4));
         }
         else
         {
             _speedRewardedCollectable =
                 Instantiate(_rewardedCollectable, pos, Quaternion.identity).GetComponent<SingleRewardedCollectable>();
             _speedRewardedCollectable.OnCollect += AgreeToRewardedCollectableOffer;
+            // Jetpack or Howerboard.
+            _speedRewardedCollectable.ShowRewardedCollectable(_takenRewardedPositions[^1], (RewardedType)Random.Range(0, 2));
         }
     }
 
@@ -233,11 +239,16 @@ public class ADSController : MonoBehaviour
     }
 
     /// <summary>
-    /// True when rewarded pickups are in use and an ad is ready to pay them out.
+    /// Called when a film ends: with TrashADPercentChance percent, and an ad ready, opens the trash
+    /// offer. The roll is then made again.
     /// </summary>
     public bool HasCinemaTableAds()
     {
-        return _hasRewardedCollectables && CanShowRewardedAD();
+        var has = _offerAmount < TrashADPercentChance && CanShowRewardedAD();
+        _offerAmount = Random.Range(0, 100);
+        if (has)
+            OpenTrashOffer();
+        return has;
     }
 
     #region X2Offers
@@ -249,7 +260,7 @@ public class ADSController : MonoBehaviour
             if (ok)
             {
                 MakeMoneyEffect();
-                _playerMovement.BoostSpeedX2();
+                _playerMovement.BoostX2Trash();
             }
         });
     }
@@ -297,7 +308,7 @@ public class ADSController : MonoBehaviour
         {
             _uiController.NitroButtonBlinking(true);
 
-            var t = Instantiate(TrashOfferAnimator, _uiController.CanvasStat.transform);
+            var t = _trashOffer = Instantiate(TrashOfferAnimator, _uiController.CanvasStat.transform);
             t.gameObject.SetActive(true);
             // As the first sibling, it is drawn behind the other canvas children.
             t.transform.SetAsFirstSibling();
@@ -309,7 +320,7 @@ public class ADSController : MonoBehaviour
 
     public void AgreeToTrashOffer()
     {
-        _playerMovement.BoostSpeedX2();
+        _playerMovement.OfferTrashOffer();
         CloseTrashOffer();
     }
 
@@ -332,15 +343,16 @@ public class ADSController : MonoBehaviour
                 if (reward.RewardedSpeed > 0)
                     _playerMovement.StartRewardedMovement(_movementRewardedLenght, reward);
                 if (reward.MoneyAmount > 0)
-                    _wallet.AddMoney((int)(_rewardedMoneyMultiplier * reward.MoneyAmount));
+                    _wallet.AddMoney(_rewardedMoneyMultiplier * reward.MoneyAmount);
                 Destroy(collectable.gameObject);
+                CountCollectableRewarded(collectable);
             }
         });
     }
 
     public void CloseTrashOffer()
     {
-        Destroy(TrashOfferAnimator.gameObject);
+        Destroy(_trashOffer.gameObject);
         _uiController.NitroButtonBlinking(false);
         _uiController.ShowOfferPanel(false);
     }

@@ -230,6 +230,19 @@ public class PlayerMovement : MonoBehaviour
 
     private void EndBoostSpeedX2() => _speed /= 2;
 
+    /// <summary>
+    /// The trash offer's reward: the wallet's x2 money runs for _boostDuration seconds.
+    /// </summary>
+    public void BoostX2Trash()
+    {
+        GameController.GetPlayerWallet().StartMultiplier();
+        Invoke(nameof(EndBoostX2Trash), _boostDuration);
+    }
+
+    private void EndBoostX2Trash() => GameController.GetPlayerWallet().EndMultiplier();
+
+    public void OfferTrashOffer() => BoostX2Trash();
+
     public void Upgrade(float force, UpgradeType type)
     {
         ChangeSpeed(_speed + force);

@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using MoreMountains.Feedbacks;
 using TMPro;
 using UnityEngine;
@@ -114,6 +115,7 @@ public class SingleRewardedCollectable : MonoBehaviour
         _collectableTransform.localScale = Vector3.zero;
 
         _collectableTransform.GetComponentInChildren<MMF_Player>().PlayFeedbacks();
+        _collectableTransform.DOScale(_startScale, 0.3f);
 
         // The flags are reset after the trigger is wired, so a pickup reused this way starts out
         // of range.
@@ -227,6 +229,12 @@ public class SingleRewardedCollectable : MonoBehaviour
 
                 break;
             }
+
+            // Money and speed rewards open the ad offer for this pickup.
+            default:
+                _uiController.ShowRewardedUI(_currentReward, this, _currentReward.RewardName);
+
+                break;
         }
     }
 

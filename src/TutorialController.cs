@@ -161,6 +161,8 @@ public class TutorialController : MonoBehaviour
 
     public bool IsTutorialComplete() => _isTutorialCompleted;
 
+    public bool IsTutorialActive() => _activateOnStart && !_isTutorialCompleted;
+
     public void AddCharacter(Customer character)
     {
         if (!_characters.Contains(character))

@@ -69,19 +69,18 @@ public class X2Zone : MonoBehaviour
     {
         var current = PlayerPurchaseManager.GetCurrency(EnumClass.Currency.Soft);
         _wallet.AddMoney(0);
-        // The reward callback adds current, removes it, then adds it twice, leaving a net gain of
-        // twice the balance read before the ad.
+        // The reward callback adds current, removes it, then adds it again, leaving a net gain of
+        // the balance read before the ad, so the balance doubles.
         _adsController.ShowAdRewardAction(EnumClass.AdType.MultiplyMoney, () =>
         {
             _wallet.AddMoney(current);
             _wallet.AddMoney(-current);
             _wallet.AddMoney(current);
-            _wallet.AddMoney(current);
             
             Debug.Log("Multiply 2");
         });
         
-        _isActive = true;
+        _isActive = false;
         CheckTime();
     }
 
