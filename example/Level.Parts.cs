@@ -316,9 +316,9 @@ public partial class Level
         var trash = Panel("TrashOfferPanel", _prefabs, true);
         Ads.TrashOfferAnimator = trash.Add<Animator>();
         Text("TrashOfferText", trash.transform).text = "x2 money";
-        var accept = Button("TrashAcceptButton", trash.transform);
-        accept.onClick.AddListener(Ads.TryMakeTrashOffer); accept.onClick.AddListener(Ads.CloseTrashOffer);
-        Button("TrashCloseButton", trash.transform).onClick.AddListener(Ads.CloseTrashOffer);
+        Button("TrashAcceptButton", trash.transform);
+        Button("TrashCloseButton", trash.transform);
+        trash.Add<TrashOfferButtons>();
         var effect = Panel("MoneyEffect", _prefabs, true);
         Ads.moneyEffectAnimator = effect.Add<Animator>();
         Text("MoneyEffectText", effect.transform).text = "x2";
