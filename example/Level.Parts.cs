@@ -160,18 +160,23 @@ public partial class Level
     void BuildCafe()
     {
         var go = Make("Cafe", new Vector3(12, 0, -5));
-        var table = Make("CafeTable", go.transform.position, go.transform);
-        var trigger = Zone("CafeTableZone", table.transform.position + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), table.transform);
-        CafeTable = table.Add<SingleClientTable>();
-        CafeTable.Trigger = trigger;
-        CafeTable.OrderPlace = Make("OrderPlace", table.transform.position + Vector3.up, table.transform).transform;
-        foreach (var p in Points("CafeChair", go.transform, go.transform.position + new Vector3(-1, 0, 1), new Vector3(2, 0, 0), 2))
+        // Eight tables with a chair each, as many as the café admits; the player serves at a table's zone.
+        for (var i = 0; i < 8; i++)
         {
-            var chair = p.gameObject.Add<Chair>();
-            chair.sitPlace = p; chair.ClientTable = CafeTable; chair.moneyPoint = table.transform; chair.guestTarget = p;
+            var table = Make("CafeTable" + i, go.transform.position + new Vector3(-1.5f + i % 4 * 2.5f, 0, 2 + i / 4 * 3), go.transform);
+            var tableScript = table.Add<SingleClientTable>();
+            tableScript.Trigger = Zone("CafeTable" + i + "Zone", table.transform.position + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), table.transform);
+            tableScript.OrderPlace = Make("OrderPlace", table.transform.position + Vector3.up, table.transform).transform;
+            var chair = Make("CafeChair" + i, table.transform.position + new Vector3(0, 0, 1), go.transform).Add<Chair>();
+            chair.sitPlace = chair.guestTarget = chair.transform; chair.ClientTable = tableScript; chair.moneyPoint = table.transform;
+            CafeTable ??= tableScript;
         }
         Cafe = go.Add<SingleCafe>();
         Cafe.LobsterSprite = Blank("lobster"); Cafe.BurgerSprite = Blank("burger");
+        Cafe.workers = new[] { Make("Waiter", go.transform.position, go.transform).Add<CommonWorker>() };
+        // The food the customers order, fetched at the café's own suppliers.
+        MakeSupplier("BurgerSupplier", go.transform.position + new Vector3(-1, 0, -4), Item<IStack>("Burger", ItemsType.Burger, _prefabs).Set("_itemsAmount", 3), ItemsType.Burger, go.transform);
+        MakeSupplier("LobsterSupplier", go.transform.position + new Vector3(3, 0, -4), Item<IStack>("Lobster", ItemsType.Lobster, _prefabs).Set("_itemsAmount", 5), ItemsType.Lobster, go.transform);
         Map.Set("_cafes", new[] { Cafe });
     }
 
@@ -179,14 +184,19 @@ public partial class Level
     {
         var go = Make("Arcade", new Vector3(12, 0, 8));
         var machine = Make("ArcadeMachine", go.transform.position, go.transform);
-        var places = Points("PlayPlace", go.transform, go.transform.position + new Vector3(-1, 0, 1), new Vector3(2, 0, 0), 2).Select(p =>
+        machine.SetActive(false);
+        // The pile the players' trash goes to, of the places' food type.
+        Item<IStack>("ArcadeTrash", ItemsType.Trash, go.transform).transform.position = go.transform.position + new Vector3(3, 0, -2);
+        foreach (var p in Points("PlayPlace", go.transform, go.transform.position + new Vector3(-1, 0, 1), new Vector3(2, 0, 0), 2))
         {
             var place = p.gameObject.Add<SinglePlayPlace>();
-            place.StandPlace = p;
-            p.gameObject.Add<SinglePlayCharacter>().Set("_animator", p.gameObject.Add<Animator>());
-            return place;
-        }).ToList();
-        Arcade = go.Add<SingleArcadeRoom>().Set("_freePlaces", places);
+            place.StandPlace = p; place.foodType = ItemsType.Trash;
+            p.gameObject.Add<Animator>().enabled = false;
+            // The place's own chair, through which the room counts it; it is played standing, so its seat is always taken.
+            var chair = Make(p.name + "Chair", p.position, p).Add<Chair>();
+            chair.sitPlace = chair.transform;
+        }
+        Arcade = go.Add<SingleArcadeRoom>();
         Arcade.arcadeControl = machine.Add<ArcadeControl>();
         Map.Set("_arcades", new[] { Arcade });
     }
@@ -199,7 +209,7 @@ public partial class Level
         var animator = prefab.Add<Animator>();
         var ik = MakeIK(prefab);
         var signGo = Make("OrderSign", Vector3.up * 3, prefab.transform);
-        var orders = prefab.Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
+        var orders = Make("Orders", Vector3.zero, Make("OrderCanvas", Vector3.zero, prefab.transform).transform).Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
             .Set("_showSign", true);
         var orderList = new[] { ServeType.Ticket, ServeType.Cola, ServeType.Popcorn, ServeType.Cinema }.Select(t =>
         {

@@ -84,10 +84,10 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	public Cinema GetClosestEmptyCinema(Customer customer) { return null; }
 
 	// RVA: 0x9B4314 Offset: 0x9B4314 VA: 0x9B4314
-	public SingleCafe GetClosestEmptyCafe(Customer customer) { return null; }
+	public SingleCafe GetClosestEmptyCafe(Customer customer) { return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(_cafes, c => UnityEngine.Vector3.Distance(c.transform.position, customer.transform.position)), c => c.gameObject.activeInHierarchy && c.CanTakePlace()); }
 
 	// RVA: 0x9B44E0 Offset: 0x9B44E0 VA: 0x9B44E0
-	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return null; }
+	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(_arcades, a => UnityEngine.Vector3.Distance(a.transform.position, customer.transform.position)), a => a.arcadeControl.gameObject.activeInHierarchy && a.CanTakePlace()); }
 
 	// RVA: 0x9B46AC Offset: 0x9B46AC VA: 0x9B46AC
 	public ClientService GetService(ServeType type) { return null; }

@@ -33,13 +33,6 @@ public partial class Customer
         _animator.SetTrigger("ThrowMoney");
     }
 
-    public void RequestItem(ItemsType type, string tableName)
-    {
-        print($"Customer {name} got {type} at {tableName}");
-        _animator.SetTrigger("TakeOrder");
-        Served();
-    }
-
     /// <summary>
     /// The customer cannot get angry until the cooldown has passed; then canGetAngry applies.
     /// </summary>

@@ -113,9 +113,10 @@ public partial class Customer : MonoBehaviour
             var amount = _food.GetAmountOfItems();
             FinishEat();
             _moneySpawnController.ThrowMoney(amount);
-            _takenChair.owner = null;
+            StandUp();
 
             GetComponent<AttentionComponent>().Attention(false);
+            _ordersController.GoToExit();
         }));
     }
 
@@ -147,6 +148,7 @@ public partial class Customer : MonoBehaviour
         _moneySpawnController.Init();
         var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace));
 
+        _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
         _arcade = arcade;
         _path = thisCoroutine;
         _takenPlace = place;
@@ -158,9 +160,11 @@ public partial class Customer : MonoBehaviour
         _moneySpawnController.Init();
         var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
 
+        _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
         _arcade = arcade;
         _path = thisCoroutine;
         _takenChair = chair;
+        _takenPlace = chair.Place;
     }
 
     private void StartPlaying()
@@ -178,6 +182,7 @@ public partial class Customer : MonoBehaviour
                 _moneySpawnController.ThrowMoney(UnityEngine.Random.Range(1, 4));
             else
                 _moneySpawnController.ThrowMoney(UnityEngine.Random.Range(2, 4));
+            StartCoroutine(Timer(FinishPlaying));
         }));
     }
 
@@ -190,6 +195,7 @@ public partial class Customer : MonoBehaviour
         _animator.SetFloat("Forward", 1);
         _takenPlace._hasClient = false;
         _takenPlace.nextUser = null;
+        _arcade.FreeThePlace(_takenPlace);
         // The trash stack is picked by matching the play place's food type. If none matches, Find
         // returns null and reading .transform throws.
         GoToPosition(_trash.Find(x => x.type == _takenPlace.foodType).transform.position);
@@ -234,9 +240,13 @@ public partial class Customer : MonoBehaviour
         StopCoroutine(_path);
         _isSitting = false;
 
-        _cafe.workers[0].isBusy = false;
+        // Only a café customer has a worker to release and a café chair to free.
+        if (_cafe != null)
+            _cafe.workers[0].isBusy = false;
         if (_takenChair != null)
         {
+            if (_cafe != null)
+                _cafe.FreeTheChair(_takenChair);
             _takenChair.owner = null;
             _takenChair = null;
         }
@@ -410,6 +420,10 @@ public partial class Customer : MonoBehaviour
             var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
         }
+
+        // An arcade customer starts playing on reaching its play place.
+        if (_arcade != null && _currentServeType == ServeType.OrderServe)
+            StartPlaying();
     }
 
     private IEnumerator RoadToTargetWithSit(Transform target)
@@ -454,6 +468,11 @@ public partial class Customer : MonoBehaviour
 
 
         _takenChair.owner = this;
+        // A chair at a table orders food there; a chair of a play place starts the game.
+        if (_takenChair.ClientTable != null)
+            _takenChair.ClientTable.RequestAnOrder(this, UnityEngine.Random.Range(0, 2) == 0 ? ItemsType.Burger : ItemsType.Lobster);
+        else if (_takenPlace != null)
+            StartPlaying();
         _currentQueue = null;
         _path = null;
 

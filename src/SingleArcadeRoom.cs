@@ -32,8 +32,8 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
     }
 
     /// <summary>
-    /// Rebuilds both free lists from scratch. A spot is free when its chair is not busy, and a play
-    /// place counts only through a child Chair.
+    /// Rebuilds both free lists from scratch. A chair is free when not busy, and a play place, which
+    /// counts only through a child Chair, while it needs a player.
     /// </summary>
     public void UpdateClientSpots()
     {
@@ -49,22 +49,31 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
         {
             Chair chair = place.gameObject.GetComponentInChildren<Chair>(true);
 
-            if (chair != null && !chair.IsBusy())
+            if (chair != null && place.NeedsWorkingPlayer)
                 _freePlaces.Add(place);
         }
     }
     public void PassSingleClient(Customer customer)
     {
         // Draws one index across both lists: indexes below the chair count pick a chair, and the
-        // rest map onto play places. With no free spot, the customer is left as is.
+        // rest map onto play places. With no free spot, the customer is left as is. The spot is
+        // taken at once, so the next customer gets another.
         if (_freeChairs.Count + _freePlaces.Count > 0)
         {
             int i = Random.Range(0, _freeChairs.Count + _freePlaces.Count);
 
             if (i >= _freeChairs.Count)
-                customer.SitDown(_freePlaces[i - _freeChairs.Count].transform);
+            {
+                var place = _freePlaces[i - _freeChairs.Count];
+                customer.GoToPosition(place, this);
+                StarPlaying(customer, place);
+            }
             else
-                customer.SitDown(_freeChairs[i]);
+            {
+                var chair = _freeChairs[i];
+                customer.GoToPositionAndSit(chair, this);
+                StarPlaying(customer, chair);
+            }
         }
     }
 
@@ -82,6 +91,8 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
 
         place.NeedsWorkingPlayer = false;
 
+        place.StartPlaying();
+
         UpdateClientSpots();
     }
 
@@ -92,6 +103,8 @@ public class SingleArcadeRoom : MonoBehaviour, IWorkerPlace
     public void FreeThePlace(SinglePlayPlace place)
     {
         place.NeedsWorkingPlayer = true;
+
+        place.StopPlaying();
 
         UpdateClientSpots();
     }

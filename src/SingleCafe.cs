@@ -51,11 +51,12 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
     {
         _activeClients.Add(customer);
 
-        // Each new customer rescans the children and rebuilds the free list, so every chair counts
-        // as free again, even occupied ones.
-        _chairs = GetComponentsInChildren<Chair>();
+        // The customer is sent to the first free chair, which stays taken until FreeTheChair.
+        var chair = _freeChairs[0];
 
-        _freeChairs = new List<Chair>(_chairs);
+        _freeChairs.Remove(chair);
+
+        customer.GoToPositionAndSit(chair, this);
     }
 
     public void TakeASit(Customer customer, Chair chair)

@@ -47,17 +47,25 @@ public class SingleClientTable : MonoBehaviour
         // If the player is already standing here, the order shows at once instead of waiting for
         // the next enter.
         if (_isPlayer)
+        {
             _player.ShowFloatingImage(_orderType);
+            ServeClient();
+        }
     }
 
     private void OnPlayerEnter(Component flag)
     {
         _player = flag.GetComponent<Player>();
 
+        _hands = flag.GetComponent<Hands>();
+
         _isPlayer = true;
 
         if (_hasAnOrder)
+        {
             _player.ShowFloatingImage(_orderType);
+            ServeClient();
+        }
     }
 
     private void OnPlayerExit(Component other)
@@ -72,11 +80,24 @@ public class SingleClientTable : MonoBehaviour
         _isPlayer = false;
     }
 
+    /// <summary>
+    /// Hands the ordered food from the player's hands onto the table to the customer; without it in
+    /// hand nothing happens.
+    /// </summary>
     public void ServeClient()
     {
+        if (!_hands.GetItem(_orderType, out var food)) return;
+
         _hasAnOrder = false;
 
-        // ServeClient needs RequestAnOrder to have run first, or the customer is null.
-        _customer.RequestItem(_orderType, name);
+        _hands.RemoveItem(food);
+
+        _player.HideFloatImage();
+
+        food.SetParent(OrderPlace);
+
+        food.SMove(Vector3.zero);
+
+        _customer.TakeFoodOrder(food);
     }
 }
