@@ -146,7 +146,7 @@ public partial class Customer : MonoBehaviour
 
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
-        var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace));
+        var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace.position));
 
         _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
         _arcade = arcade;
@@ -383,6 +383,10 @@ public partial class Customer : MonoBehaviour
             var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
         }
+
+        // An arcade customer starts playing on reaching its play place.
+        if (_arcade != null && _currentServeType == ServeType.OrderServe)
+            StartPlaying();
     }
 
     private IEnumerator RoadToTarget(Transform target)
@@ -420,10 +424,6 @@ public partial class Customer : MonoBehaviour
             var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
         }
-
-        // An arcade customer starts playing on reaching its play place.
-        if (_arcade != null && _currentServeType == ServeType.OrderServe)
-            StartPlaying();
     }
 
     private IEnumerator RoadToTargetWithSit(Transform target)

@@ -43,4 +43,76 @@ public class CafeTests : LevelTest
         Assert.True(Level.Cafe.CanTakePlace());
         NoErrors();
     }
+
+    [Fact]
+    public void AWaitingCafeCustomerGetsAngryAndStandsUp()
+    {
+        Level.Plan[1].Unlock();
+        var customer = Spawned();
+        Level.Map.GetClosestEmptyCafe(customer).PassSingleClient(customer);
+        Engine.Step(10);
+        Assert.Contains(CafeChairs, c => c.owner == customer);
+        Engine.Step(21);
+        Assert.DoesNotContain(CafeChairs, c => c.owner == customer);
+        Assert.False(customer.GetComponent<Animator>().GetBool("SitDown"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheCafeTakesEightCustomersAtMostAndNoneWhileAWorkerHoldsIt()
+    {
+        Assert.Null(Level.Map.GetClosestEmptyCafe(Spawned()));
+        Level.Plan[1].Unlock();
+        var customers = Enumerable.Range(0, 9).Select(_ => Object.Instantiate(Spawned())).ToList();
+        foreach (var c in customers.Take(8))
+            Level.Map.GetClosestEmptyCafe(c).PassSingleClient(c);
+        Assert.Null(Level.Map.GetClosestEmptyCafe(customers[8]));
+        Engine.Step(12);
+        // Each customer got a chair of its own.
+        Assert.Equal(8, CafeChairs.Select(c => c.owner).Where(o => o != null).Distinct().Count());
+        customers[0].StandUp();
+        Assert.True(Level.Cafe.CanTakePlace());
+        Level.Cafe.TakePlace();
+        Assert.Null(Level.Map.GetClosestEmptyCafe(customers[8]));
+        Level.Cafe.FreePlace();
+        Assert.Same(Level.Cafe, Level.Map.GetClosestEmptyCafe(customers[8]));
+    }
+
+    [Fact]
+    public void ArcadeCustomersPlayPayFreeThePlaceAndTakeTheirTrashToThePile()
+    {
+        var customer = Spawned();
+        Assert.Null(Level.Map.GetClosestEmptyArcade(customer));
+        Level.Arcade.arcadeControl.Activity(true); // as SingleBuyArcadeMachine does once bought
+        var place = Level.Arcade.GetComponentsInChildren<SinglePlayPlace>()[0];
+        Level.Map.GetClosestEmptyArcade(customer).PassSingleClient(customer);
+        Engine.Step(14);
+        var played = Level.Arcade.GetComponentsInChildren<SinglePlayPlace>().Single(p => p.GetComponent<Animator>().enabled);
+        Assert.Equal(played.StandPlace.position.x, customer.transform.position.x, 1);
+        Assert.True(customer.GetComponent<Animator>().GetBool("StartPlaying"));
+        Assert.True(played._hasClient);
+        Engine.Step(8);
+        Assert.False(played.GetComponent<Animator>().enabled);
+        Assert.True(played.NeedsWorkingPlayer);
+        Assert.Equal(1, Level.Arcade.GetComponentInChildren<IStack>().GetAmountOfItems());
+        NoErrors();
+    }
+
+    [Fact]
+    public void APlayPlaceIsTakenFromTheCustomerSentToItUntilItIsFreed()
+    {
+        Level.Arcade.arcadeControl.Activity(true); // as SingleBuyArcadeMachine does once bought
+        var first = Spawned();
+        Level.Map.GetClosestEmptyArcade(first).PassSingleClient(first);
+        var second = Object.Instantiate(first);
+        Level.Map.GetClosestEmptyArcade(second).PassSingleClient(second);
+        Assert.False(Level.Arcade.CanTakePlace());
+        Assert.Null(Level.Map.GetClosestEmptyArcade(Object.Instantiate(first)));
+        Engine.Step(14);
+        var places = Level.Arcade.GetComponentsInChildren<SinglePlayPlace>();
+        Assert.NotEqual(places[0].StandPlace.position, places[1].StandPlace.position);
+        Assert.All(places, p => Assert.True(p._hasClient));
+        Level.Arcade.FreeThePlace(places[0]);
+        Assert.True(Level.Arcade.CanTakePlace());
+    }
 }
