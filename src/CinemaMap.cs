@@ -90,7 +90,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	public bool isThereEmptyCafe() { return _cafes.Any(cafe => cafe.gameObject.activeInHierarchy && cafe.CanTakePlace()); }
 
 	// RVA: 0x9B4000 Offset: 0x9B4000 VA: 0x9B4000
-	public bool isThereEmptyArcade() { return _arcades.Any(arcade => arcade.gameObject.activeInHierarchy && arcade.CanTakePlace()); }
+	public bool isThereEmptyArcade() { return _arcades.Any(arcade => arcade.arcadeControl.gameObject.activeInHierarchy && arcade.CanTakePlace()); }
 
 	// RVA: 0x9B4094 Offset: 0x9B4094 VA: 0x9B4094
 	public bool isThereBusyOrderService(ServeType type) { return IsThereBusyOrderService(type); }
@@ -102,7 +102,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	public SingleCafe GetClosestEmptyCafe(Customer customer) { return Closest(_cafes.Where(cafe => cafe.gameObject.activeInHierarchy && cafe.CanTakePlace()), customer); }
 
 	// RVA: 0x9B44E0 Offset: 0x9B44E0 VA: 0x9B44E0
-	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return Closest(_arcades.Where(arcade => arcade.gameObject.activeInHierarchy && arcade.CanTakePlace()), customer); }
+	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return Closest(_arcades.Where(arcade => arcade.arcadeControl.gameObject.activeInHierarchy && arcade.CanTakePlace()), customer); }
 
 	// RVA: 0x9B46AC Offset: 0x9B46AC VA: 0x9B46AC
 	public ClientService GetService(ServeType type) { return _orders.FirstOrDefault(service => service.serveType == type && service.queue.CanHoldMore()); }
