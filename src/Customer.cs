@@ -517,8 +517,11 @@ public partial class Customer : MonoBehaviour
             yield return new WaitForSeconds(5);
         }
 
-        // The customer stays seated 3 s before leaving.
+        // The game stays paused for 3 real waits of WaitForSeconds, then resumes before the
+        // customer leaves.
+        teldenix.States.Instance.SetPause(true);
         yield return new WaitForSeconds(3);
+        teldenix.States.Instance.SetPause(false);
 
         _food = _cinema.GetStartStack();
 
