@@ -292,6 +292,10 @@ public partial class Level
         var hands = MakeHands(worker, 4, false);
         Worker = worker.Add<Worker>().Set("_hands", hands).Set("_handsIK", MakeIK(worker));
         worker.Add<NavMeshAgent>().speed = 3;
+        // A body like the player's: supply piles hand it supplies, the bin throws its trash away.
+        worker.Add<Animator>();
+        worker.Add<Rigidbody>().isKinematic = true;
+        worker.Box(new Vector3(0.8f, 2, 0.8f), false).center = Vector3.up;
         Worker.ParentZone = worker.transform;
         Worker.WorkerObject = worker;
         Worker._colaSuppliers = new List<Supplier> { Cola };

@@ -48,9 +48,12 @@ public partial class Worker
         _handsIK.ikActive = !canRotate;
     }
 
+    /// <summary>
+    /// The trash still in the hands; the bin throws it away while the worker stands in it.
+    /// </summary>
     private int GetCurrentPaperTrash()
     {
-        return _currentTrashBin._count;
+        return _hands.ItemsAmount(ItemsType.Trash);
     }
 
     private void ClearTrashBin()
@@ -79,22 +82,21 @@ public partial class Worker
     }
 
     /// <summary>
-    /// Picks up to count pieces of the hall's litter into the trash bin; the next piece, if any, becomes the current trash.
+    /// Picks up to count pieces of the hall's litter into the hands, counted in the trash bin; the next piece, if any
+    /// and with room in the hands, becomes the current trash.
     /// </summary>
     private IEnumerator ThrowAwayTrashAnimation(int count)
     {
-        for (int i = 0; i < count && _trash.Count > 0; i++)
+        for (int i = 0; i < count && _trash.Count > 0 && _hands.TakeItem(_trash[^1]); i++)
         {
             _animator.SetTrigger("Take");
-            _trash[^1].Disappear();
-            _trash.RemoveAt(_trash.Count - 1);
-            _currentCinema.PickUpTrash();
+            _trash[^1].OnTake();
             _trashBin._count++;
             _trashBin._isUsed = true;
             yield return new WaitForSeconds(0.2f / count);
         }
 
-        _currentTrash = _trash.Count > 0 ? _trash[^1] : null;
+        _currentTrash = _trash.Count > 0 && _hands.CanTakeItems() ? _trash[^1] : null;
         _hands._type = HandsType.Full;
     }
 

@@ -128,6 +128,7 @@ public partial class Worker : MonoBehaviour
         SortListByDistance(_colaSuppliers);
         SortListByDistance(_popcornSuppliers);
         SortListByDistance(_cinemaServices);
+        _trashToCollect = new List<IStack> { _trashBin };
     }
 
     /// <summary>
@@ -168,8 +169,7 @@ public partial class Worker : MonoBehaviour
 
         if (HasTrashToCollect())
         {
-            // SetTrashCollecting resets _trashToCollect, but GetClosestTrash reads it first, so
-            // the list must already hold an entry from an earlier call or this throws.
+            // _trashToCollect holds the bins the carried trash may go to (UpdateWorkSpots sets it).
             SetTrashCollecting(GetClosestTrash().HomeCinema);
             return;
         }
@@ -216,12 +216,12 @@ public partial class Worker : MonoBehaviour
     }
 
     /// <summary>
-    /// Both trash checks compare the first cinema against the bin count, so after UpdateWorkSpots
-    /// they test the cinema with the fewest free trash places.
+    /// After UpdateWorkSpots both trash checks test the cinema with the fewest free trash places:
+    /// a hall with litter and no worker in it is to be cleaned.
     /// </summary>
     private bool HasCinemaPlace()
     {
-        return _cinemaServices[0].CountAvailablePlaceForTrash < _trashBin._count;
+        return _cinemaServices[0].HasWorker == false && _cinemaServices[0].HasTrash();
     }
 
     private bool HasTrashToCollect()
@@ -367,7 +367,7 @@ public partial class Worker : MonoBehaviour
                 {
                     // This starts a new coroutine every step while not in place; RoadToTarget
                     // exits at once while isMoving is true.
-                    _path = StartCoroutine(RoadToTarget(_currentSupplier.transform));
+                    _path = StartCoroutine(RoadToTarget(_currentSupplier.WorkerPlace));
                 }
                 else
                 {
@@ -409,7 +409,7 @@ public partial class Worker : MonoBehaviour
             case WorkerTask.ColaSupplier:
                 if (_inPlace == false)
                 {
-                    _path = StartCoroutine(RoadToTarget(_currentPlace[0].gameObject.transform));
+                    _path = StartCoroutine(RoadToTarget(_currentSupplier.WorkerPlace));
                 }
                 else
                 {
@@ -450,7 +450,9 @@ public partial class Worker : MonoBehaviour
                 }
                 else
                 {
-                    if (_currentService.HasWorker)
+                    // The worker stays while it serves: the counter is manned, a client waits and, with
+                    // supplies brought, some are left in the hands.
+                    if (_currentService.HasWorker == false || _currentService.HasClient() == false || _hands._type == HandsType.Full && _hands.HasNoItems())
                     {
                         if (_timer < 0)
                         {
@@ -524,7 +526,7 @@ public partial class Worker : MonoBehaviour
             case WorkerTask.TrashCollected:
                 if (_inPlace == false)
                 {
-                    _path = StartCoroutine(RoadToTarget(_currentTrash.HomeCinema.transform));
+                    _path = StartCoroutine(RoadToTarget(_currentTrashBin.WorkerPlace));
                 }
                 else
                 {
@@ -554,12 +556,7 @@ public partial class Worker : MonoBehaviour
                     }
                     else
                     {
-
-
-                        // Still holding paper trash: fresh places are requested from the hall
-                        // queue sized by what remains, and the worker moves there.
-                        _currentPlace = _currentTrash.HomeCinema._queue.GetPlacesForTrash(this, GetCurrentPaperTrash());
-
+                        // Still holding trash: the worker stays while the bin throws it away.
                         _timer = 0.1f;
                         _inPlace = false;
                     }
