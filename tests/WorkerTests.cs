@@ -20,6 +20,8 @@ public class WorkerTests : LevelTest
         Engine.Step(4);
         Assert.Equal(20, Level.Wallet.GetMoneyAmount());
         Assert.True(Near(Level.Tickets) < 0.4f);
+        Engine.Step(6);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => Vector3.Distance(c.transform.position, Level.Hall.transform.position) < 3);
         var level = Restart();
         Engine.Step(4);
         Assert.True(Vector3.Distance(level.Worker.transform.position, level.Tickets.transform.position) < 0.4f);
@@ -37,6 +39,57 @@ public class WorkerTests : LevelTest
         Assert.True(Near(Level.ColaCounter) < 0.4f);
         Assert.True(Level.ColaCounter.HasWorker);
         Assert.False(Level.Cola.HasWorker);
+    }
+
+    [Fact]
+    public void TheBuyWorkerZoneHiresTheWorkerForGood()
+    {
+        Level.Wallet.AddMoney(100);
+        Walk(new Vector3(-3, 0, -8));
+        Engine.Step(12);
+        Assert.True(Level.Worker.gameObject.activeSelf);
+        Assert.Equal(90, Level.Wallet.GetMoneyAmount());
+        var level = Restart();
+        Engine.Step(4);
+        Assert.True(Vector3.Distance(level.Worker.transform.position, level.Tickets.transform.position) < 0.4f);
+    }
+
+    [Theory]
+    [InlineData(ItemsType.Cola)]
+    [InlineData(ItemsType.Popcorn)]
+    public void WithThePlayerAtTicketsTheWorkerFetchesSuppliesAndHandsThemOver(ItemsType type)
+    {
+        if (type == ItemsType.Popcorn) Level.Cola._queue.Reserve(null, 1);
+        Walk(Level.Tickets.WorkerPlace.position);
+        Tap("WorkerBuyButton");
+        var hands = Level.Worker.GetComponent<Hands>();
+        int most = 0, handed = 0;
+        for (var t = 0f; t < 40 && handed <= 0; t += 0.1f)
+        {
+            Engine.Step(0.1f);
+            handed = most - hands.ItemsAmount(type);
+            most = System.Math.Max(most, hands.ItemsAmount(type));
+        }
+        Assert.True(handed > 0);
+    }
+
+    [Fact]
+    public void TheWorkerTakesAHallsTrashToTheBin()
+    {
+        Level.Tickets.HasWorker = true;
+        Level.Cola._queue.Reserve(null, 1);
+        Level.Popcorn._queue.Reserve(null, 1);
+        for (var i = 0; i < 3; i++) { Level.Hall.TakePlace(); Level.Hall.FreePlace(); }
+        Tap("WorkerBuyButton");
+        var hands = Level.Worker.GetComponent<Hands>();
+        for (var t = 0f; t < 20 && hands.ItemsAmount(ItemsType.Trash) < 3; t += 0.1f) Engine.Step(0.1f);
+        Assert.False(Level.Hall.HasTrash());
+        Assert.True(Level.Hall.CanTakePlace());
+        for (var t = 0f; t < 20 && hands.ItemsAmount() > 0; t += 0.1f) Engine.Step(0.1f);
+        Engine.Step(0.5f);
+        Assert.True(Near(Level.Bin) < 0.4f);
+        Assert.Equal(0, Level.Bin._count);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<IStack>(), s => s.type == ItemsType.Trash && s.HomeCinema == Level.Hall);
     }
 
     [Fact]
