@@ -107,9 +107,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (isMoving)
         {
-            // Acceleration scales with frame time and then with deltaTime again below, so ramp-up
-            // depends on the timestep squared.
-            _acceleration = 2f * Time.deltaTime;
+            _acceleration = 2f;
         }
         
         // Eases the animation speed toward 20 while moving; when stopping, _acceleration is 0 so

@@ -25,6 +25,7 @@ public class CafeTests : LevelTest
     {
         Level.Plan[0].Unlock();
         var customer = Spawned();
+        Level.TicketQueue.RemoveClientFromQueue(customer); customer.Set("OnServe", null); // sent on from the tickets, as GetNextOrder does
         Level.Map.GetClosestEmptyCafe(customer).PassSingleClient(customer);
         Engine.Step(10);
         var chair = CafeChairs.Single(c => c.owner == customer);

@@ -100,9 +100,11 @@ public class CustomerTests : LevelTest
         customer.OnServe += () => served = true;
         Walk(new Vector3(-8, 0, 0)); // around the cola supplier
         Walk(new Vector3(-8, 0, 3.5f));
-        Engine.Step(3);
+        Engine.Step(6);
         Assert.False(served);
-        Level.Hands.TakeItem(Object.Instantiate(Object.FindObjectsOfType<IStack>(true).First(s => s.name == "Cola")));
+        var cola = Object.Instantiate(Object.FindObjectsOfType<IStack>(true).First(s => s.name == "Cola"));
+        cola.OnFromSupplytake();
+        Level.Hands.TakeItem(cola);
         Engine.Step(1.2f);
         Assert.True(served);
         Assert.False(Level.Hands.HasItem(ItemsType.Cola));

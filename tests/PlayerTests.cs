@@ -34,12 +34,11 @@ public class PlayerTests : LevelTest
     {
         var player = Level.Player.transform;
         Level.Stick.Direction = new Vector3(0, 0, 1);
-        Engine.Step(1);
+        Engine.Step(0.5f);
         var first = player.position.z;
-        Engine.Step(1);
+        Engine.Step(0.5f);
         Assert.True(player.position.z - first > first * 2); // speeding up
-        Engine.Step(60);
-        var before = player.position.z;
+        var before = player.position.z; // at full speed after a second
         Engine.Step(1);
         Assert.InRange(player.position.z - before, 5.9f, 6.01f); // at most 2 * _speed (3)
     }
