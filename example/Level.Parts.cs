@@ -85,6 +85,7 @@ public partial class Level
         {
             var step = Make(name, at.position + Vector3.up * 3, at).Add<TutorialAction>();
             step._animatedActivation = animated;
+            step.gameObject.SetActive(false); // shown by the tutorial only
             return step;
         }
         var trashPickUp = Step("TrashPickUpTutorial", Hall.transform, false);
@@ -95,6 +96,7 @@ public partial class Level
         if (!tutorial) return;
         var customer = Object.Instantiate(_prefabs.GetComponentInChildren<Customer>(true), Map.ClientSlots[1].position, Quaternion.identity);
         customer.name = "TutorialCustomer";
+        customer.GetComponentInChildren<OrdersController>().SetData(customer, Map); // as the spawner does
         customer.Set("IsTutorialCharacter", true).Set("TrashPickUpAction", trashPickUp).Set("TrashbinAction", trashBin).Set("UpgradeAction", upgrade);
         Tutorial.gameObject.Add<TutorialMapIniter>().Set("_customer", customer);
     }

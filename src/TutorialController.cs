@@ -51,7 +51,7 @@ public class TutorialController : MonoBehaviour
         // Starts at -1 so the first StartNextAction moves to index 0.
         _currentAction = -1;
 
-        if (_activateOnStart)
+        if (IsTutorialActive())
         {
             // Actions with animated activation stay hidden until the arrow reaches them; all
             // others are visible from the start.

@@ -153,6 +153,7 @@ public class PlayerTests : LevelTest
     public void TheSmallViews()
     {
         var timer = Level.Cola.GetComponentInChildren<ProgressTimer>(true);
+        Level.Cola.enabled = false; // a pile short of full also sets this timer's fill
         Engine.Step(0.3f); // hidden after its Awake
         Assert.False(timer.gameObject.activeSelf);
         timer.StartCountDown();
