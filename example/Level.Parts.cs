@@ -81,18 +81,20 @@ public partial class Level
     /// <summary>The tutorial's steps, in order, and the tutorial customer whose tasks finish them.</summary>
     void BuildTutorial(bool tutorial)
     {
-        TutorialAction Step(string name, Transform at, bool animated)
+        TutorialAction Step(string name, Transform at)
         {
             var step = Make(name, at.position + Vector3.up * 3, at).Add<TutorialAction>();
-            step._animatedActivation = animated;
+            step._animatedActivation = true; // the arrow and the camera go to each step in turn
             step.gameObject.SetActive(false); // shown by the tutorial only
             return step;
         }
-        var trashPickUp = Step("TrashPickUpTutorial", Hall.transform, false);
-        var trashBin = Step("TrashBinTutorial", Bin.transform, false);
-        var upgrade = Step("UpgradeTutorial", Upgrades.transform, true);
-        Tutorial.Set("_actions", new List<TutorialAction> { Step("TicketTutorial", Tickets.transform, true), trashPickUp, trashBin, upgrade })
+        var trashPickUp = Step("TrashPickUpTutorial", Hall.transform);
+        var trashBin = Step("TrashBinTutorial", Bin.transform);
+        var upgrade = Step("UpgradeTutorial", Upgrades.transform);
+        Tutorial.Set("_actions", new List<TutorialAction> { Step("TicketTutorial", Tickets.transform), trashPickUp, trashBin, upgrade })
             .Set("_isTutorialCompleted", !tutorial);
+        foreach (var option in Upgrades.UpgradeOptions) // an upgrade bought finishes the upgrade step, the last
+            option.BuyButton.GetComponent<Button>().onClick.AddListener(() => { if (upgrade.gameObject.activeSelf && Tutorial.IsTutorialActive()) Tutorial.ForceNewAction(); });
         if (!tutorial) return;
         var customer = Object.Instantiate(_prefabs.GetComponentInChildren<Customer>(true), Map.ClientSlots[1].position, Quaternion.identity);
         customer.name = "TutorialCustomer";

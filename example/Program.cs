@@ -99,7 +99,8 @@ public static class Program
             .Select(i => ((Object)i, $"button {i.name}: {i.sprite.name}"))
             .Concat(Object.FindObjectsOfType<Animator>(true).Where(a => a.name == "SettingsPanel")
                 .Select(a => ((Object)a, $"settings: {(a.GetBool("opened") ? "open" : "closed")}")))
-            .Concat(Object.FindObjectsOfType<TutorialAction>(true).Select(a => ((Object)a, $"tutorial step {a.name}: {(a.gameObject.activeInHierarchy ? "shown" : "hidden")}")));
+            .Concat(Object.FindObjectsOfType<TutorialAction>(true).Select(a => ((Object)a, $"tutorial step {a.name}: {(a.gameObject.activeInHierarchy ? "shown" : "hidden")}")))
+            .Append(((Object)level.Tutorial, $"tutorial: {(level.Tutorial.IsTutorialComplete() ? "complete" : "on")}"));
         foreach (var (view, said) in views)
             if (!Views.TryGetValue(view, out var was) || was != said)
             {

@@ -267,6 +267,9 @@ public partial class Customer : MonoBehaviour
     public void EndFilm()
     {
         _filmEnded = true;
+        // The tutorial customer's litter, the last the film left, carries the tutorial's trash steps.
+        if (IsTutorialCharacter)
+            _cinema.GetTrash()[^1].TransformToTrash(_cinema, TrashbinAction, UpgradeAction, TrashPickUpAction, TutorController);
         StartCoroutine(Ending());
     }
 

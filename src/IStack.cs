@@ -60,8 +60,7 @@ public class IStack : MonoBehaviour
         OnFromSupplytake();
         if (HomeCinema != null && HomeCinema.GetTrash().Remove(this))
             HomeCinema.PickUpTrash();
-        if (_nextAction != null)
-            _nextAction.CompleteAction();
+        NextTutorialStep();
     }
     
     public virtual void Disable() {
@@ -107,6 +106,7 @@ public class IStack : MonoBehaviour
 
     public void Disappear() {
         CancelAllTweens();
+        NextTutorialStep();
         transform.DOScale(Vector3.zero, 0.2f).OnComplete(Destroy);
     }
 
@@ -133,6 +133,14 @@ public class IStack : MonoBehaviour
         _nextAction = TrashPickUpAction;
         _tutorialController = tutorialController;
         TransformToTrash(cinema);
+    }
+
+    /// <summary>
+    /// Tutorial trash finishes the tutorial's current step when picked up and when thrown away.
+    /// </summary>
+    private void NextTutorialStep() {
+        if (_nextAction != null)
+            _tutorialController.ForceNewAction();
     }
 
     private void Destroy() {
