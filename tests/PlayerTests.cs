@@ -116,24 +116,29 @@ public class PlayerTests : LevelTest
     {
         var level = Restart(tutorial: true);
         var tutorial = level.Tutorial;
-        static TutorialAction Step(string name) => Find<TutorialAction>(name);
+        static bool Shown(string name) => Find<TutorialAction>(name).gameObject.activeSelf;
         Engine.Step(0.5f);
         Assert.True(Find<TutorialArrow>("TutorialArrow").gameObject.activeSelf); // the arrow goes to the animated step first
-        Assert.False(Step("TicketTutorial").gameObject.activeSelf);
+        Assert.False(Shown("TicketTutorial"));
         Engine.Step(1.5f);
-        Assert.True(Step("TicketTutorial").gameObject.activeSelf);
-        Assert.False(Step("UpgradeTutorial").gameObject.activeSelf);
-        Assert.Equal(0, Field<int>(tutorial, "_currentAction"));
+        Assert.True(Shown("TicketTutorial"));
+        Assert.False(Shown("TrashPickUpTutorial"));
         Assert.False(Field<bool>(Find<Customer>("TutorialCustomer"), "_canGetAngry")); // TutorialMapIniter's cooldown
 
-        tutorial.ForceNewAction(); // as the tutorial customer does when served
-        tutorial.ForceNewAction();
-        tutorial.ForceNewAction();
-        Assert.Equal(3, Field<int>(tutorial, "_currentAction"));
+        Walk(level.Tickets.WorkerPlace.position); // the tutorial customer is served a ticket and sits in the hall
+        for (var t = 0; t < 60 && !level.Hall.HasTrash(); t++) Engine.Step(0.5f);
+        Assert.True(Shown("TrashPickUpTutorial"));
+        Assert.False(Shown("TrashBinTutorial"));
+        var litter = level.Hall.GetTrash().First(i => Field<TutorialAction>(i, "_nextAction") != null);
+        Walk(litter.transform.position);
         Engine.Step(3);
-        Assert.True(Step("UpgradeTutorial").gameObject.activeSelf);
+        Assert.True(Shown("TrashBinTutorial"));
+        Assert.False(Shown("UpgradeTutorial"));
+        Walk(level.Bin.transform.position);
+        Engine.Step(3);
+        Assert.True(Shown("UpgradeTutorial"));
         Assert.False(tutorial.IsTutorialComplete());
-        tutorial.ForceNewAction();
+        Tap("WalkingBuyButton");
         Assert.True(tutorial.IsTutorialComplete());
     }
 
