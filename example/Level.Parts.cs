@@ -217,12 +217,13 @@ public partial class Level
         // Eight tables with a chair each, as many as the café admits; the player serves at a table's zone.
         for (var i = 0; i < 8; i++)
         {
-            var table = Make("CafeTable" + i, go.transform.position + new Vector3(-1.5f + i % 4 * 2.5f, 0, 2 + i / 4 * 3), go.transform);
+            var table = Make("CafeTable" + i, go.transform.position + new Vector3(-1.5f + i % 4 * 2.5f, 0, 2 + i / 4 * 5), go.transform);
             var tableScript = table.Add<SingleClientTable>();
             tableScript.Trigger = Zone("CafeTable" + i + "Zone", table.transform.position + new Vector3(0, 0, -1.5f), new Vector3(2, 2, 1.5f), table.transform);
             tableScript.OrderPlace = Make("OrderPlace", table.transform.position + Vector3.up, table.transform).transform;
             var chair = Make("CafeChair" + i, table.transform.position + new Vector3(0, 0, 1), go.transform).Add<Chair>();
-            chair.sitPlace = chair.guestTarget = chair.transform; chair.ClientTable = tableScript; chair.moneyPoint = table.transform;
+            chair.sitPlace = chair.guestTarget = chair.transform; chair.ClientTable = tableScript;
+            chair.moneyPoint = Make("CafeMoney" + i, table.transform.position + new Vector3(1, 0, 0), table.transform).transform;
             CafeTable ??= tableScript;
         }
         Cafe = go.Add<SingleCafe>();
@@ -266,7 +267,7 @@ public partial class Level
         var signGo = Make("OrderSign", Vector3.up * 3, ordersGo.transform);
         var orders = ordersGo.Add<OrdersController>().Set("_sign", signGo.Add<OrderSign>().Set("_spriteHodler", signGo.Add<SpriteRenderer>()))
             .Set("_showSign", true);
-        var orderList = new[] { ServeType.Cola, ServeType.Popcorn, ServeType.Cinema }.Select(t =>
+        var orderList = new[] { ServeType.Cola, ServeType.Popcorn, ServeType.Cinema, ServeType.Arcade, ServeType.Cafe }.Select(t =>
         {
             var o = Make("Order" + t, Vector3.zero, ordersGo.transform).Add<Order>().Set("_type", t);
             o.orderSprite = Blank(t.ToString());
@@ -355,7 +356,9 @@ public partial class Level
         // The worker and the arcade machine stand on their own: buying them moves no plan step on.
         var workerZone = BuyZone<BuyObject>("BuyWorker", new Vector3(-3, 0, -8), 60);
         workerZone.Set("ForWorker", true).Set("BuyWorker", Worker);
-        BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120).Set("ArcadeRoom", Arcade);
+        // The machine's own ArcadeRoom, and BuyObject's of the same name (its Unlock for the arcade).
+        var arcadeZone = BuyZone<SingleBuyArcadeMachine>("BuyArcade", new Vector3(8, 0, 8), 120).Set("ArcadeRoom", Arcade).Set("ForArcade", true);
+        typeof(BuyObject).GetField("ArcadeRoom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(arcadeZone, Arcade);
         var cafeZone = BuyZone<BuyWithProgress>("BuyCafe", new Vector3(8, 0, -5), 50, Cafe.gameObject);
         cafeZone.Set("_waitForBuyTime", 1f).Set("_delayBetweenBuys", 0.5f).Set("_delayScaleWithBuy", 0.9f).Set("_startCountForBuy", 5)
             .Set("_maxCountPercentForBuy", 0.2f).Set("_progressImage", Make("BuyCafeProgress", Vector3.zero, cafeZone.transform).Add<Image>());

@@ -99,6 +99,8 @@ public static class Program
             .Select(i => ((Object)i, $"button {i.name}: {i.sprite.name}"))
             .Concat(Object.FindObjectsOfType<Animator>(true).Where(a => a.name == "SettingsPanel")
                 .Select(a => ((Object)a, $"settings: {(a.GetBool("opened") ? "open" : "closed")}")))
+            .Concat(level.Player.GetComponentsInChildren<OrderSign>(true).Select(s => ((Object)s,
+                $"over the player: {(s.gameObject.activeSelf ? s.GetComponent<SpriteRenderer>().sprite?.name : null) ?? "nothing"}")))
             .Concat(Object.FindObjectsOfType<TutorialAction>(true).Select(a => ((Object)a, $"tutorial step {a.name}: {(a.gameObject.activeInHierarchy ? "shown" : "hidden")}")));
         foreach (var (view, said) in views)
             if (!Views.TryGetValue(view, out var was) || was != said)

@@ -94,6 +94,7 @@ public partial class Customer : MonoBehaviour
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
         // The walk coroutine is stored so that StandUp and later moves can stop it.
+        if (_path != null) StopCoroutine(_path);
         var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
         _path = thisCoroutine;
         _takenChair = chair;
@@ -102,6 +103,8 @@ public partial class Customer : MonoBehaviour
     public void TakeFoodOrder(IStack order)
     {
         _moneySpawnController.Init();
+        // Pays at its table; one that stood up angry pays where it stands.
+        _moneySpawnController.SetNewGoal(_takenChair != null ? _takenChair.moneyPoint : transform);
         _animator.SetTrigger("Mix");
         _food = order;
 
@@ -146,6 +149,7 @@ public partial class Customer : MonoBehaviour
 
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
+        if (_path != null) StopCoroutine(_path);
         var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace.position));
 
         _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
@@ -158,6 +162,7 @@ public partial class Customer : MonoBehaviour
     {
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
+        if (_path != null) StopCoroutine(_path);
         var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
 
         _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
@@ -176,6 +181,8 @@ public partial class Customer : MonoBehaviour
             _animator.SetFloat("Speed", 0);
             _animator.SetFloat("Forward", 0);
             _animator.SetTrigger("StartPlaying");
+            print($"{name} plays at {_takenPlace.name}");
+            _moneySpawnController.SetNewGoal(_takenPlace.StandPlace);
             // The int overload of Random.Range excludes its upper bound. This throws 1 to 3 coins
             // when nustrasConut is 0, and 2 to 3 otherwise.
             if (_arcade.nustrasConut == 0)
@@ -384,6 +391,11 @@ public partial class Customer : MonoBehaviour
         {
             var thisTrash = _trash.Find(trash => trash.type == _takenPlace.foodType);
             thisTrash.AddItem();
+            // The arcade visit ends here: on to the next order.
+            _arcade = null;
+            _takenPlace = null;
+            _currentServeType = ServeType.OrderServe;
+            _ordersController.CompleteCurrentOrder();
         }
 
         // An arcade customer starts playing on reaching its play place.

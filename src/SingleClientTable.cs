@@ -43,6 +43,7 @@ public class SingleClientTable : MonoBehaviour
         _orderType = orderType;
 
         _hasAnOrder = true;
+        print($"{customer.name} sits at {name}, orders {orderType}");
 
         // If the player is already standing here, the order shows at once instead of waiting for
         // the next enter.
