@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,40 +8,54 @@ public class CafeTests : LevelTest
 {
     Customer Spawned() { Engine.Step(0.1f); return Object.FindObjectsOfType<Customer>().Last(); }
 
-    // Other areas may still fail in this level; none of the errors may come from the café's or arcade's parts.
-    static void NoErrors() { foreach (var e in Engine.Errors.Where(e => new[] { "Customer", "Single", "Chair" }.Any(e.StackTrace.Contains))) System.IO.File.AppendAllText("/tmp/cafe_err.txt", "ERR " + e + "\n"); Assert.DoesNotContain(Engine.Errors, e => new[] { "Customer", "Single", "Chair" }.Any(e.StackTrace.Contains)); }
+    static Vector3 At(string name) => Object.FindObjectsOfType<Transform>().First(t => t.name == name).position;
 
-    // A carried item, its collider off as when picked up.
-    void Give(ItemsType type)
+    // None of the errors may come from the café's or arcade's parts.
+    static void NoErrors() => Assert.DoesNotContain(Engine.Errors, e => new[] { "Customer", "Single", "Chair" }.Any(e.StackTrace.Contains));
+
+    static T Until<T>(Func<T> found, float seconds = 60) where T : class
     {
-        var item = Object.Instantiate(Object.FindObjectsOfType<IStack>(true).First(i => i.type == type));
-        item.GetComponent<Collider>().enabled = false;
-        Level.Hands.TakeItem(item);
+        for (var t = 0f; t < seconds && found() == null; t += 0.1f) Engine.Step(0.1f);
+        return Assert.IsAssignableFrom<T>(found());
     }
+
+    // The player sells tickets; after the film the customers go on to their next orders.
+    void SellTickets() => Walk(At("TicketCounterZone"));
 
     Chair[] CafeChairs => Level.Cafe.GetComponentsInChildren<Chair>();
 
+    Chair TakenChair() => Until(() => CafeChairs.FirstOrDefault(c => c.owner != null && !c.owner.isMoving));
+
     [Fact]
-    public void ACafeCustomerSitsOrdersIsServedEatsAndFreesTheChair()
+    public void ACafeCustomerSitsOrdersIsServedFromTheHandsPaysAndLeaves()
     {
         Level.Plan[0].Unlock();
-        var customer = Spawned();
-        Level.Map.GetClosestEmptyCafe(customer).PassSingleClient(customer);
-        Engine.Step(10);
-        var chair = CafeChairs.Single(c => c.owner == customer);
+        SellTickets();
+        var chair = TakenChair();
+        var customer = chair.owner;
+        Engine.Step(1.5f);
         Assert.Equal(chair.sitPlace.position.x, customer.transform.position.x, 1);
-        // The order is one of the café's two foods; the player brings both, the ordered one on top.
-        var table = chair.ClientTable;
-        foreach (var type in new[] { ItemsType.Burger, ItemsType.Lobster })
-        {
-            Give(type);
-            Walk(table.Trigger.transform.position);
-            Walk(Vector3.zero);
-        }
-        Assert.Equal(1, Level.Hands.ItemsAmount());
+        // At the table the order shows over the player; the player fetches it at the café's supplier of that food.
+        Walk(chair.ClientTable.Trigger.transform.position);
+        Engine.Step(0.3f);
+        var order = Level.Player.GetComponentInChildren<SpriteRenderer>().sprite.name;
+        Assert.Contains(order, new[] { "Burger", "Lobster" });
+        Walk(At(order + "SupplierZone"));
+        Walk(At(order + "Supplier"));
+        var carried = Level.Hands.GetLastItem();
+        Assert.False(carried.GetComponent<Collider>().enabled);
+        var inHands = Level.Hands.ItemsAmount();
+        Walk(chair.ClientTable.Trigger.transform.position);
+        Assert.Equal(inHands - 1, Level.Hands.ItemsAmount());
+        Assert.Same(chair.ClientTable.OrderPlace, carried.transform.parent);
         Engine.Step(6);
         Assert.Null(chair.owner);
-        Assert.True(Level.Cafe.CanTakePlace());
+        var balance = Level.Wallet.GetMoneyAmount();
+        Walk(chair.moneyPoint.position);
+        Engine.Step(1);
+        Assert.True(Level.Wallet.GetMoneyAmount() > balance);
+        Engine.Step(10);
+        Assert.True(customer == null);
         NoErrors();
     }
 
@@ -48,10 +63,10 @@ public class CafeTests : LevelTest
     public void AWaitingCafeCustomerGetsAngryAndStandsUp()
     {
         Level.Plan[0].Unlock();
-        var customer = Spawned();
-        Level.Map.GetClosestEmptyCafe(customer).PassSingleClient(customer);
-        Engine.Step(10);
-        Assert.Contains(CafeChairs, c => c.owner == customer);
+        SellTickets();
+        var chair = TakenChair();
+        var customer = chair.owner;
+        Walk(Vector3.zero);
         Engine.Step(21);
         Assert.DoesNotContain(CafeChairs, c => c.owner == customer);
         Assert.False(customer.GetComponent<Animator>().GetBool("SitDown"));
@@ -79,22 +94,28 @@ public class CafeTests : LevelTest
     }
 
     [Fact]
-    public void ArcadeCustomersPlayPayFreeThePlaceAndTakeTheirTrashToThePile()
+    public void ArcadeCustomersPlayPayFreeThePlaceTakeTheirTrashToThePileAndGoOn()
     {
-        var customer = Spawned();
-        Assert.Null(Level.Map.GetClosestEmptyArcade(customer));
-        Level.Arcade.arcadeControl.Activity(true); // as SingleBuyArcadeMachine does once bought
-        var place = Level.Arcade.GetComponentsInChildren<SinglePlayPlace>()[0];
-        Level.Map.GetClosestEmptyArcade(customer).PassSingleClient(customer);
-        Engine.Step(14);
-        var played = Level.Arcade.GetComponentsInChildren<SinglePlayPlace>().Single(p => p.GetComponent<Animator>().enabled);
+        Assert.False(Level.Map.isThereEmptyArcade());
+        Walk(At("BuyArcade")); // the machine opens as its zone is entered
+        SellTickets();
+        var played = Until(() => Level.Arcade.GetComponentsInChildren<SinglePlayPlace>().FirstOrDefault(p => p._hasClient));
+        var customer = Object.FindObjectsOfType<Customer>().OrderBy(c => Vector3.Distance(c.transform.position, played.StandPlace.position)).First();
         Assert.Equal(played.StandPlace.position.x, customer.transform.position.x, 1);
+        Assert.True(played.GetComponent<Animator>().enabled);
         Assert.True(customer.GetComponent<Animator>().GetBool("StartPlaying"));
-        Assert.True(played._hasClient);
-        Engine.Step(8);
+        // It pays 1 to 3 packs at its place.
+        Walk(played.StandPlace.position - Vector3.forward * 2);
+        var balance = Level.Wallet.GetMoneyAmount();
+        Walk(played.StandPlace.position);
+        Engine.Step(1);
+        Assert.InRange(Level.Wallet.GetMoneyAmount() - balance, 5, 15);
+        Until(() => played._hasClient ? null : played);
         Assert.False(played.GetComponent<Animator>().enabled);
         Assert.True(played.NeedsWorkingPlayer);
-        Assert.Equal(1, Level.Arcade.GetComponentInChildren<IStack>().GetAmountOfItems());
+        Until(() => Level.Arcade.GetComponentInChildren<IStack>().GetAmountOfItems() > 0 ? customer : null);
+        // With no café to go on to, it leaves.
+        Until(() => customer == null ? played : null);
         NoErrors();
     }
 
@@ -114,5 +135,15 @@ public class CafeTests : LevelTest
         Assert.All(places, p => Assert.True(p._hasClient));
         Level.Arcade.FreeThePlace(places[0]);
         Assert.True(Level.Arcade.CanTakePlace());
+    }
+
+    [Fact]
+    public void TheArcadeMachinesUnlockOpensTheArcadeAndMovesNoPlanStepOn()
+    {
+        Object.FindObjectOfType<SingleBuyArcadeMachine>().Unlock();
+        Engine.Step(1);
+        Assert.True(Level.Map.isThereEmptyArcade());
+        Assert.True(Level.Plan[0].gameObject.activeInHierarchy);
+        NoErrors();
     }
 }
