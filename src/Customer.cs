@@ -93,8 +93,9 @@ public partial class Customer : MonoBehaviour
         _cafe = cafe;
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
-        // The walk coroutine is stored so that StandUp and later moves can stop it.
+        // The walk a film's end started is stopped, so it can't stand the customer up on the way.
         if (_path != null) StopCoroutine(_path);
+        // The walk coroutine is stored so that StandUp and later moves can stop it.
         var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
         _path = thisCoroutine;
         _takenChair = chair;
