@@ -13,6 +13,7 @@ public abstract class LevelTest : System.IDisposable
     protected LevelTest(bool tutorial)
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(1); // the same orders and pay every run
         PlayerPrefs.Path = _prefs;
         Level = Level.Build(tutorial);
         Engine.Step(0.1f);
