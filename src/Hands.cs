@@ -22,7 +22,6 @@ public class Hands : MonoBehaviour
     public event Action<int> onItemsCountChange;
     
     public bool IsPlayerHands;
-    public GameObject PlayerHandsObject;
     [HideInInspector] public HandsType _type;
     private void Start()
     {
