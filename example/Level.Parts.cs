@@ -98,7 +98,9 @@ public partial class Level
         if (!tutorial) return;
         var customer = Object.Instantiate(_prefabs.GetComponentInChildren<Customer>(true), Map.ClientSlots[1].position, Quaternion.identity);
         customer.name = "TutorialCustomer";
-        customer.GetComponentInChildren<OrdersController>().SetData(customer, Map); // as the spawner does
+        var orders = customer.GetComponentInChildren<OrdersController>();
+        orders.SetData(customer, Map); // as the spawner does
+        orders.Set("_orders", customer.GetComponentsInChildren<Order>(true).Where(o => o.type == ServeType.Cinema).ToArray()); // a ticket, then the film
         customer.Set("IsTutorialCharacter", true).Set("TrashPickUpAction", trashPickUp).Set("TrashbinAction", trashBin).Set("UpgradeAction", upgrade);
         Tutorial.gameObject.Add<TutorialMapIniter>().Set("_customer", customer);
     }

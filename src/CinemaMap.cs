@@ -69,8 +69,8 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 
 	// RVA: 0x9B3E20 Offset: 0x9B3E20 VA: 0x9B3E20
 	/// <summary>
-	/// Whether a customer can be served this type now: a hall, café or arcade with room, or a counter with room
-	/// whose place someone holds (the player or a worker).
+	/// Whether a customer can be served this type now: a hall, café or arcade with room, or a counter in the level
+	/// with room in its queue, where the customer waits to be served.
 	/// </summary>
 	public bool CanServe(ServeType type)
 	{
@@ -79,7 +79,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 			case ServeType.Cinema: return isThereEmptyCinemas();
 			case ServeType.Cafe: return isThereEmptyCafe();
 			case ServeType.Arcade: return isThereEmptyArcade();
-			default: return _orders.Any(service => service.serveType == type && service.HasWorker && service.queue.CanHoldMore());
+			default: return IsThereEmptyOrderService(type);
 		}
 	}
 
@@ -105,7 +105,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	public SingleArcadeRoom GetClosestEmptyArcade(Customer customer) { return Closest(_arcades.Where(arcade => arcade.arcadeControl.gameObject.activeInHierarchy && arcade.CanTakePlace()), customer); }
 
 	// RVA: 0x9B46AC Offset: 0x9B46AC VA: 0x9B46AC
-	public ClientService GetService(ServeType type) { return _orders.FirstOrDefault(service => service.serveType == type && service.queue.CanHoldMore()); }
+	public ClientService GetService(ServeType type) { return _orders.FirstOrDefault(service => CanTake(service, type)); }
 
 	// RVA: 0x9B4718 Offset: 0x9B4718 VA: 0x9B4718
 	public Cinema GetEmptyCinema() { return _cinemas.FirstOrDefault(IsEmpty); }
@@ -114,7 +114,7 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	public ClientService GetBusyService(ServeType type) { return _orders.FirstOrDefault(service => service.serveType == type && service.HasClient()); }
 
 	// RVA: 0x9B4998 Offset: 0x9B4998 VA: 0x9B4998
-	public ClientService GetClosestService(ServeType type, Customer customer) { return Closest(_orders.Where(service => service.serveType == type && service.queue.CanHoldMore()), customer); }
+	public ClientService GetClosestService(ServeType type, Customer customer) { return Closest(_orders.Where(service => CanTake(service, type)), customer); }
 
 	// RVA: 0x9B4B8C Offset: 0x9B4B8C VA: 0x9B4B8C
 	public bool isThereTrashCinemas() { return GetTrashyCinema() != null; }
@@ -138,6 +138,11 @@ public class CinemaMap : UnityEngine.MonoBehaviour
 	/// A hall takes customers while no film runs and a chair is free of customers and litter.
 	/// </summary>
 	private static bool IsEmpty(Cinema cinema) { return cinema.gameObject.activeInHierarchy && !cinema.IsFilmRunning() && cinema.CanTakePlace(); }
+
+	/// <summary>
+	/// A counter of this type in the level with room in its queue.
+	/// </summary>
+	private static bool CanTake(ClientService service, ServeType type) { return service.serveType == type && service.gameObject.activeInHierarchy && service.queue.CanHoldMore(); }
 
 	private static T Closest<T>(System.Collections.Generic.IEnumerable<T> places, Customer customer) where T : UnityEngine.Component
 	{

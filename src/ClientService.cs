@@ -113,7 +113,7 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	// RVA: 0x9B5954 Offset: 0x9B5954 VA: 0x9B5954
 	public void ShowTip()
 	{
-		// Shown once, for the first client waiting with no one here; the player coming hides it.
+		// Shown once while clients wait with no one here; CheckQueues hides it when someone serves.
 		if (_tipMade)
 			return;
 		_tipMade = true;
@@ -176,7 +176,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 			return;
 		_isPlayer = true;
 		_hands = _player.GetComponent<Hands>();
-		TipAnimator.SetBool("IsVisible", false);
 		TakePlace();
 	}
 
@@ -202,7 +201,11 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 			ShowTip();
 		}
 		else
+		{
 			HideSign();
+			_tipMade = false;
+			TipAnimator.SetBool("IsVisible", false);
+		}
 	}
 
 	// RVA: 0x9B5134 Offset: 0x9B5134 VA: 0x9B5134

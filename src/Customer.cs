@@ -296,10 +296,11 @@ public partial class Customer : MonoBehaviour
 
     public void Served()
     {
-        // The event is cleared after firing, so each subscriber runs at most once per serve.
-        // Callers must subscribe again for the next serve.
-        OnServe?.Invoke();
+        // The event is cleared before firing, so each subscriber runs at most once per serve, and
+        // one that subscribes while it fires (the next order's) waits for the next serve.
+        var onServe = OnServe;
         OnServe = null;
+        onServe?.Invoke();
     }
 
     public void TakeOrder(IStack item)

@@ -19,8 +19,13 @@ public class CafeTests : LevelTest
         return Assert.IsAssignableFrom<T>(found());
     }
 
-    // The player sells tickets; after the film the customers go on to their next orders.
-    void SellTickets() => Walk(At("TicketCounterZone"));
+    // The player sells tickets; with no snack counters in the level, the customers go from the film to their next orders.
+    void SellTickets()
+    {
+        Level.ColaCounter.gameObject.SetActive(false);
+        Level.PopcornCounter.gameObject.SetActive(false);
+        Walk(At("TicketCounterZone"));
+    }
 
     Chair[] CafeChairs => Level.Cafe.GetComponentsInChildren<Chair>();
 

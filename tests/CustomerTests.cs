@@ -73,6 +73,8 @@ public class CustomerTests : LevelTest
     [Fact]
     public void TicketHoldersSitTheFilmRunsAndTheyLeaveTrashAndGo()
     {
+        Level.ColaCounter.gameObject.SetActive(false); // no snacks on the way to the hall
+        Level.PopcornCounter.gameObject.SetActive(false);
         Walk(TicketZone);
         var filmRan = false;
         var seen = new HashSet<Customer>();
@@ -111,12 +113,30 @@ public class CustomerTests : LevelTest
     }
 
     [Fact]
-    public void TheMapOffersCountersOnlyWhenHeldAndHallsOnlyWithAFreeSeatAndNoFilm()
+    public void CustomersWaitAtASnackCounterThatCallsUntilThePlayerServesThemAndGoOn()
     {
-        Assert.False(Level.Map.CanServe(ServeType.Ticket));
-        Level.Tickets.TakePlace();
-        Assert.True(Level.Map.CanServe(ServeType.Ticket));
-        Assert.Same(Level.Tickets, Level.Map.GetService(ServeType.Ticket));
+        Walk(TicketZone);
+        Engine.Step(20);
+        Walk(new Vector3(-4, 0, 3.5f)); // the cola pile
+        Engine.Step(3);
+        Assert.True(Level.ColaCounter.queue.GetClientsAmount() > 0);
+        Assert.True(Level.ColaCounter.Sign.gameObject.activeSelf);
+        Assert.True(Level.ColaCounter.TipAnimator.GetBool("IsVisible"));
+        Walk(new Vector3(-8, 0, 3.5f));
+        Engine.Step(5);
+        Assert.False(Level.ColaCounter.TipAnimator.GetBool("IsVisible"));
+        Assert.True(Level.PopcornCounter.queue.GetClientsAmount() > 0); // served, on to the next order
+    }
+
+    [Fact]
+    public void TheMapOffersCountersInTheLevelWithRoomAndHallsOnlyWithAFreeSeatAndNoFilm()
+    {
+        Engine.Step(20);
+        Assert.False(Level.Map.CanServe(ServeType.Ticket)); // the queue is full
+        Assert.True(Level.Map.CanServe(ServeType.Cola)); // nobody stands there
+        Level.PopcornCounter.gameObject.SetActive(false);
+        Assert.False(Level.Map.CanServe(ServeType.Popcorn));
+        Assert.Same(Level.ColaCounter, Level.Map.GetService(ServeType.Cola));
         Assert.Equal(4, Level.Map.GetSeatsAmount());
         Assert.Same(Level.Hall, Level.Map.GetClosestEmptyCinema(Customers[0]));
         for (var i = 0; i < 4; i++) Level.Hall.TakePlace();

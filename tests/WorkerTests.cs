@@ -21,7 +21,7 @@ public class WorkerTests : LevelTest
         Assert.Equal(20, Level.Wallet.GetMoneyAmount());
         Assert.True(Near(Level.Tickets) < 0.4f);
         Engine.Step(6);
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => Vector3.Distance(c.transform.position, Level.Hall.transform.position) < 3);
+        Assert.True(Level.ColaCounter.queue.GetClientsAmount() > 0); // sold tickets, on to the cola
         var level = Restart();
         Engine.Step(4);
         Assert.True(Vector3.Distance(level.Worker.transform.position, level.Tickets.transform.position) < 0.4f);
