@@ -9,6 +9,7 @@ public class ClientsSpawner : MonoBehaviour
     [SerializeField] private float _spawnDelay;
     private float _timeToSpawn;
     private int count = 0;
+    private int _spawned; // names each customer, round after round
 
     private void Awake()
     {
@@ -43,7 +44,7 @@ public class ClientsSpawner : MonoBehaviour
     private IEnumerator HumanSpawning()
     {
         var client = Instantiate(_prefab, _spawnPoint.transform.position, _spawnPoint.transform.rotation);
-        client.name = _prefab.name + count;
+        client.name = _prefab.name + _spawned++;
         client.GetComponentInChildren<OrdersController>().SetData(client, _map);
         yield return null;
     }

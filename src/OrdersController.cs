@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -158,5 +159,8 @@ public class OrdersController : MonoBehaviour
 			yield return null;
 		print($"{_currentCustomer.name} left");
 		Destroy(_currentCustomer.gameObject);
+		// The round is over once its last customer has gone: the spawner starts the next.
+		if (FindObjectsOfType<Customer>().All(customer => customer == _currentCustomer))
+			FindObjectOfType<ClientsSpawner>().Spawn();
 	}
 }

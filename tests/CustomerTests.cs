@@ -18,15 +18,17 @@ public class CustomerTests : LevelTest
     }
 
     [Fact]
-    public void SpawnerSpawnsOneEveryDelayUpToTheSlotsAndSpawnStartsANewRound()
+    public void SpawnerSpawnsOneEveryDelayUpToTheSlotsAndTheRoundsLastCustomerLeavingStartsTheNext()
     {
         Assert.Single(Customers);
         Assert.Equal(2, StepCollecting(3.5f).Count);
         Assert.Equal(6, StepCollecting(20).Count);
         var before = Customers;
         Assert.Empty(StepCollecting(3.5f).Except(before));
-        Level.Spawner.Spawn();
-        Assert.Single(StepCollecting(3.5f).Except(before));
+        foreach (var customer in before) customer.GetComponentInChildren<OrdersController>().GoToExit();
+        var next = StepCollecting(12).Except(before).ToList();
+        Assert.NotEmpty(next);
+        Assert.All(before, customer => Assert.True(customer == null));
     }
 
     [Fact]
