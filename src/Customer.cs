@@ -255,7 +255,9 @@ public partial class Customer : MonoBehaviour
         {
             if (_cafe != null)
                 _cafe.FreeTheChair(_takenChair);
-            _takenChair.owner = null;
+            // A hall's chair freed when the film ended may have been taken by the next customer.
+            if (_takenChair.owner == this)
+                _takenChair.owner = null;
             _takenChair = null;
         }
     }
