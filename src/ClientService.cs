@@ -85,7 +85,10 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	public void TakePlace() { HasWorker = true; }
 
 	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
-	public void FreePlace() { HasWorker = false; }
+	/// <summary>
+	/// A worker leaving doesn't end the player's hold.
+	/// </summary>
+	public void FreePlace() { HasWorker = _isPlayer; }
 
 	public System.Collections.Generic.List<IWorkerPlace> ReservePlace(Worker worker) { _worker = worker; TakePlace(); return new System.Collections.Generic.List<IWorkerPlace> { this }; }
 

@@ -211,7 +211,8 @@ public class Supplier : INeedTrigger, IWorkerPlace
 
 	public override void OnTriggerStart(Component flag)
 	{
-		if (flag.TryGetComponent(out Hands hands) == false)
+		// A worker takes supplies only at the pile it was sent to, not passing by.
+		if (flag.TryGetComponent(out Hands hands) == false || flag.TryGetComponent(out Worker worker) && _queue.GetClientsCount(worker) == 0)
 			return;
 
 		_hands = hands;

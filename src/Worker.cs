@@ -212,16 +212,24 @@ public partial class Worker : MonoBehaviour
 
     private bool HasTicketPlace()
     {
-        return _ticketService.HasWorker == false;
+        return NeedsServing(_ticketService);
+    }
+
+    /// <summary>
+    /// A counter calls for someone while its clients wait with nobody serving them and room to go on.
+    /// </summary>
+    private static bool NeedsServing(ClientService service)
+    {
+        return service.HasWorker == false && service.HasClient() && service.AreQueuesFull() == false;
     }
 
     /// <summary>
     /// After UpdateWorkSpots both trash checks test the cinema with the fewest free trash places:
-    /// a hall with litter and no worker in it is to be cleaned.
+    /// a hall with litter, no film running and no worker in it is to be cleaned, with room in the hands.
     /// </summary>
     private bool HasCinemaPlace()
     {
-        return _cinemaServices[0].HasWorker == false && _cinemaServices[0].HasTrash();
+        return _cinemaServices[0].HasWorker == false && _cinemaServices[0].HasTrash() && !_cinemaServices[0].IsFilmRunning() && _hands.CanTakeItems();
     }
 
     private bool HasTrashToCollect()
@@ -233,12 +241,20 @@ public partial class Worker : MonoBehaviour
 
     private bool HasColaPlace()
     {
-        return _colaSuppliers[0]._queue.HasAvailablePlace();
+        return _colaSuppliers[0]._queue.HasAvailablePlace() && NeedsServing(_colaService) && CanBring(ItemsType.Cola);
     }
 
     private bool HasPopcornPlace()
     {
-        return _popcornSuppliers[0]._queue.HasAvailablePlace();
+        return _popcornSuppliers[0]._queue.HasAvailablePlace() && NeedsServing(_popcornService) && CanBring(ItemsType.Popcorn);
+    }
+
+    /// <summary>
+    /// A supply can be brought while the hands have room for it or hold it on top, where the counter takes it from.
+    /// </summary>
+    private bool CanBring(ItemsType type)
+    {
+        return _hands.CanTakeItems() || _hands.GetItem(type, out _);
     }
 
     private void SetGiveTask(ClientService service, WorkerTask task)
@@ -450,9 +466,10 @@ public partial class Worker : MonoBehaviour
                 }
                 else
                 {
-                    // The worker stays while it serves: the counter is manned, a client waits and, with
-                    // supplies brought, some are left in the hands.
-                    if (_currentService.HasWorker == false || _currentService.HasClient() == false || _hands._type == HandsType.Full && _hands.HasNoItems())
+                    // The worker stays while it serves: the counter is manned, a client waits with room to go on
+                    // and, with supplies brought, the counter's are left on top of the hands.
+                    if (_currentService.HasWorker == false || _currentService.HasClient() == false || _currentService.AreQueuesFull()
+                        || _hands._type == HandsType.Full && !_hands.GetItem(_currentService == _colaService ? ItemsType.Cola : ItemsType.Popcorn, out _))
                     {
                         if (_timer < 0)
                         {

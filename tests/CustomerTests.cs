@@ -94,6 +94,17 @@ public class CustomerTests : LevelTest
     }
 
     [Fact]
+    public void StandingUpLeavesAChairThatTheNextCustomerHasTaken()
+    {
+        Engine.Step(4);
+        var chair = Level.Hall.GetComponentsInChildren<Chair>()[0];
+        Customers[0].SitDown(chair);
+        Customers[1].SitDown(chair);
+        Customers[0].StandUp();
+        Assert.Same(Customers[1], chair.owner);
+    }
+
+    [Fact]
     public void ACounterNeedingResourcesServesOnlyWithTheItemInThePlayersHands()
     {
         Engine.Step(1);

@@ -13,32 +13,47 @@ public class WorkerTests : LevelTest
     float Near(Component to) => Vector3.Distance(Level.Worker.transform.position, to.transform.position);
 
     [Fact]
-    public void ABoughtWorkerMansTheTicketCounterAndStaysBought()
+    public void ABoughtWorkerAloneSellsTicketsServesSnacksCleansTheHallAndStaysBought()
     {
         Assert.False(Level.Worker.gameObject.activeSelf);
         Tap("WorkerBuyButton");
-        Engine.Step(4);
+        Engine.Step(1);
         Assert.Equal(20, Level.Wallet.GetMoneyAmount());
-        Assert.True(Near(Level.Tickets) < 0.4f);
-        Engine.Step(6);
-        Assert.True(Level.ColaCounter.queue.GetClientsAmount() > 0); // sold tickets, on to the cola
+        // The next round comes once the first has had tickets, cola, popcorn and the film, and the hall is clean for the last two.
+        var away = false;
+        for (var t = 0; t < 300 && !UnityEngine.Object.FindObjectsOfType<Customer>().Any(c => c.name == "Customer6"); t++)
+        {
+            Engine.Step(1);
+            away |= Near(Level.Tickets) > 5;
+        }
+        Assert.True(away);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => c.name == "Customer6");
         var level = Restart();
-        Engine.Step(4);
-        Assert.True(Vector3.Distance(level.Worker.transform.position, level.Tickets.transform.position) < 0.4f);
+        Engine.Step(1);
+        Assert.True(level.Worker.gameObject.activeSelf);
     }
 
     [Fact]
-    public void WithTheCounterTakenTheWorkerFetchesColaAndHoldsItsPlace()
+    public void TheWorkerFetchesColaForItsWaitingCustomersAndHoldsTheCounterNotThePile()
     {
-        Level.Tickets.HasWorker = true;
+        Walk(Level.Tickets.WorkerPlace.position);
         Tap("WorkerBuyButton");
-        Engine.Step(0.1f);
-        Assert.True(Level.Cola.HasWorker);
+        for (var t = 0f; t < 20 && !Level.Cola.HasWorker; t += 0.1f) Engine.Step(0.1f);
+        Assert.True(Level.ColaCounter.HasClient());
         Assert.False(Level.Cola._queue.HasAvailablePlace());
         for (var t = 0f; t < 10 && Near(Level.ColaCounter) > 0.4f; t += 0.02f) Engine.Step(0.02f);
         Assert.True(Near(Level.ColaCounter) < 0.4f);
         Assert.True(Level.ColaCounter.HasWorker);
         Assert.False(Level.Cola.HasWorker);
+    }
+
+    [Fact]
+    public void AWorkerLeavingACounterLeavesThePlayersHoldOnIt()
+    {
+        Walk(Level.Tickets.WorkerPlace.position);
+        Level.Tickets.ReservePlace(Level.Worker);
+        Level.Tickets.FreePlace();
+        Assert.True(Level.Tickets.HasWorker);
     }
 
     [Fact]
@@ -50,8 +65,8 @@ public class WorkerTests : LevelTest
         Assert.True(Level.Worker.gameObject.activeSelf);
         Assert.Equal(90, Level.Wallet.GetMoneyAmount());
         var level = Restart();
-        Engine.Step(4);
-        Assert.True(Vector3.Distance(level.Worker.transform.position, level.Tickets.transform.position) < 0.4f);
+        Engine.Step(1);
+        Assert.True(level.Worker.gameObject.activeSelf);
     }
 
     [Theory]
