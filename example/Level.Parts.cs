@@ -155,10 +155,9 @@ public partial class Level
     // The money pack prefab, and a bill spawner over two ground tiles (layer 8) with its spawn point.
     void BuildMoney()
     {
+        // No rigidbody: only bodies that have one (the player's) trip its trigger, and it trips no zone.
         var pack = Make("MoneyPack", Vector3.zero, _prefabs);
-        pack.Add<Rigidbody>().isKinematic = true;
-        _moneyPack = pack.Add<MoneyPack>().Set("_trigger", pack.Box(new Vector3(0.6f, 0.4f, 0.6f))).Set("value", 5)
-            .Set("PhyscsRigidbody", pack.GetComponent<Rigidbody>());
+        _moneyPack = pack.Add<MoneyPack>().Set("_trigger", pack.Box(new Vector3(0.6f, 0.4f, 0.6f))).Set("value", 5);
         for (var x = -12; x <= -11; x++)
             Make("MoneyTile", new Vector3(x, -0.05f, -10), null).Box(new Vector3(1, 0.1f, 1), false).gameObject.layer = 8;
         Make("MoneySpawner", new Vector3(-12, 0, -10)).Add<MoneySpawner>().Set("_money", _moneyPack).Set("_groundMask", (LayerMask)(1 << 8))

@@ -65,6 +65,21 @@ public class CafeTests : LevelTest
     }
 
     [Fact]
+    public void AMoneyPackInATablesZoneTripsNothingAndThePlayerStillPicksItUp()
+    {
+        Level.Plan[0].Unlock();
+        Engine.Step(1);
+        var zone = Level.CafeTable.Trigger.transform.position;
+        var pack = Object.Instantiate(Object.FindObjectsOfType<MoneyPack>(true).First(p => p.name == "MoneyPack"), zone, Quaternion.identity);
+        Engine.Step(0.5f);
+        Assert.False((bool)typeof(SingleClientTable).GetField("_isPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Level.CafeTable));
+        var balance = Level.Wallet.GetMoneyAmount();
+        Walk(zone);
+        Engine.Step(1);
+        Assert.True(Level.Wallet.GetMoneyAmount() > balance);
+    }
+
+    [Fact]
     public void AWaitingCafeCustomerGetsAngryAndStandsUp()
     {
         Level.Plan[0].Unlock();
