@@ -105,7 +105,9 @@ public partial class Level
 
         _canvas = Make("Canvas", Vector3.zero).transform;
         var winPanel = Panel("WinPanel", _canvas, true);
-        var win = winPanel.Add<WinPanel>().Set("_group", winPanel.Add<CanvasGroup>()).Set("_text", Text("WinText", winPanel.transform));
+        var winGroup = winPanel.Add<CanvasGroup>();
+        winGroup.alpha = 0; winGroup.interactable = winGroup.blocksRaycasts = false; // hidden until a win
+        var win = winPanel.Add<WinPanel>().Set("_group", winGroup).Set("_text", Text("WinText", winPanel.transform));
         win.next = Button("NextButton", winPanel.transform);
         var settings = Panel("SettingsPanel", _canvas, true);
         Make("OldUIController", Vector3.zero, settings.transform).Add<OldUIController>()

@@ -67,13 +67,24 @@ public static class Program
         Engine.Step(0.1f);
     }
 
-    static void Tap(string name)
+    public static void Tap(string name)
     {
-        var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
-        if (button == null) { Console.WriteLine($"no button '{name}'"); return; }
+        var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && OnScreen(b.transform));
+        if (button == null) { Console.WriteLine($"'{name}' is not on screen"); return; }
         button.onClick.Invoke();
         Engine.Step(0.1f);
     }
+
+    /// <summary>A panel shows while its object is active, its CanvasGroup not transparent and its animator set to show it.</summary>
+    public static bool Shown(GameObject panel)
+    {
+        var group = panel.GetComponent<CanvasGroup>();
+        var animator = panel.GetComponent<Animator>();
+        return panel.activeInHierarchy && (group == null || group.alpha > 0) && (animator == null || animator.GetBool("active")
+            || animator.GetBool("opened") || animator.currentState == "Open" && animator.GetFloat("Speed") > 0);
+    }
+
+    static bool OnScreen(Transform t) => t == null || (!t.name.Contains("Panel") || Shown(t.gameObject)) && OnScreen(t.parent);
 
     static void Show(Level level)
     {
@@ -83,22 +94,21 @@ public static class Program
                 Texts[text] = text.text;
                 if (!string.IsNullOrEmpty(text.text)) Console.WriteLine($"  text {text.name}: {text.text}");
             }
-        foreach (var panel in Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(g => g.name.EndsWith("Panel")))
-            if (!Panels.TryGetValue(panel, out var was) || was != panel.activeInHierarchy)
+        // Panels destroyed on closing are still known here, and close.
+        foreach (var panel in Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(g => g.name.Contains("Panel")).Union(Panels.Keys).ToList())
+            if (!Panels.TryGetValue(panel, out var was) || was != Shown(panel))
             {
-                if (Panels.ContainsKey(panel) || panel.activeInHierarchy)
-                    Console.WriteLine($"  panel {panel.name}: {(panel.activeInHierarchy ? "open" : "closed")}");
-                Panels[panel] = panel.activeInHierarchy;
+                if (Panels.ContainsKey(panel) || Shown(panel))
+                    Console.WriteLine($"  panel {panel.name}: {(Shown(panel) ? "open" : "closed")}");
+                Panels[panel] = Shown(panel);
             }
         foreach (var animator in Object.FindObjectsOfType<Animator>(true).Where(a => a.currentState != null))
             if (!States.TryGetValue(animator, out var was) || was != $"{animator.currentState} {animator.GetFloat("Speed")}")
                 Console.WriteLine($"  animator {animator.name}: {States[animator] = $"{animator.currentState} {animator.GetFloat("Speed")}"}");
         if (level.Worker != null && level.Worker.gameObject.activeInHierarchy) Console.WriteLine($"  worker at {level.Worker.transform.position}");
-        // The settings panel opens by its animator; the buttons show their state by sprite; the tutorial shows its steps.
+        // The buttons show their state by sprite; the tutorial shows its steps.
         var views = Object.FindObjectsOfType<Image>(true).Where(i => i.sprite != null && i.GetComponent<Button>() != null)
             .Select(i => ((Object)i, $"button {i.name}: {i.sprite.name}"))
-            .Concat(Object.FindObjectsOfType<Animator>(true).Where(a => a.name == "SettingsPanel")
-                .Select(a => ((Object)a, $"settings: {(a.GetBool("opened") ? "open" : "closed")}")))
             .Concat(level.Player.GetComponentsInChildren<OrderSign>(true).Select(s => ((Object)s,
                 $"over the player: {(s.gameObject.activeSelf ? s.GetComponent<SpriteRenderer>().sprite?.name : null) ?? "nothing"}")))
             .Concat(Object.FindObjectsOfType<TutorialAction>(true).Select(a => ((Object)a, $"tutorial step {a.name}: {(a.gameObject.activeInHierarchy ? "shown" : "hidden")}")))

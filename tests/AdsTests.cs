@@ -34,6 +34,19 @@ public class AdsTests : LevelTest
     }
 
     [Fact]
+    public void TheScreenStartsWithTheWinPanelHiddenAndTapsOnlyWhatItShows()
+    {
+        GameObject Panel(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
+        Assert.False(Program.Shown(Panel("WinPanel")));
+        Assert.False(Program.Shown(Panel("RewardedPanel")));
+        Program.Tap("RewardedAcceptButton"); // no offer is open: nothing is pressed
+        Walk(Pickups()[0].transform.position);
+        Assert.True(Program.Shown(Panel("RewardedPanel")));
+        Program.Tap("RewardedCloseButton");
+        Assert.False(Program.Shown(Panel("RewardedPanel")));
+    }
+
+    [Fact]
     public void CollectedMoneyPickupPaysMultipliedAndFreesItsOwnPosition()
     {
         var money = Pickups().First(p => RewardOf(p).MoneyAmount > 0);
