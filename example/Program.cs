@@ -95,12 +95,13 @@ public static class Program
                 if (!string.IsNullOrEmpty(text.text)) Console.WriteLine($"  text {text.name}: {text.text}");
             }
         // Panels destroyed on closing are still known here, and close.
-        foreach (var panel in Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(g => g.name.Contains("Panel")).Union(Panels.Keys).ToList())
-            if (!Panels.TryGetValue(panel, out var was) || was != Shown(panel))
+        foreach (var (panel, shown) in Object.FindObjectsOfType<Transform>(true).Select(t => t.gameObject).Where(g => g.name.Contains("Panel"))
+                     .Union(Panels.Keys).Select(g => (g, Shown(g))).ToList())
+            if (!Panels.TryGetValue(panel, out var was) || was != shown)
             {
-                if (Panels.ContainsKey(panel) || Shown(panel))
-                    Console.WriteLine($"  panel {panel.name}: {(Shown(panel) ? "open" : "closed")}");
-                Panels[panel] = Shown(panel);
+                if (Panels.ContainsKey(panel) || shown)
+                    Console.WriteLine($"  panel {panel.name}: {(shown ? "open" : "closed")}");
+                Panels[panel] = shown;
             }
         foreach (var animator in Object.FindObjectsOfType<Animator>(true).Where(a => a.currentState != null))
             if (!States.TryGetValue(animator, out var was) || was != $"{animator.currentState} {animator.GetFloat("Speed")}")
