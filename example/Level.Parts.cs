@@ -150,7 +150,7 @@ public partial class Level
 
     // Packs stack 3 high on a 4 x 4 grid at a money point; a single pack is thrown 1 high.
     void AddMoneySpawner(GameObject go) => go.Add<MoneySpawnController>().Set("_moneyForServices", _moneyPack).Set("_moneyPhysics", _moneyPack)
-        .Set("_maxYHeight", 1.2f).Set("_moneyXSpawnRange", 0.6f).Set("_moneyZSpawnRange", 0.6f).Set("MoneyThrowForce", 1f);
+        .Set("_maxYHeight", 1.2f).Set("_moneyXSpawnRange", 1.2f).Set("_moneyZSpawnRange", 1.2f).Set("MoneyThrowForce", 1f);
 
     // The money pack prefab, and a bill spawner over two ground tiles (layer 8) with its spawn point.
     void BuildMoney()

@@ -245,7 +245,7 @@ public class BuyObject : MonoBehaviour
             else if (cost >= 50)
             {
                 wallet.Buy(cost/2);
-                cost /= 2;
+                cost -= cost/2;
             }
             else if (cost >= 15)
             {

@@ -54,10 +54,9 @@ public class CameraFollow : MonoBehaviour
         }
         
         _forwardRotation = transform.rotation;
-        // Quaternion.Euler takes degrees, but these are raw quaternion components, not Euler
-        // angles, so the side rotations come from component values scaled by three.
-        _rightRotation = Quaternion.Euler(_forwardRotation.x, _forwardRotation.y*3, transform.rotation.z);
-        _leftRotation = Quaternion.Euler(_forwardRotation.x, -_forwardRotation.y*3, transform.rotation.z);
+        // The side rotations turn the forward view's yaw to three times itself, either way.
+        _rightRotation = Quaternion.Euler(_forwardRotation.eulerAngles.x, _forwardRotation.eulerAngles.y*3, transform.rotation.eulerAngles.z);
+        _leftRotation = Quaternion.Euler(_forwardRotation.eulerAngles.x, -_forwardRotation.eulerAngles.y*3, transform.rotation.eulerAngles.z);
         
         // These offsets replace _offset only when ChangeState runs; until then the inspector or
         // measured offset stays in use. Like it they are target minus camera.

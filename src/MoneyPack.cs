@@ -74,13 +74,12 @@ public class MoneyPack : MonoBehaviour
 
     public void DiactivateForATime(float duration)
     {
-        StartCoroutine(DisableForTime(duration));
+        // Run by the pool, which stays active: a coroutine on this pack stops when it is deactivated.
+        ObjectPooler.Current.StartCoroutine(DisableForTime(duration));
     }
 
     private IEnumerator DisableForTime(float duration)
     {
-        // The coroutine runs on this object, and deactivating it stops running coroutines, so the
-        // code after the wait may not run.
         gameObject.SetActive(false);
         yield return new WaitForSeconds(duration);
         gameObject.SetActive(true);
@@ -89,7 +88,7 @@ public class MoneyPack : MonoBehaviour
     
     public void DiactivateForATime(float duration, Vector3 postion)
     {
-        StartCoroutine(DisableForTime(duration, postion));
+        ObjectPooler.Current.StartCoroutine(DisableForTime(duration, postion));
     }
 
     private IEnumerator DisableForTime(float duration,Vector3 postion)

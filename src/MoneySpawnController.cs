@@ -36,16 +36,18 @@ public class MoneySpawnController : MonoBehaviour
     {
         // Full pack size along each axis; world-space bounds include scale and rotation.
         Vector3 packOffset = _moneyForServices.GetComponent<BoxCollider>().bounds.extents * 2f;
+        // The rows move this start, not the caller's point, which the packs are parented to.
+        Vector3 start = point.position;
     
         // Number of layers that fit under _maxYHeight, for example 1.0 / 0.2 gives 5; this value
         // is 0 until _maxYHeight is set, and then nothing spawns.
         int _counterY = (int)(_maxYHeight / (2f * _moneyForServices.GetComponent<BoxCollider>().bounds.extents.y)); 
         
-        // The Z count is built from the X range and X extents, and the X count from the Z range
-        // and Z extents, matching the loop roles below.
-        int _counterZ =(int)( (_moneyXSpawnRange*2) / _moneyForServices.GetComponent<BoxCollider>().bounds.extents.x);
+        // The Z count is built from the X range and X size, and the X count from the Z range
+        // and Z size, matching the loop roles below.
+        int _counterZ =(int)( (_moneyXSpawnRange*2) / packOffset.x);
         
-        int _counterX = (int)((_moneyZSpawnRange*2) / _moneyForServices.GetComponent<BoxCollider>().bounds.extents.z);
+        int _counterX = (int)((_moneyZSpawnRange*2) / packOffset.z);
         
         for (int i = 0; i < _counterX; i++)
         {
@@ -57,7 +59,7 @@ public class MoneySpawnController : MonoBehaviour
                     MoneyPack pack_spawn = ObjectPooler.Current.GetMoneyPack(_moneyForServices);
 
                     pack_spawn.transform.rotation = point.transform.rotation;
-                    pack_spawn.transform.position = point.position +
+                    pack_spawn.transform.position = start +
                         new Vector3(packOffset.x * j, packOffset.y * k, packOffset.z * i);
                     pack_spawn.transform.SetParent(point);
                     
@@ -65,15 +67,14 @@ public class MoneySpawnController : MonoBehaviour
                 }
                 if (count <= 0) break;
                 
-                if ( point.position.y-packOffset.y * _counterY > _maxYHeight ) stackYOffset += _hitOffset.y;
-                // Moves point itself, so the next row and later calls start from the shifted
-                // position.
-                point.position += new Vector3(0,0,packOffset.z);
+                if ( start.y-packOffset.y * _counterY > _maxYHeight ) stackYOffset += _hitOffset.y;
+                // The next row starts from the shifted position.
+                start += new Vector3(0,0,packOffset.z);
                 _currentHitOffset = _hitOffset;
                 _currentHitOffset.y = 0;
             }
             if (count <= 0) break;
-            point.position += _hitOffset;
+            start += _hitOffset;
             _currentHitOffset = Vector3.zero;
         }
     }

@@ -7,16 +7,16 @@ public class MoneySpawner : MonoBehaviour
     [SerializeField, Header("General")] private MoneyPack _money;
     [SerializeField] private LayerMask _groundMask;
     [Header("Bounds")]
-    private float _maxYHeight;
+    [SerializeField] private float _maxYHeight;
     private float _upStartSpawnPoint;
     private Transform spawnPoint;
-    private float _moneyXSpawnRange;
-    private float _moneyZSpawnRange;
+    [SerializeField] private float _moneyXSpawnRange;
+    [SerializeField] private float _moneyZSpawnRange;
     [Header("Offsets and Grid")]
-    private float _leanDelay;
+    [SerializeField] private float _leanDelay;
     private bool _randomRotation;
-    private float _moneyXperiodSpawn;
-    private float _moneyZperiodSpawn;
+    [SerializeField] private float _moneyXperiodSpawn;
+    [SerializeField] private float _moneyZperiodSpawn;
     [SerializeField] private Vector3 _hitOffset;
     private Vector3 _currentHitOffset;
 
@@ -45,15 +45,15 @@ public class MoneySpawner : MonoBehaviour
 
     public Vector3 GetPositionForMoneyRaycast()
     {
-        // Grid column and row come from how many usedPositions entries hold non-negative and
-        // negative values. With an empty dictionary both are zero, so every bill starts at the
-        // spawner's own local position.
-        float spawnX = usedPositions.Count(x => x.Value >= 0) * _moneyXperiodSpawn;
-        float spawnZ = usedPositions.Count(x => x.Value < 0) * _moneyZperiodSpawn;
-
-        var pos = new Vector3(transform.localPosition.x + spawnX, transform.localPosition.y, transform.localPosition.z - spawnZ);
+        var pos = transform.localPosition;
         while (true)
         {
+            // Grid column and row come from how many usedPositions entries hold non-negative and
+            // negative values, counted again on each pass as entries are added. With an empty
+            // dictionary both are zero, so the first bill starts at the spawner's own local position.
+            float spawnX = usedPositions.Count(x => x.Value >= 0) * _moneyXperiodSpawn;
+            float spawnZ = usedPositions.Count(x => x.Value < 0) * _moneyZperiodSpawn;
+
             // Resets the vertical stack offset on every pass, so the height added in SpawnMoney
             // never reaches the ray origin.
             stackYOffset = 0; ;
@@ -64,9 +64,8 @@ public class MoneySpawner : MonoBehaviour
 
             if (Physics.Raycast(new Ray(pos, Vector3.down), out var hit, Mathf.Infinity, _groundMask))
             {
-                // Takes the local position of the object that was hit, not the hit point, so the
-                // bill lands where that object sits.
-                pos = hit.transform.localPosition;
+                // The bill lands on the hit point.
+                pos = hit.point;
 
                 // Once this condition holds, every later ray is shifted by _hitOffset until
                 // ClearLoopData resets it.
@@ -76,12 +75,11 @@ public class MoneySpawner : MonoBehaviour
                 }
             }
 
-            // When the landing point is above _maxYHeight, a new entry is appended and the slot is
-            // tested again. This relies on usedPositions already holding an entry; on an empty
-            // dictionary Last() throws.
+            // When the landing point is above _maxYHeight, a new entry is appended and the next slot
+            // is tested. An empty dictionary counts as a last entry of 0 at the origin.
             if (pos.y > _maxYHeight)
             {
-                var lastCount = usedPositions[usedPositions.Last().Key];
+                var lastCount = usedPositions.LastOrDefault().Value;
                 int offset;
                 if (lastCount > 0)
                 {
@@ -94,7 +92,7 @@ public class MoneySpawner : MonoBehaviour
                 // The new key is the last key moved by _leanDelay along x. Its value steps one
                 // further away from zero in the last entry's direction, for example 2 becomes 3
                 // and -1 becomes -2.
-                usedPositions.Add(usedPositions.ElementAt(usedPositions.Count - 1).Key + new Vector3(_leanDelay, 0, 0), lastCount + offset);
+                usedPositions.Add(usedPositions.LastOrDefault().Key + new Vector3(_leanDelay, 0, 0), lastCount + offset);
             }
             else
                 break;
@@ -121,10 +119,11 @@ public class MoneySpawner : MonoBehaviour
             offsetValue = -1;
         }
 
-        int sameOffsetCount = usedPositions.Count(x => x.Value >= 0);
+        int sameOffsetCount = usedPositions.Count(x => offsetValue > 0 ? x.Value >= 0 : x.Value < 0);
 
         // With an x range of 5 and a period of 1, this returns 1 once more than 5 non-negative
-        // entries exist. The z branch below already triggers at equality.
+        // entries exist. The z branch below counts the negative entries and already triggers at
+        // equality.
         if (offsetValue > 0 && sameOffsetCount > (_moneyXSpawnRange / _moneyXperiodSpawn))
         {
             return 1;

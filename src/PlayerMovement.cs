@@ -100,6 +100,7 @@ public class PlayerMovement : MonoBehaviour
 
             IsMoving = false;
             _acceleration = 0;
+            _currentAcceleration = 0;
             OnPlayerStopped?.Invoke();
         }
 
@@ -110,8 +111,7 @@ public class PlayerMovement : MonoBehaviour
             _acceleration = 2f;
         }
         
-        // Eases the animation speed toward 20 while moving; when stopping, _acceleration is 0 so
-        // the value does not fall.
+        // Eases the animation speed toward 20 while moving; a stop has already set it to 0.
         _currentAcceleration = Mathf.MoveTowards(_currentAcceleration, isMoving ? 20 : 0, _acceleration  *Time.deltaTime * (IsMoving == true ? 10f : 100f));
         
         _animator.SetFloat("Speed", _currentAcceleration);

@@ -29,10 +29,8 @@ public class ProgressionController : MonoBehaviour
 
         _currentProgressionNum = _saveController.GetProgression();
 
-        _tutorialController = GameController.Current.TutorialController;
+        _tutorialController = GameController.Current?.TutorialController;
 
-        // The TutorialController read above already needs GameController.Current, so this check
-        // only guards the tip lookup.
         if (GameController.Current != null)
             _tipController = GameController.Current.TipController;
 

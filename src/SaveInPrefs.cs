@@ -88,7 +88,6 @@ public class SaveInPrefs : MonoBehaviour {
         // Deletes both key forms: one built from the object name, the other from the parent name
         // plus sibling index.
         PlayerPrefs.DeleteKey(_saveType + SceneManager.instance.GetActiveScene().name + gameObject.name + "." + parameter);
-        // Throws if the object has no parent, so root objects need care.
-        PlayerPrefs.DeleteKey(_saveType + SceneManager.instance.GetActiveScene().name + transform.parent.gameObject.name + gameObject.transform.GetSiblingIndex() + "." + parameter);
+        PlayerPrefs.DeleteKey(_saveType + SceneManager.instance.GetActiveScene().name + transform.parent?.gameObject.name + gameObject.transform.GetSiblingIndex() + "." + parameter);
     }
 }

@@ -23,13 +23,15 @@ public class Sign : MonoBehaviour {
 
     public virtual void Enable() {
         gameObject.SetActive(true);
+        // A shrink still running would deactivate the sign once it completes.
+        transform.DOKill();
         // Tags the tween with the last disabling id, so the two tweens share ids across calls.
-        var e = transform.DOScale(Vector3.one, 0.3f).SetId(_disablingID);
+        var e = transform.DOScale(Vector3.one, _enableDuration).SetId(_disablingID);
         _enablingID = e.intId;
     }
 
     public virtual void Disable() {
-        var e = transform.DOScale(Vector3.zero, 0.3f).SetId(_enablingID);
+        var e = transform.DOScale(Vector3.zero, _disableDuration).SetId(_enablingID);
         // The object is deactivated only once the shrink completes.
         e.onComplete += DisableAction;
         _disablingID = e.intId;

@@ -96,9 +96,8 @@ public class SingleRewardedCollectable : MonoBehaviour
 
                 _currentReward.transform.rotation = position.transform.rotation;
 
-                // The money amount is only stored for Tip; Happy then shows whatever amount was
-                // left from an earlier Tip.
-                if (_currentReward.Type == RewardedType.Tip)
+                // The money amount is stored for Tip and Happy, which show it on the tip panel.
+                if (_currentReward.Type == RewardedType.Tip || _currentReward.Type == RewardedType.Happy)
                     _moneyAmount = moneyAmount;
 
                 // The Cone model is never shown, only its panel.

@@ -116,21 +116,21 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the target at the player, then at the point, and hides it after both waits have
+    /// Places the arrow at the player, then at the point, and hides it after both waits have
     /// passed.
     /// </summary>
     private IEnumerator MoveTargetTo(Transform point)
     {
-        _cameraTarget.gameObject.SetActive(true);
-        _cameraTarget.position = _player.transform.position;
+        _arrow.gameObject.SetActive(true);
+        _arrow.transform.position = _player.transform.position;
 
-        _camera._target = _cameraTarget;
-        _cameraTarget.position = point.position;
+        _camera._target = _arrow.transform;
+        _arrow.transform.position = point.position;
 
         yield return new WaitForSeconds(_timeToMoveToPoint);
         yield return new WaitForSeconds(_timeToWait);
 
-        _cameraTarget.gameObject.SetActive(false);
+        _arrow.gameObject.SetActive(false);
         // The camera is left on the player, not on the original target.
         _camera._target = _player.transform;
     }

@@ -23,12 +23,12 @@ public class VibrationsManager : MonoBehaviour {
         // A missing "isVibrationOn" key reads as 1 (on). Any other value disables vibration.
         if(PlayerPrefs.GetInt("isVibrationOn",1) != 1 || SingleTrauma == 0)
             return;
-        _currentTrauma += SingleTrauma;
+        _currentTrauma = Mathf.Clamp(_currentTrauma + SingleTrauma, 0, MaxTrauma);
     }
     public void MakeBigVibration() {
         if(PlayerPrefs.GetInt("isVibrationOn",1) != 1)
             return;
-        _currentTrauma += SingleBigTrauma;
+        _currentTrauma = Mathf.Clamp(_currentTrauma + SingleBigTrauma, 0, MaxTrauma);
     }
     public void MakeContiniousVibration() {
         if(PlayerPrefs.GetInt("isVibrationOn", 1) != 1)

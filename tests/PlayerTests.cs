@@ -159,7 +159,7 @@ public class PlayerTests : LevelTest
     {
         var timer = Level.Cola.GetComponentInChildren<ProgressTimer>(true);
         Level.Cola.enabled = false; // a pile short of full also sets this timer's fill
-        Engine.Step(0.3f); // hidden after its Awake
+        Engine.Step(0.5f); // hidden after its Awake
         Assert.False(timer.gameObject.activeSelf);
         timer.StartCountDown();
         Engine.Step(0.5f);
@@ -180,6 +180,11 @@ public class PlayerTests : LevelTest
         Engine.Step(0.5f);
         Assert.False(sign.gameObject.activeSelf);
         sign.Enable();
+        Assert.True(sign.gameObject.activeSelf);
+        sign.Disable();
+        Engine.Step(0.1f);
+        sign.Enable(); // while it still shrinks
+        Engine.Step(0.6f);
         Assert.True(sign.gameObject.activeSelf);
 
         var visual = Level.Tickets.GetComponentInChildren<VisualScale>().Set("_timeToScale", 0.5f).Set("_targetScale", Vector3.one).Set("_startScale", Vector3.one);
