@@ -70,6 +70,7 @@ public partial class Level
 
         var cam = Make("Main Camera", new Vector3(0, 10, -8));
         cam.tag = "MainCamera";
+        cam.transform.LookAt(go.transform.position);
         cam.Add<Camera>();
         var follow = cam.Add<CameraFollow>().Set("_target", Make("CameraTarget", Vector3.zero, go.transform).transform)
             .Set("_playerTarget", go.transform).Set("_smoothSpeed", 5f).Set("_defineOffsetOnStart", true).Set("_offset", new Vector3(0, 10, -8));

@@ -27,6 +27,7 @@ public class PlayerTests : LevelTest
         Engine.Step(1);
         Assert.Equal(1, stopped);
         Assert.Equal(at, player.position);
+        Assert.Equal(0, Level.Player.movement.GetComponentInChildren<Animator>().GetFloat("Speed")); // the run animation stops
     }
 
     [Fact]
@@ -59,12 +60,14 @@ public class PlayerTests : LevelTest
     public void TheCameraFollowsAndTheRoomsTurnIt()
     {
         var cam = Camera.main.transform;
+        var pitch = cam.eulerAngles.x; // the scene's camera looks down at the player
         Walk(new Vector3(0, 0, 6));
         Engine.Step(2);
         Assert.True((cam.position - Level.Player.transform.position - new Vector3(0, 9.6f, -6.8f)).magnitude < 0.1f);
         Walk(new Vector3(12, 0, -5)); // into the café's room
         Engine.Step(3);
         Assert.True((cam.position - Level.Player.transform.position - new Vector3(3, 2, -0.8f)).magnitude < 0.1f);
+        Assert.InRange(cam.eulerAngles.x, pitch - 1, pitch + 1); // the side view keeps looking down
         var sign = Find<Billboard>("FloatingImage").transform;
         var away = sign.position - cam.position; away.y = 0;
         Assert.True(Vector3.Dot(sign.forward, away.normalized) > 0.99f);
@@ -119,9 +122,13 @@ public class PlayerTests : LevelTest
         static bool Shown(string name) => Find<TutorialAction>(name).gameObject.activeSelf;
         Engine.Step(0.5f);
         Assert.True(Find<TutorialArrow>("TutorialArrow").gameObject.activeSelf); // the arrow goes to the animated step first
+        Assert.Equal(Find<TutorialAction>("TicketTutorial").transform.position, Find<TutorialArrow>("TutorialArrow").transform.position);
         Assert.False(Shown("TicketTutorial"));
         Engine.Step(1.5f);
         Assert.True(Shown("TicketTutorial"));
+        var cameraTarget = Find<Transform>("CameraTarget"); // the camera's own target stays with the player
+        Assert.True(cameraTarget.gameObject.activeSelf);
+        Assert.Equal(level.Player.transform.position, cameraTarget.position);
         Assert.False(Shown("TrashPickUpTutorial"));
         Assert.False(Field<bool>(Find<Customer>("TutorialCustomer"), "_canGetAngry")); // TutorialMapIniter's cooldown
 

@@ -126,6 +126,29 @@ public class SaveTests : LevelTest
     }
 
     [Fact]
+    public void Progression_StartsWithNoGameControllerInTheScene()
+    {
+        GameController.Current = null;
+        Level.Saves.SetProgression(1);
+        new GameObject("Progression").AddComponent<ProgressionController>().Set("BuyPlan", Object.FindObjectsOfType<SinglePlan>(true).OrderBy(p => p.name).ToArray());
+        Engine.Step(0.1f);
+        Assert.False(Shown("Step0"));
+        Assert.True(Shown("BuyDecor"));
+    }
+
+    [Fact]
+    public void SaveInPrefs_ClearSaveAtTheRootDeletesItsKey()
+    {
+        var save = new GameObject("RootSave").AddComponent<SaveInPrefs>();
+        save._saveType = SaveType.Buys;
+        save.parameter = "Root";
+        save.Save(3);
+        Assert.True(save.Load());
+        save.ClearSave();
+        Assert.False(save.Load());
+    }
+
+    [Fact]
     public void Progression_AfterTheTutorialAPurchaseFinishesTheLevelAndTheLastStartsAgainAt0()
     {
         Level.Tutorial.Set("_isTutorialCompleted", true);
