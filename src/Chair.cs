@@ -54,6 +54,10 @@ public class Chair : MonoBehaviour
 
     public void StopPlaying()
     {
+        // The seat is left, so IsBusy reads the chair as free again.
+        if (sitPlace != null)
+            sitPlace.gameObject.SetActive(false);
+
         if (ClientTable != null)
         {
             ClientTable.isBusy = false;

@@ -26,7 +26,7 @@ public partial class Customer : MonoBehaviour
     private QueueController _currentQueue;
     private Coroutine _path;
     private ServeType _currentServeType = ServeType.OrderServe;
-    private float _minDistanceToGoal;
+    private float _minDistanceToGoal = 0.3f;
     private bool _canGetAngry = false;
 
     public event Action OnServe;
@@ -363,7 +363,7 @@ public partial class Customer : MonoBehaviour
         _agent.SetDestination(target);
 
         // This overload always stops within 0.3 units. The Transform overload uses
-        // _minDistanceToGoal, which is set from the cinema.
+        // _minDistanceToGoal, which is also 0.3 until set from the cinema.
         while (Vector3.Distance(transform.position, target) >= 0.3f)
         {
             var velocity = _agent.velocity;
@@ -562,9 +562,8 @@ public partial class Customer : MonoBehaviour
                 : _food.GetAmountOfItems() + 1);
 
 
-            // The queue is continued only when the customer had items. This path needs a queue to
-            // be set.
-            _currentQueue.Continue();
+            // The queue, if any is still set, is continued only when the customer had items.
+            _currentQueue?.Continue();
         }
 
         _ordersController.SelectServiceAfterFilm();

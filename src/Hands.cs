@@ -115,9 +115,8 @@ public class Hands : MonoBehaviour
         // 4-7 row 1. _maxInLine of zero throws.
         int row = index / _maxInLine;
 
-        // Cast truncates the row offset to whole units; _lineOffset 1.5 at row 1 gives -1, not
-        // -1.5.
-        int y = -(int)(_lineOffset * row);
+        // Each row sits _lineOffset lower; _lineOffset 1.5 at row 1 gives -1.5.
+        float y = -_lineOffset * row;
         
         Vector3 offset = new Vector3(0, y, 0);
 

@@ -77,6 +77,7 @@ public class CustomerTests : LevelTest
     {
         Level.ColaCounter.gameObject.SetActive(false); // no snacks on the way to the hall
         Level.PopcornCounter.gameObject.SetActive(false);
+        Level.Hall.GetStartStack().Set("_itemsAmount", 3); // each pays 4 for what the film leaves them
         Walk(TicketZone);
         var filmRan = false;
         var seen = new HashSet<Customer>();

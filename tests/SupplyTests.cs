@@ -113,7 +113,7 @@ public class SupplyTests : LevelTest
     [Fact]
     public void HandsRefusePastTheirMaxAndHoldRowsOfMaxInLine()
     {
-        var hands = Level.Hands;
+        var hands = Level.Hands.Set("_lineOffset", 1.5f);
         var counts = new List<int>();
         hands.onItemsCountChange += counts.Add;
         var items = Enumerable.Range(0, 6).Select(i => NewItem("Cola", new Vector3(30, 0, i))).ToList();
@@ -123,7 +123,7 @@ public class SupplyTests : LevelTest
         Assert.True(hands.TakeItem(items[5], true));
         Engine.Step(0.5f);
         Assert.Equal(0, items[4].transform.localPosition.y, 3);
-        Assert.Equal(-1, items[5].transform.localPosition.y, 3);
+        Assert.Equal(-1.5f, items[5].transform.localPosition.y, 3);
         var maxPanel = hands.transform.Cast<Transform>().First(t => t.name == "MaxPanel").gameObject;
         Assert.True(maxPanel.activeSelf);
         hands.RemoveItem(items[5]);
