@@ -121,7 +121,7 @@ public class TutorialController : MonoBehaviour
     /// </summary>
     private IEnumerator MoveTargetTo(Transform point)
     {
-        _arrow.gameObject.SetActive(true);
+        _arrow.Activate();
         _arrow.transform.position = _player.transform.position;
 
         _camera._target = _arrow.transform;
@@ -130,7 +130,7 @@ public class TutorialController : MonoBehaviour
         yield return new WaitForSeconds(_timeToMoveToPoint);
         yield return new WaitForSeconds(_timeToWait);
 
-        _arrow.gameObject.SetActive(false);
+        _arrow.Deactivate();
         // The camera is left on the player, not on the original target.
         _camera._target = _player.transform;
     }
