@@ -46,7 +46,7 @@ public class Chair : MonoBehaviour
             sitPlace.gameObject.SetActive(true);
 
         if (_neighbourPlace != null)
-            _neighbourPlace.IsBusy();
+            _neighbourPlace.StartPlaying();
 
         if (_animator != null)
             _animator.SetBool("isSitStanding", true);

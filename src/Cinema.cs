@@ -199,9 +199,8 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
 
         DarknessRenderer.material.SetFloat("_Strength", 1);
 
-        // Takes the audience from the first CinemaPlace in the scene, not from this cinema's
-        // chairs.
-        _activeClients = FindObjectOfType<CinemaPlace>().GetChairCustomers();
+        // Takes the audience from this cinema's own seating.
+        _activeClients = GetComponentInChildren<CinemaPlace>().GetChairCustomers();
 
         foreach (var item in _activeClients)
         {
@@ -227,15 +226,19 @@ public partial class Cinema : MonoBehaviour, IWorkerPlace
         _adsController.HasCinemaTableAds();
         SetAmountText();
 
-        // Customers still held by an Usher when the film ends are released and seated on random
-        // chairs of this cinema. Several may land on the same chair.
+        // Customers still held by an Usher when the film ends are released and seated on free
+        // chairs of this cinema, each taking its place.
         var customers = FindObjectsOfType<Customer>();
         foreach (var customer in customers)
         {
             if (customer.CurrentCommonWorker != null && customer.CurrentCommonWorker is Usher)
             {
                 customer.ChangeWorker(null);
-                var chair = _chairs[Random.Range(0, _chairs.Length)];
+                var chair = _chairs.FirstOrDefault(item => item.owner == null);
+                if (chair == null)
+                    continue;
+                chair.owner = customer;
+                TakePlace();
                 customer.SitDown(chair);
                 chair.StartPlaying();
             }

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class OrderSign : Sign {
     [SerializeField] protected SpriteRenderer _spriteHodler;
+    private Vector3? _spriteScale;
 
     public void SetSprite(Sprite sprite) {
         ChangeSprite(sprite);
@@ -19,11 +20,11 @@ public class OrderSign : Sign {
     }
 
     /// <summary>
-    /// Shrinks the icon, swaps it at zero scale after 0.15s, then grows it back to its earlier
-    /// scale.
+    /// Shrinks the icon, swaps it at zero scale after 0.15s, then grows it back to the scale it
+    /// had before its first change.
     /// </summary>
     IEnumerator SpriteChange(Sprite sprite) {
-        var startScale = _spriteHodler.transform.localScale;
+        var startScale = _spriteScale ??= _spriteHodler.transform.localScale;
 
         _spriteHodler.transform.DOScale(Vector3.zero, 0.15f);
 

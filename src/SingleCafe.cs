@@ -88,12 +88,13 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
     {
         chair.guestTarget.DOKill();
 
-        // A customer is only removed if still listed, so freeing a chair twice leaves the client
-        // list unchanged.
+        // A customer is only removed if still listed and a chair only added if not, so freeing a
+        // chair twice leaves both lists unchanged.
         if (_activeClients.Contains(chair.owner))
             _activeClients.Remove(chair.owner);
 
-        _freeChairs.Add(chair);
+        if (!_freeChairs.Contains(chair))
+            _freeChairs.Add(chair);
     }
 
     public bool CanTakePlace()
