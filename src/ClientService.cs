@@ -3,7 +3,6 @@
 /// </summary>
 public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 {
-	// Fields
 	public UnityEngine.Transform WorkerPlace; // 0x18
 	public OrderSign Sign; // 0x20
 	public UnityEngine.Sprite ServiceSprite; // 0x28
@@ -54,7 +53,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	private ServeType _nextQueue; // 0xC4
 	private bool _hasWorker; // 0xC8
 
-	// Properties
 	public QueueController queue { get { return _queue; } private set { _queue = value; } }
 	/// <summary>
 	/// The setter is private, so only this class can change the serve type. Other classes can read
@@ -67,9 +65,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 	/// </summary>
 	public bool HasWorker { get { return _hasWorker; } set { _hasWorker = value; } }
 
-	// Methods
-
-	// RVA: 0x9B4F50 Offset: 0x9B4F50 VA: 0x9B4F50
 	private void Start()
 	{
 		_map = CinemaMap.instance;
@@ -81,10 +76,8 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		Sign.gameObject.SetActive(false);
 	}
 
-	// RVA: 0x9B521C Offset: 0x9B521C VA: 0x9B521C Slot: 6
 	public void TakePlace() { HasWorker = true; }
 
-	// RVA: 0x9B5228 Offset: 0x9B5228 VA: 0x9B5228 Slot: 7
 	/// <summary>
 	/// A worker leaving doesn't end the player's hold.
 	/// </summary>
@@ -92,7 +85,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 
 	public System.Collections.Generic.List<IWorkerPlace> ReservePlace(Worker worker) { _worker = worker; TakePlace(); return new System.Collections.Generic.List<IWorkerPlace> { this }; }
 
-	// RVA: 0x9B5230 Offset: 0x9B5230 VA: 0x9B5230
 	private void Update()
 	{
 		_quesTimer -= UnityEngine.Time.deltaTime;
@@ -113,7 +105,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		ServeClient();
 	}
 
-	// RVA: 0x9B5954 Offset: 0x9B5954 VA: 0x9B5954
 	public void ShowTip()
 	{
 		// Shown once while clients wait with no one here; CheckQueues hides it when someone serves.
@@ -123,7 +114,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		TipAnimator.SetBool("IsVisible", true);
 	}
 
-	// RVA: 0x9B53C4 Offset: 0x9B53C4 VA: 0x9B53C4
 	private void ShowSign()
 	{
 		if (_signShown)
@@ -133,7 +123,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		Sign.SetSprite(ServiceSprite);
 	}
 
-	// RVA: 0x9B510C Offset: 0x9B510C VA: 0x9B510C
 	public void HideSign()
 	{
 		if (!_signShown)
@@ -142,16 +131,13 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		Sign.Disable();
 	}
 
-	// RVA: 0x9B5398 Offset: 0x9B5398 VA: 0x9B5398
 	public bool HasClient() { return _queue.GetClientInQueue(out _, false); }
 
-	// RVA: 0x9B5404 Offset: 0x9B5404 VA: 0x9B5404
 	/// <summary>
 	/// Whether the place the served clients go on to (_nextQueue) has no room.
 	/// </summary>
 	public bool AreQueuesFull() { return !_map.CanServe(_nextQueue) && !_map.IsThereEmptyOrderService(_nextQueue); }
 
-	// RVA: 0x9B5724 Offset: 0x9B5724 VA: 0x9B5724
 	public void ServeClient()
 	{
 		if (AreQueuesFull() || !_queue.GetClientInQueue(out var client, false))
@@ -172,7 +158,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		client.Served();
 	}
 
-	// RVA: 0x9B5AE8 Offset: 0x9B5AE8 VA: 0x9B5AE8
 	private void OnPlayerEnter(UnityEngine.Component flag)
 	{
 		if (!flag.TryGetComponent(out _player))
@@ -182,7 +167,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		TakePlace();
 	}
 
-	// RVA: 0x9B5C90 Offset: 0x9B5C90 VA: 0x9B5C90
 	private void OnPlayerExit(UnityEngine.Component other)
 	{
 		if (!other.TryGetComponent(out _player))
@@ -191,7 +175,6 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		FreePlace();
 	}
 
-	// RVA: 0x9B587C Offset: 0x9B587C VA: 0x9B587C
 	private void CheckQueues()
 	{
 		_queuesAreFull = AreQueuesFull();
@@ -211,6 +194,5 @@ public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 		}
 	}
 
-	// RVA: 0x9B5134 Offset: 0x9B5134 VA: 0x9B5134
 	private void ShowSeatsAmount() { TicketsText.text = _map.GetEmptySeatsAmount() + "/" + _map.GetSeatsAmount(); }
 }

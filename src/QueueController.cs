@@ -3,7 +3,6 @@
 /// </summary>
 public class QueueController : UnityEngine.MonoBehaviour
 {
-	// Fields
 	[UnityEngine.SerializeField]
 	private float _spaceBetween; // 0x18
 	[UnityEngine.SerializeField]
@@ -30,9 +29,6 @@ public class QueueController : UnityEngine.MonoBehaviour
 	/// </summary>
 	private System.Collections.Generic.List<Customer> _clients; // 0x38
 
-	// Methods
-
-	// RVA: 0x9B5CCC Offset: 0x9B5CCC VA: 0x9B5CCC
 	private void Awake()
 	{
 		_clients = new System.Collections.Generic.List<Customer>();
@@ -48,7 +44,6 @@ public class QueueController : UnityEngine.MonoBehaviour
 		}
 	}
 
-	// RVA: 0x9B5EA4 Offset: 0x9B5EA4 VA: 0x9B5EA4
 	public void AddToQueue(Customer human)
 	{
 		_clients.Add(human);
@@ -57,13 +52,10 @@ public class QueueController : UnityEngine.MonoBehaviour
 		human.GoToPosition(GetPoint(_clients.Count - 1));
 	}
 
-	// RVA: 0x9B3B34 Offset: 0x9B3B34 VA: 0x9B3B34
 	public bool CanHoldMore() { return _canBeOverflowed || _clients.Count < _maxCapacity; }
 
-	// RVA: 0x9B600C Offset: 0x9B600C VA: 0x9B600C
 	public void UpdateQueue() { _clients.RemoveAll(client => client == null); SetNewPositionsToClients(); }
 
-	// RVA: 0x9B606C Offset: 0x9B606C VA: 0x9B606C
 	public void SetNewPositionsToClients()
 	{
 		for (int i = 0; i < _clients.Count; i++)
@@ -75,14 +67,12 @@ public class QueueController : UnityEngine.MonoBehaviour
 	/// </summary>
 	private UnityEngine.Vector3 GetPoint(int index) { return _points[System.Math.Min(index, _points.Length - 1)].position; }
 
-	// RVA: 0x9B59A8 Offset: 0x9B59A8 VA: 0x9B59A8
 	public bool GetClientInQueue(out Customer human, bool isClientMoving)
 	{
 		human = _clients.Count > 0 ? _clients[0] : null;
 		return human != null && human.isMoving == isClientMoving;
 	}
 
-	// RVA: 0x9B5A88 Offset: 0x9B5A88 VA: 0x9B5A88
 	public void RemoveClientFromQueue(Customer human)
 	{
 		_clients.Remove(human);
@@ -90,7 +80,6 @@ public class QueueController : UnityEngine.MonoBehaviour
 		UpdateQueue();
 	}
 
-	// RVA: 0x9B3924 Offset: 0x9B3924 VA: 0x9B3924
 	public int GetClientsAmount() { return _clients.Count; }
 
 	/// <summary>
