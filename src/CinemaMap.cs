@@ -7,34 +7,34 @@ using System.Linq;
 public class CinemaMap : UnityEngine.MonoBehaviour
 {
 	[UnityEngine.SerializeField]
-	private QueueController[] _tickets; // 0x18
-	public UnityEngine.Sprite tiketsSprite; // 0x20
+	private QueueController[] _tickets;
+	public UnityEngine.Sprite tiketsSprite;
 	/// <summary>
 	/// The arrays are filled in the Inspector and kept private, so other classes reach places only
 	/// through this class's methods.
 	/// </summary>
 	[UnityEngine.SerializeField]
-	private ClientService[] _orders; // 0x28
+	private ClientService[] _orders;
 	[UnityEngine.SerializeField]
-	private Cinema[] _cinemas; // 0x30
+	private Cinema[] _cinemas;
 	[UnityEngine.SerializeField]
-	private SingleCafe[] _cafes; // 0x38
+	private SingleCafe[] _cafes;
 	[UnityEngine.SerializeField]
-	private SingleArcadeRoom[] _arcades; // 0x40
+	private SingleArcadeRoom[] _arcades;
 	/// <summary>
 	/// This holds only a reference to a scene-owned Transform. If that object is destroyed, Unity's
 	/// equality check makes this compare equal to null.
 	/// </summary>
-	public UnityEngine.Transform exit; // 0x48
+	public UnityEngine.Transform exit;
 	/// <summary>
 	/// Static, so every CinemaMap component shares this one slot, and callers can read it without
 	/// holding a scene reference.
 	/// </summary>
-	public static CinemaMap instance; // 0x0
+	public static CinemaMap instance;
 	/// <summary>
 	/// Not serialized, so it is null after load until this class assigns it.
 	/// </summary>
-	private Customer[] _clients; // 0x50
+	private Customer[] _clients;
 	public System.Collections.Generic.List<UnityEngine.Transform> ClientSlots;
 
 	private void Awake() { instance = this; }

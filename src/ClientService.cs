@@ -3,55 +3,55 @@
 /// </summary>
 public class ClientService : UnityEngine.MonoBehaviour, IWorkerPlace
 {
-	public UnityEngine.Transform WorkerPlace; // 0x18
-	public OrderSign Sign; // 0x20
-	public UnityEngine.Sprite ServiceSprite; // 0x28
-	public UnityEngine.Animator TipAnimator; // 0x30
-	public TMPro.TMP_Text TicketsText; // 0x38
+	public UnityEngine.Transform WorkerPlace;
+	public OrderSign Sign;
+	public UnityEngine.Sprite ServiceSprite;
+	public UnityEngine.Animator TipAnimator;
+	public TMPro.TMP_Text TicketsText;
 	[UnityEngine.SerializeField]
-	private VisualScale _visual; // 0x40
+	private VisualScale _visual;
 	[UnityEngine.SerializeField]
-	private QueueController _queue; // 0x48
+	private QueueController _queue;
 	[UnityEngine.SerializeField]
-	private ServeType _serveType; // 0x50
+	private ServeType _serveType;
 	[UnityEngine.SerializeField]
-	private HandsTrigger _trigger; // 0x58
+	private HandsTrigger _trigger;
 	[UnityEngine.SerializeField]
-	private bool _needResourcesToServe; // 0x60
+	private bool _needResourcesToServe;
 	[UnityEngine.SerializeField]
-	private IStack _serveResource; // 0x68
+	private IStack _serveResource;
 	/// <summary>
 	/// Serialized float. It is 0 unless a value is set in the Inspector.
 	/// </summary>
 	[UnityEngine.SerializeField]
-	private float _serveDelay; // 0x70
+	private float _serveDelay;
 	[UnityEngine.SerializeField]
-	private UnityEngine.Transform _moneySpawnPoint; // 0x78
-	private float _itsTimeToServe; // 0x80
+	private UnityEngine.Transform _moneySpawnPoint;
+	private float _itsTimeToServe;
 	/// <summary>
 	/// These references are not serialized and stay null until assigned at runtime.
 	/// </summary>
-	private MoneySpawnController _moneySpawnController; // 0x88
-	private CinemaMap _map; // 0x90
-	private Hands _hands; // 0x98
-	private Player _player; // 0xA0
-	private Worker _worker; // 0xA8
-	private TipController _tipController; // 0xB0
-	private float _quesTimer; // 0xB8
-	private bool _ServeActive; // 0xBC
+	private MoneySpawnController _moneySpawnController;
+	private CinemaMap _map;
+	private Hands _hands;
+	private Player _player;
+	private Worker _worker;
+	private TipController _tipController;
+	private float _quesTimer;
+	private bool _ServeActive;
 	/// <summary>
 	/// These runtime flags are not serialized and start false on every load.
 	/// </summary>
-	private bool _queuesAreFull; // 0xBD
-	private bool _tipMade; // 0xBE
-	private bool _isPlayer; // 0xBF
-	private bool _signShown; // 0xC0
+	private bool _queuesAreFull;
+	private bool _tipMade;
+	private bool _isPlayer;
+	private bool _signShown;
 	/// <summary>
 	/// A second serialized ServeType, set independently of _serveType in the Inspector.
 	/// </summary>
 	[UnityEngine.SerializeField]
-	private ServeType _nextQueue; // 0xC4
-	private bool _hasWorker; // 0xC8
+	private ServeType _nextQueue;
+	private bool _hasWorker;
 
 	public QueueController queue { get { return _queue; } private set { _queue = value; } }
 	/// <summary>

@@ -4,30 +4,30 @@
 public class QueueController : UnityEngine.MonoBehaviour
 {
 	[UnityEngine.SerializeField]
-	private float _spaceBetween; // 0x18
+	private float _spaceBetween;
 	[UnityEngine.SerializeField]
-	private int _maxCapacity; // 0x1C
+	private int _maxCapacity;
 	/// <summary>
 	/// Not serialized, so it restarts at 0 on each load while _maxCapacity keeps its Inspector
 	/// value.
 	/// </summary>
-	private int _currentCapacity; // 0x20
+	private int _currentCapacity;
 	[UnityEngine.SerializeField]
-	private bool _canBeOverflowed; // 0x24
+	private bool _canBeOverflowed;
 	[UnityEngine.SerializeField]
-	private bool _generateQueueOnStart; // 0x25
+	private bool _generateQueueOnStart;
 	[UnityEngine.SerializeField]
-	private UnityEngine.Transform _queuePointsParent; // 0x28
+	private UnityEngine.Transform _queuePointsParent;
 	/// <summary>
 	/// The array length is fixed in the Inspector. The client list below can grow independently of
 	/// it.
 	/// </summary>
 	[UnityEngine.SerializeField]
-	private UnityEngine.Transform[] _points; // 0x30
+	private UnityEngine.Transform[] _points;
 	/// <summary>
 	/// Not serialized, so it is null until created at runtime.
 	/// </summary>
-	private System.Collections.Generic.List<Customer> _clients; // 0x38
+	private System.Collections.Generic.List<Customer> _clients;
 
 	private void Awake()
 	{
