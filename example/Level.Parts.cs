@@ -341,7 +341,7 @@ public partial class Level
         Upgrades.PlayerHands = Hands;
         Upgrades.MovementController = Player.movement;
         Upgrades.BuyColor = new Color(0, 1, 0); Upgrades.GrayColor = new Color(0.5f, 0.5f, 0.5f);
-        Upgrades.dd = go;
+        Upgrades.QueueObject = go;
         go.Add<Queue>();
     }
 

@@ -103,9 +103,9 @@ public class BuyObject : MonoBehaviour
 
             transform.parent.gameObject.layer = layer;
 
-            foreach (Transform VARIABLE in transform.parent)
+            foreach (Transform child in transform.parent)
             {
-                VARIABLE.gameObject.layer = layer;
+                child.gameObject.layer = layer;
             }
 
             _trigger = GetComponent<TriggerObject>();
@@ -160,7 +160,7 @@ public class BuyObject : MonoBehaviour
         
         // A fresh no-op handler replaces the event, so later Invoke calls never reach listeners of
         // a destroyed zone.
-        OnBuy = uwu => {};
+        OnBuy = obj => {};
     }
 
     protected virtual void TriggerEnter(Component other)
@@ -207,7 +207,7 @@ public class BuyObject : MonoBehaviour
 
         if (ForWorker)
         {
-            _upgradeController.dd.GetComponent<Queue>().Worker = BuyWorker;
+            _upgradeController.QueueObject.GetComponent<Queue>().Worker = BuyWorker;
             BuyWorker._buyObject = this;
             BuyWorker._start = true;
             BuyWorker.gameObject.SetActive(true);

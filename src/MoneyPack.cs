@@ -32,9 +32,9 @@ public class MoneyPack : MonoBehaviour
             MoneyMovementManager.Current.PickUpByPlayer(this);
             _playerTransform = other.transform;
             _playerWallet = GameController.GetPlayerWallet();
-            foreach (var VARIABLE in GetComponentsInChildren<Collider>())
+            foreach (var collider in GetComponentsInChildren<Collider>())
             {
-                VARIABLE.enabled = false;
+                collider.enabled = false;
             }
 
             
@@ -116,10 +116,10 @@ public class MoneyPack : MonoBehaviour
         _playerWallet = null;
         MoneyMovementManager.Current.StopPickingUp(this);
         ObjectPooler.Current.ReturnMoneyPack(this);
-        foreach (var VARIABLE in GetComponentsInChildren<Collider>())
+        foreach (var collider in GetComponentsInChildren<Collider>())
         {
     
-            VARIABLE.enabled = true;
+            collider.enabled = true;
         }
         _trigger.enabled = true;
     }

@@ -20,7 +20,8 @@ public class UpgradeController : MonoBehaviour {
     public Hands PlayerHands;
     public PlayerMovement MovementController;
     // The queue whose worker a worker purchase sets.
-    public GameObject dd;
+    [FormerlySerializedAs("dd")]
+    public GameObject QueueObject;
 
     public Color BuyColor;
     public Color GrayColor;
