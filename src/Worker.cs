@@ -65,11 +65,11 @@ public partial class Worker : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, suppliers are ordered by queue load, not distance: fewest occupied places
+    /// Suppliers are ordered by queue load: fewest occupied places
     /// first, and a full queue counts as countPlace + 10 so it always sorts after any queue with
     /// room.
     /// </summary>
-    private void SortListByDistance(List<Supplier> list)
+    private void SortListByPlaces(List<Supplier> list)
     {
         for (int i = 0; i < list.Count; i++)
         {
@@ -103,7 +103,7 @@ public partial class Worker : MonoBehaviour
     /// Cinemas are ordered by ascending CountAvailablePlaceForTrash, so index 0 is the hall with
     /// the smallest value.
     /// </summary>
-    private void SortListByDistance(List<Cinema> list)
+    private void SortListByPlaces(List<Cinema> list)
     {
         for (int i = 0; i < list.Count; i++)
         {
@@ -125,9 +125,9 @@ public partial class Worker : MonoBehaviour
     /// </summary>
     public void UpdateWorkSpots()
     {
-        SortListByDistance(_colaSuppliers);
-        SortListByDistance(_popcornSuppliers);
-        SortListByDistance(_cinemaServices);
+        SortListByPlaces(_colaSuppliers);
+        SortListByPlaces(_popcornSuppliers);
+        SortListByPlaces(_cinemaServices);
         _trashToCollect = new List<IStack> { _trashBin };
     }
 
