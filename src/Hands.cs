@@ -214,14 +214,14 @@ public class Hands : MonoBehaviour
         return items;
     }
 
-    public void CheckForMax(int a)
+    public void CheckForMax(int change)
     {
         if (Application.isPlaying == false)
             return;
 
-        // a is the change about to be made to the items.
-        _maxPanel.gameObject.SetActive(ItemsAmount() + a >= _maxCount);
-        onItemsCountChange?.Invoke(ItemsAmount() + a);
+        // change is what the items are about to change by.
+        _maxPanel.gameObject.SetActive(ItemsAmount() + change >= _maxCount);
+        onItemsCountChange?.Invoke(ItemsAmount() + change);
     }
     
     /// <summary>

@@ -16,9 +16,9 @@ public class ResourcesCounter : MonoBehaviour
         _playerHands.onItemsCountChange += UpdateResourceCounter;
     }
 
-    private void UpdateResourceCounter(int a)
+    private void UpdateResourceCounter(int count)
     {
-        _value = a;
+        _value = count;
         UpdateCounterText();
     }
 
