@@ -186,7 +186,7 @@ public class ADSController : MonoBehaviour
         if (isMoney)
         {
             _moneyRewardedCollectable =
-                Instantiate(_rewardedCollectable, pos, Quaternion.identity).GetComponent<SingleRewardedCollectable>();
+                Instantiate(_rewardedCollectable, pos, Quaternion.identity);
             // Each spawned instance gets its own subscription.
             _moneyRewardedCollectable.OnCollect += AgreeToRewardedCollectableOffer;
             // MoneyBag or MoneyCase.
@@ -195,7 +195,7 @@ public class ADSController : MonoBehaviour
         else
         {
             _speedRewardedCollectable =
-                Instantiate(_rewardedCollectable, pos, Quaternion.identity).GetComponent<SingleRewardedCollectable>();
+                Instantiate(_rewardedCollectable, pos, Quaternion.identity);
             _speedRewardedCollectable.OnCollect += AgreeToRewardedCollectableOffer;
             // Jetpack or Howerboard.
             _speedRewardedCollectable.ShowRewardedCollectable(_takenRewardedPositions[^1], (RewardedType)Random.Range(0, 2));

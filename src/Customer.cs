@@ -96,8 +96,7 @@ public partial class Customer : MonoBehaviour
         // The walk a film's end started is stopped, so it can't stand the customer up on the way.
         if (_path != null) StopCoroutine(_path);
         // The walk coroutine is stored so that StandUp and later moves can stop it.
-        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
-        _path = thisCoroutine;
+        _path = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
         _takenChair = chair;
     }
 
@@ -151,11 +150,10 @@ public partial class Customer : MonoBehaviour
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
         if (_path != null) StopCoroutine(_path);
-        var thisCoroutine = StartCoroutine(RoadToTarget(place.StandPlace.position));
+        _path = StartCoroutine(RoadToTarget(place.StandPlace.position));
 
         _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
         _arcade = arcade;
-        _path = thisCoroutine;
         _takenPlace = place;
     }
 
@@ -164,11 +162,10 @@ public partial class Customer : MonoBehaviour
         _currentServeType = ServeType.OrderServe;
         _moneySpawnController.Init();
         if (_path != null) StopCoroutine(_path);
-        var thisCoroutine = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
+        _path = StartCoroutine(RoadToTargetWithSit(chair.sitPlace));
 
         _trash = new List<IStack>(arcade.GetComponentsInChildren<IStack>());
         _arcade = arcade;
-        _path = thisCoroutine;
         _takenChair = chair;
         _takenPlace = chair.Place;
     }
@@ -461,7 +458,7 @@ public partial class Customer : MonoBehaviour
             NavMeshHit hit;
             // The nearest sit point on the navmesh is sampled every step. Its hit position gives a
             // second, earlier way to stop.
-            var posSit = _map.GetTheNearestSitPointInNavigate(out hit, target.position);
+            _map.GetTheNearestSitPointInNavigate(out hit, target.position);
 
             Vector3 moveDir = _agent.steeringTarget - transform.position;
             transform.forward = Vector3.Lerp(transform.forward, moveDir.normalized,

@@ -118,9 +118,7 @@ public class Hands : MonoBehaviour
         // Each row sits _lineOffset lower; _lineOffset 1.5 at row 1 gives -1.5.
         float y = -_lineOffset * row;
         
-        Vector3 offset = new Vector3(0, y, 0);
-
-        return offset;
+        return new Vector3(0, y, 0);
     }
 
     /// <summary>
@@ -128,9 +126,7 @@ public class Hands : MonoBehaviour
     /// </summary>
     public void UpdateItemsOffset(int removedIndex)
     {
-        int items = _items.Count;
-        
-        for (int i = removedIndex; i < items; i++)
+        for (int i = removedIndex; i < _items.Count; i++)
         {
             _items[i].SMove(OffsetOn(i));
         }
@@ -155,7 +151,6 @@ public class Hands : MonoBehaviour
     public bool GetItem(ItemsType type, out IStack item)
     {
         item = null;
-        var items = _items;
         
         var itemsAmount = ItemsAmount();
         
@@ -163,7 +158,7 @@ public class Hands : MonoBehaviour
         // with no result.
         for (int i = itemsAmount - 1; i >= 0; i--)
         {
-            var newItem = items[i];
+            var newItem = _items[i];
             if (newItem.type != type)
                 continue;
             

@@ -38,9 +38,7 @@ public class SettingsManager : MonoBehaviour
                 SetSoundSettings(true);
         }
 
-        var isActive = _soundSetting == "Enable";
-
-        return isActive;
+        return _soundSetting == "Enable";
     }
 
     public void SetSoundSettings(bool state)
@@ -61,9 +59,7 @@ public class SettingsManager : MonoBehaviour
                 SetVibrationSettings(true);
         }
 
-        var isActive = _vibrationSettings == "Enable";
-
-        return isActive;
+        return _vibrationSettings == "Enable";
     }
 
     public void SetVibrationSettings(bool state)

@@ -100,8 +100,6 @@ public class SingleCafe : MonoBehaviour, IWorkerPlace
     public bool CanTakePlace()
     {
         // Admits at most 8 active customers, and none while a worker holds the place.
-        var hasPlace = _activeClients.Count < 8 && !HasWorker && !HasWorker;
-
-        return hasPlace;
+        return _activeClients.Count < 8 && !HasWorker;
     }
 }

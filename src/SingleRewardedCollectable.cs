@@ -151,9 +151,7 @@ public class SingleRewardedCollectable : MonoBehaviour
     public bool HasPointTransform()
     {
         // This needs a reward chosen by an earlier show; before that, _currentReward is null.
-        var hasPoint = _currentReward.PointTransform != null;
-
-        return hasPoint;
+        return _currentReward.PointTransform != null;
     }
 
     public Transform GetRewardedPointTransform()

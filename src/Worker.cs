@@ -290,8 +290,7 @@ public partial class Worker : MonoBehaviour
         if (_trash == null)
             return;
 
-        var clearPlace = _currentCinema.ReservePlace(this, _trash);
-        _currentPlace = clearPlace;
+        _currentPlace = _currentCinema.ReservePlace(this, _trash);
         _currentTrashBin = _trashBin;
         // The last stack of the list is taken as the current trash; an empty list would throw
         // here.
