@@ -20,7 +20,7 @@ public class Billboard : MonoBehaviour
             : (transform.position - targetCamera.transform.position);
         
         // Zeroing y keeps the object upright.
-        direction.y = _ignoreY ? direction.y = 0 : direction.y;
+        direction.y = _ignoreY ? 0 : direction.y;
         
         transform.rotation = Quaternion.LookRotation(direction);
     }

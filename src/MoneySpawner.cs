@@ -36,7 +36,7 @@ public class MoneySpawner : MonoBehaviour
         {
             var position = GetPositionForMoneyRaycast();
 
-            var money = Instantiate(_money, position, Quaternion.Euler(Vector3.zero), transform);
+            var money = Instantiate(_money, position, Quaternion.identity, transform);
             money.Move(spawnPoint.transform.position, _upStartSpawnPoint, -90);
 
             stackYOffset += _money.transform.localScale.y;
@@ -56,7 +56,7 @@ public class MoneySpawner : MonoBehaviour
 
             // Resets the vertical stack offset on every pass, so the height added in SpawnMoney
             // never reaches the ray origin.
-            stackYOffset = 0; ;
+            stackYOffset = 0;
 
             // The ray starts 2 units above the grid slot, plus the current hit offset, so it falls
             // onto whatever the ground mask catches below.

@@ -65,8 +65,7 @@ public class PlayerMovement : MonoBehaviour
             
             if (movement.normalized.sqrMagnitude != 0)
             {
-                Quaternion toRotation = Quaternion.LookRotation(-1 * movement.normalized, Vector3.up);
-                _modelTransform.rotation = toRotation;
+                _modelTransform.rotation = Quaternion.LookRotation(-movement.normalized, Vector3.up);
             }
 
             // Expiry restores mass 5 and zero acceleration, matching StopRewardedMovement, and
@@ -104,22 +103,19 @@ public class PlayerMovement : MonoBehaviour
             OnPlayerStopped?.Invoke();
         }
 
-        bool isMoving = IsMoving;
-
-        if (isMoving)
+        if (IsMoving)
         {
             _acceleration = 2f;
         }
         
         // Eases the animation speed toward 20 while moving; a stop has already set it to 0.
-        _currentAcceleration = Mathf.MoveTowards(_currentAcceleration, isMoving ? 20 : 0, _acceleration  *Time.deltaTime * (IsMoving == true ? 10f : 100f));
+        _currentAcceleration = Mathf.MoveTowards(_currentAcceleration, IsMoving ? 20 : 0, _acceleration  *Time.deltaTime * (IsMoving == true ? 10f : 100f));
         
         _animator.SetFloat("Speed", _currentAcceleration);
         
         if (movement.normalized.sqrMagnitude != 0)
         {
-            Quaternion toRotation = Quaternion.LookRotation(-1 * movement.normalized, Vector3.up);
-            _modelTransform.rotation = toRotation;
+            _modelTransform.rotation = Quaternion.LookRotation(-movement.normalized, Vector3.up);
             // Speed factor is _currentAcceleration/10, so at full ramp of 20 the player moves at
             // twice _speed.
             _rigidBody.MovePosition(_rigidBody.position - movement * (_speed * (_currentAcceleration/10) * Time.deltaTime));
@@ -208,7 +204,7 @@ public class PlayerMovement : MonoBehaviour
     {
         JoyStickVisible(state);
 
-        movement = new Vector3(0, 0, 0);
+        movement = Vector3.zero;
         _animator.SetFloat("Speed", 0);
     }
     
