@@ -104,9 +104,8 @@ public class Hands : MonoBehaviour
     
     public Vector3 CurrentOffset(bool isTrash = false)
     {
-        // Both branches give count + 1, so isTrash does not change the result.
-        int offset = isTrash == true ? ItemsAmount() + 1 : ItemsAmount() + 1;
-        return OffsetOn(offset);
+        // isTrash does not change the result.
+        return OffsetOn(ItemsAmount() + 1);
     }
     
     public Vector3 OffsetOn(int index)
